@@ -1,5 +1,4 @@
 using ElroLin;
-using ElroLin.Network;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,45 @@
+// The start: does the host's (the Unity player's) part and no more. It starts the server stand-in,
+// registers each scene's root components, creates the root object with EkRootSceneManager, opens the
+// logo scene and runs frames until the app quits or --seconds N have passed.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    /// <summary>The scenes: one line a scene, the only scene content.</summary>
+    public static void RegisterScenes()
+    {
+        SceneManager.Register("LogoScene", typeof(EkLogoController));
+        SceneManager.Register("LaunchScene", typeof(EkLaunchController));
+        SceneManager.Register(ElroLin.SceneManager.DialogScene, typeof(EkDialogBox1));
+    }
+
+    /// <summary>The server stand-in, on the port of the EK_SERVER_URL setting.</summary>
+    public static void StartServer()
+    {
+        string url = Environment.GetEnvironmentVariable("EK_SERVER_URL");
+        StubServer.Server.Start(string.IsNullOrEmpty(url) ? 5080 : new Uri(url).Port);
+    }
+
+    /// <summary>The root object, then the first scene.</summary>
+    public static void Boot()
+    {
+        RegisterScenes();
+        new GameObject("root").AddComponent<EkRootSceneManager>();
+        ElroLin.SceneManager.Instance.ShowScene("LogoScene", null, null);
+    }
+
+    public static int Main(string[] args)
+    {
+        float seconds = float.PositiveInfinity;
+        int i = Array.IndexOf(args, "--seconds");
+        if (i >= 0 && i + 1 < args.Length) seconds = float.Parse(args[i + 1], System.Globalization.CultureInfo.InvariantCulture);
+        StartServer();
+        Player.RealTime = true;
+        Boot();
+        Player.RunUntil(() => Application.Quitting, seconds);
+        StubServer.Server.Stop();
+        return 0;
+    }
+}

@@ -1,0 +1,40 @@
+using ElroLin;
+
+/// <summary>
+/// Shows the wait popup and the prompt toast outside a loading job.
+/// </summary>
+public class EkDialogManager
+{
+    private static EkDialogManager instance;
+    private SSceneController loadingBox;
+
+    public static EkDialogManager Instance
+    {
+        get
+        {
+            if (instance == null) instance = new EkDialogManager();
+            return instance;
+        }
+    }
+
+    public void showLoadingBox(string message)
+    {
+        LoadingJobData job = new LoadingJobData(string.Empty);
+        job.PutExtra("message", message);
+        SceneManager.Instance.LoadingJob(job, (SSceneController ctrl) => { loadingBox = ctrl; });
+    }
+
+    public void hiddenLoadingBox()
+    {
+        if (loadingBox != null) loadingBox.OnClickClose();
+        loadingBox = null;
+    }
+
+    public void showDialogPromptBox(string message)
+    {
+        LoadingJobData job = new LoadingJobData(string.Empty);
+        job.dialogType = DialogType.FadeInOrOut;
+        job.PutExtra("message", message);
+        SceneManager.Instance.LoadingJob(job);
+    }
+}

@@ -1,0 +1,14 @@
+using ElroLin;
+using UnityEngine;
+
+/// <summary>
+/// LaunchScene's controller.
+/// </summary>
+public class EkLaunchController : EkSceneController
+{
+    public override void OnSet(object data)
+    {
+        base.OnSet(data);
+        Debug.Log("LaunchScene");
+    }
+}

@@ -1,0 +1,24 @@
+using ElroLin;
+
+namespace EvroRo
+{
+	/// <summary>
+	/// One skill (study or exam part) of a lesson, with its exam score and time.
+	/// </summary>
+	[Table("ek_lesson_skill", false)]
+	public class ek_lesson_skill
+	{
+		[Column(DataConstraints.AI)]
+		private int id = 0;
+		private int skillid = 0;
+		private int examscore = 0;
+		private string skilltitle = string.Empty;
+		private string examtime = "0";
+
+		public int Id { get { return id; } set { id = value; } }
+		public int Skillid { get { return skillid; } set { skillid = value; } }
+		public int Examscore { get { return examscore; } set { examscore = value; } }
+		public string Skilltitle { get { return skilltitle; } set { skilltitle = value; } }
+		public string Examtime { get { return examtime; } set { examtime = value; } }
+	}
+}

@@ -1,0 +1,20 @@
+using ElroLin;
+
+namespace EvroRo
+{
+	/// <summary>
+	/// One hot lesson entry shown under a top-level category.
+	/// </summary>
+	[Table("ek_system_hot_lesson", false)]
+	public class ek_system_hot_lesson
+	{
+		[Column(DataConstraints.AI)]
+		private int id = 0;
+		private int categoryfirstid = 0;
+		private int position = 0;
+
+		public int Id { get { return id; } set { id = value; } }
+		public int Categoryfirstid { get { return categoryfirstid; } set { categoryfirstid = value; } }
+		public int Position { get { return position; } set { position = value; } }
+	}
+}

@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh engine, data folder and root object for each test, booted as the start does.</summary>
+public static class Harness
+{
+    public static void Boot()
+    {
+        Player.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ek-tests", Guid.NewGuid().ToString("N"));
+        Program.RegisterScenes();
+        new GameObject("root").AddComponent<EkRootSceneManager>();
+    }
+
+    public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+    public static bool Wait(Func<bool> condition, float seconds = 30f) { return Player.RunUntil(condition, seconds); }
+
+    /// <summary>The text of a named child of a component (scene content is placeholders named after their fields).</summary>
+    public static string Text(Component owner, string child) { return owner.transform.Find(child).GetComponent<Text>().text; }
+
+    public static void Click(Component owner, string child) { owner.transform.Find(child).GetComponent<Button>().onClick.Invoke(); }
+
+    public static EkDialogBox1[] Dialogs() { return UnityEngine.Object.FindObjectsOfType<EkDialogBox1>(); }
+}
