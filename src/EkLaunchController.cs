@@ -10,5 +10,6 @@ public class EkLaunchController : EkSceneController
     {
         base.OnSet(data);
         Debug.Log("LaunchScene");
+        EkInitManager.Instance.initCloudDB();
     }
 }

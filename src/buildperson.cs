@@ -1,7 +1,5 @@
 using UnityEngine;
 using ElroLin;
-using ElroLin.Utils;
-using ElroLin.Management.File;
 using EvroRo;
 
 public class buildperson : MonoBehaviour {

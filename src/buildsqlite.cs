@@ -64,6 +64,13 @@ public class buildsqlite : MonoBehaviour
     void Start()
     {
         query = new Query("tempDatabase.db", "password");
+        CreateTable_ek_category_root();
+        CreateTable_ek_category_second();
+        buildCateTable();
+        inseartCateData_ek_category_root();
+        inseartCateData_ek_category_second();
+        inseartCateData_ek_category_third();
+        inseartCateData_ek_category_four();
         Debug.Log("end");
     }
     void buildCateTable()

@@ -1,0 +1,422 @@
+using System;
+using ElroLin;
+using EvroRo;
+using UnityEngine;
+
+/// <summary>
+/// The app's shared state: the local databases and their rows, the logged-in user, and the server's
+/// addresses. Created on first use and kept across scenes.
+/// </summary>
+public class EkInitManager : MonoBehaviour
+{
+    private static EkInitManager instance;
+
+    /// <summary>
+    /// The system database (lessons, store, messages and the other rows the app ships with).
+    /// </summary>
+    public Query SystemQuery;
+    /// <summary>
+    /// The book category tree.
+    /// </summary>
+    public Query BookQuery;
+    /// <summary>
+    /// The user's own rows (ek_users and ek_user_*), the file the cloud backup copies.
+    /// </summary>
+    public Query UserQuery;
+
+    private ek_users user;
+    private ek_user_activity userActivity;
+    private ek_cloud_log userCloudLog;
+
+    public static EkInitManager Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new GameObject("EkInitManager").AddComponent<EkInitManager>();
+                DontDestroyOnLoad(instance.gameObject);
+            }
+            return instance;
+        }
+    }
+
+    void Awake()
+    {
+        SystemQuery = new Query("systemdb.sqlite", string.Empty);
+        BookQuery = new Query("bookcategory.sqlite", string.Empty);
+        UserQuery = new Query("clouddb.sqlite", string.Empty);
+    }
+
+    void OnDestroy()
+    {
+        SystemQuery.CloseDB();
+        BookQuery.CloseDB();
+        UserQuery.CloseDB();
+    }
+
+    #region server
+    /// <summary>
+    /// The server, from the setting EK_SERVER_URL.
+    /// </summary>
+    public string BaseServerUrl
+    {
+        get
+        {
+            string url = Environment.GetEnvironmentVariable("EK_SERVER_URL");
+            return string.IsNullOrEmpty(url) ? "http://127.0.0.1:5080" : url.TrimEnd('/');
+        }
+    }
+
+    public string BaseServerDataUrl { get { return BaseServerUrl + "/data"; } }
+    public string BaseDataUrl { get { return BaseServerDataUrl; } }
+    public string BaseServerDownloadCloudUrl { get { return BaseServerDataUrl + "/cloud"; } }
+    public string BaseServerFaceUploadUrl { get { return BaseServerUrl + "/upload/faces"; } }
+    public string BaseServerAskUploadUrl { get { return BaseServerUrl + "/upload/ask"; } }
+    public string BaseServerFeedbackUploadUrl { get { return BaseServerUrl + "/upload/feedback"; } }
+    public string BaseServerUploadCloudUrl { get { return BaseServerUrl + "/upload/cloud"; } }
+    #endregion
+
+    #region user
+    /// <summary>
+    /// The ek_users row of the stored randomid; set it to null to read it again.
+    /// </summary>
+    public ek_users User
+    {
+        get
+        {
+            if (user == null)
+            {
+                ek_users[] rows = UserQuery.SELECT<ek_users>("randomid", Register.GetString("randomid", "0"));
+                user = rows != null ? rows[0] : null;
+            }
+            return user;
+        }
+        set { user = value; }
+    }
+
+    /// <summary>
+    /// The ek_user_activity row of the stored userid.
+    /// </summary>
+    public ek_user_activity UserActivity
+    {
+        get
+        {
+            if (userActivity == null)
+            {
+                ek_user_activity[] rows = UserQuery.SELECT<ek_user_activity>("userid", int.Parse(Register.GetString("userid", "0")));
+                userActivity = rows != null ? rows[0] : null;
+            }
+            return userActivity;
+        }
+    }
+
+    /// <summary>
+    /// The cloud backup's log for the stored userid, made when there is none yet.
+    /// </summary>
+    public ek_cloud_log UserCloudLog
+    {
+        get
+        {
+            if (userCloudLog == null)
+            {
+                int userid = int.Parse(Register.GetString("userid", "0"));
+                ek_cloud_log[] rows = SystemQuery.SELECT<ek_cloud_log>("userid", userid);
+                if (rows == null)
+                {
+                    ek_cloud_log log = new ek_cloud_log();
+                    log.Userid = userid;
+                    SystemQuery.INSERT(log);
+                    rows = new ek_cloud_log[] { log };
+                }
+                userCloudLog = rows[0];
+            }
+            return userCloudLog;
+        }
+    }
+
+    /// <summary>
+    /// Forgets the cached user rows, so they are read again for the stored ids.
+    /// </summary>
+    public void resetUser()
+    {
+        user = null;
+        userActivity = null;
+        userCloudLog = null;
+    }
+
+    public void initCloudDB()
+    {
+        UserQuery.OpenDB();
+    }
+
+    /// <summary>
+    /// Opens the user database again, as after its file was replaced.
+    /// </summary>
+    public void resetCloudDB()
+    {
+        UserQuery.CloseDB();
+        UserQuery = new Query("clouddb.sqlite", string.Empty);
+        resetUser();
+    }
+    #endregion
+
+    #region tables
+
+    public EvroRo.ek_app_update[] selectData_ek_app_update(string condition)
+    {
+        return SystemQuery.SELECT<EvroRo.ek_app_update>(condition);
+    }
+
+    public EvroRo.ek_system_assignment[] selectData_ek_system_assignment(string condition)
+    {
+        return SystemQuery.SELECT<EvroRo.ek_system_assignment>(condition);
+    }
+
+    public EvroRo.ek_system_channels[] selectData_ek_system_channels(string condition)
+    {
+        return SystemQuery.SELECT<EvroRo.ek_system_channels>(condition);
+    }
+
+    public EvroRo.ek_system_lesson[] selectData_ek_system_lesson(string condition)
+    {
+        return SystemQuery.SELECT<EvroRo.ek_system_lesson>(condition);
+    }
+
+    public EvroRo.ek_system_message[] selectData_ek_system_message(string condition)
+    {
+        return SystemQuery.SELECT<EvroRo.ek_system_message>(condition);
+    }
+
+    public EvroRo.ek_system_product[] selectData_ek_system_product(string condition)
+    {
+        return SystemQuery.SELECT<EvroRo.ek_system_product>(condition);
+    }
+
+    public EvroRo.ek_system_search[] selectData_ek_system_search(string condition)
+    {
+        return SystemQuery.SELECT<EvroRo.ek_system_search>(condition);
+    }
+
+    public EvroRo.ek_system_store[] selectData_ek_system_store(string condition)
+    {
+        return SystemQuery.SELECT<EvroRo.ek_system_store>(condition);
+    }
+
+    public EvroRo.ek_system_store_discount[] selectData_ek_system_store_discount(string condition)
+    {
+        return SystemQuery.SELECT<EvroRo.ek_system_store_discount>(condition);
+    }
+
+    public EvroRo.ek_user_activity[] selectData_ek_user_activity(string condition)
+    {
+        return UserQuery.SELECT<EvroRo.ek_user_activity>(condition);
+    }
+
+    public EvroRo.ek_user_assignment[] selectData_ek_user_assignment(string condition)
+    {
+        return UserQuery.SELECT<EvroRo.ek_user_assignment>(condition);
+    }
+
+    public EvroRo.ek_user_channel_message[] selectData_ek_user_channel_message(string condition)
+    {
+        return UserQuery.SELECT<EvroRo.ek_user_channel_message>(condition);
+    }
+
+    public EvroRo.ek_user_lesson[] selectData_ek_user_lesson(string condition)
+    {
+        return UserQuery.SELECT<EvroRo.ek_user_lesson>(condition);
+    }
+
+    public EvroRo.ek_user_lesson_examlist_records[] selectData_ek_user_lesson_examlist_records(string condition)
+    {
+        return UserQuery.SELECT<EvroRo.ek_user_lesson_examlist_records>(condition);
+    }
+
+    public EvroRo.ek_user_lesson_skill[] selectData_ek_user_lesson_skill(string condition)
+    {
+        return UserQuery.SELECT<EvroRo.ek_user_lesson_skill>(condition);
+    }
+
+    public EvroRo.ek_user_product[] selectData_ek_user_product(string condition)
+    {
+        return UserQuery.SELECT<EvroRo.ek_user_product>(condition);
+    }
+
+    public EvroRo.ek_user_purchase[] selectData_ek_user_purchase(string condition)
+    {
+        return UserQuery.SELECT<EvroRo.ek_user_purchase>(condition);
+    }
+
+    public EvroRo.ek_users[] selectData_ek_users(string condition)
+    {
+        return UserQuery.SELECT<EvroRo.ek_users>(condition);
+    }
+
+    public void inseartData_ek_system_channels(EvroRo.ek_system_channels data)
+    {
+        SystemQuery.INSERT(data);
+    }
+
+    public void inseartData_ek_user_activity(EvroRo.ek_user_activity data)
+    {
+        UserQuery.INSERT(data);
+    }
+
+    public void inseartData_ek_user_assignment(EvroRo.ek_user_assignment data)
+    {
+        UserQuery.INSERT(data);
+    }
+
+    public void inseartData_ek_user_billing_list(EvroRo.ek_user_billing_list data)
+    {
+        UserQuery.INSERT(data);
+    }
+
+    public void inseartData_ek_user_channel_message(EvroRo.ek_user_channel_message data)
+    {
+        UserQuery.INSERT(data);
+    }
+
+    public void inseartData_ek_user_channels(EvroRo.ek_user_channels data)
+    {
+        UserQuery.INSERT(data);
+    }
+
+    public void inseartData_ek_user_lesson(EvroRo.ek_user_lesson data)
+    {
+        UserQuery.INSERT(data);
+    }
+
+    public void inseartData_ek_user_lesson_skill(EvroRo.ek_user_lesson_skill data)
+    {
+        UserQuery.INSERT(data);
+    }
+
+    public void inseartData_ek_user_product(EvroRo.ek_user_product data)
+    {
+        UserQuery.INSERT(data);
+    }
+
+    public void inseartData_ek_user_purchase(EvroRo.ek_user_purchase data)
+    {
+        UserQuery.INSERT(data);
+    }
+
+    public void inseartData_ek_users(EvroRo.ek_users data)
+    {
+        UserQuery.INSERT(data);
+    }
+
+    public void updateData_ek_app_update(EvroRo.ek_app_update data)
+    {
+        SystemQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_cloud_log(EvroRo.ek_cloud_log data)
+    {
+        SystemQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_system_channels(EvroRo.ek_system_channels data)
+    {
+        SystemQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_system_search(EvroRo.ek_system_search data)
+    {
+        SystemQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_user_activity(EvroRo.ek_user_activity data)
+    {
+        UserQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_user_assignment(EvroRo.ek_user_assignment data)
+    {
+        UserQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_user_billing_list(EvroRo.ek_user_billing_list data)
+    {
+        UserQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_user_channels(EvroRo.ek_user_channels data)
+    {
+        UserQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_user_friends(EvroRo.ek_user_friends data)
+    {
+        UserQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_user_lesson(EvroRo.ek_user_lesson data)
+    {
+        UserQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_user_lesson_examlist_records(EvroRo.ek_user_lesson_examlist_records data)
+    {
+        UserQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_user_lesson_skill(EvroRo.ek_user_lesson_skill data)
+    {
+        UserQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_user_product(EvroRo.ek_user_product data)
+    {
+        UserQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void updateData_ek_users(EvroRo.ek_users data)
+    {
+        UserQuery.UPDATE(data, "id", data.Id);
+    }
+
+    public void deleteData_ek_system_channels(EvroRo.ek_system_channels data)
+    {
+        SystemQuery.DELETE<EvroRo.ek_system_channels>("id", data.Id);
+    }
+
+    public void deleteData_ek_user_activity(EvroRo.ek_user_activity data)
+    {
+        UserQuery.DELETE<EvroRo.ek_user_activity>("id", data.Id);
+    }
+
+    public void deleteData_ek_user_assignment(EvroRo.ek_user_assignment data)
+    {
+        UserQuery.DELETE<EvroRo.ek_user_assignment>("id", data.Id);
+    }
+
+    public void deleteData_ek_user_lesson(EvroRo.ek_user_lesson data)
+    {
+        UserQuery.DELETE<EvroRo.ek_user_lesson>("id", data.Id);
+    }
+
+    public void deleteData_ek_user_lesson_skill(EvroRo.ek_user_lesson_skill data)
+    {
+        UserQuery.DELETE<EvroRo.ek_user_lesson_skill>("id", data.Id);
+    }
+
+    public void deleteData_ek_user_product(EvroRo.ek_user_product data)
+    {
+        UserQuery.DELETE<EvroRo.ek_user_product>("id", data.Id);
+    }
+
+    public void deleteData_ek_user_purchase(EvroRo.ek_user_purchase data)
+    {
+        UserQuery.DELETE<EvroRo.ek_user_purchase>("id", data.Id);
+    }
+
+    public void deleteData_ek_users(EvroRo.ek_users data)
+    {
+        UserQuery.DELETE<EvroRo.ek_users>("id", data.Id);
+    }
+
+    #endregion
+}
