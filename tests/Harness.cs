@@ -18,6 +18,17 @@ public static class Harness
         new GameObject("root").AddComponent<EkRootSceneManager>();
     }
 
+    /// <summary>The server stand-in on a free port, which the EK_SERVER_URL setting then names.</summary>
+    public static void StartServer()
+    {
+        System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Environment.SetEnvironmentVariable("EK_SERVER_URL", "http://127.0.0.1:" + port);
+        Program.StartServer();
+    }
+
     public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
     public static bool Wait(Func<bool> condition, float seconds = 30f) { return Player.RunUntil(condition, seconds); }
