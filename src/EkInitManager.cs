@@ -1,7 +1,11 @@
 using System;
+using System.Collections;
+using System.IO;
 using ElroLin;
 using EvroRo;
 using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
 
 /// <summary>
 /// The app's shared state: the local databases and their rows, the logged-in user, and the server's
@@ -23,6 +27,11 @@ public class EkInitManager : MonoBehaviour
     /// The user's own rows (ek_users and ek_user_*), the file the cloud backup copies.
     /// </summary>
     public Query UserQuery;
+
+    /// <summary>
+    /// Set once the user has logged in or registered on this run.
+    /// </summary>
+    public bool isLoginOrRegister;
 
     private ek_users user;
     private ek_user_activity userActivity;
@@ -158,6 +167,93 @@ public class EkInitManager : MonoBehaviour
         UserQuery.CloseDB();
         UserQuery = new Query("clouddb.sqlite", string.Empty);
         resetUser();
+    }
+    #endregion
+
+    #region shared
+    public Color GreenColor(float alpha)
+    {
+        Color color = EkLessonExtraConstant.GREEN_COLOR_49;
+        color.a = alpha;
+        return color;
+    }
+
+    /// <summary>
+    /// Records a finished task of the given mission type in ek_user_assignment, once (a daily task
+    /// once a day).
+    /// </summary>
+    public void processAssignment(int missiontype, string date, string assignmentid)
+    {
+        int userid = int.Parse(Register.GetString("userid", "0"));
+        ek_user_assignment[] rows = UserQuery.SELECT<ek_user_assignment>("userid", userid) ?? new ek_user_assignment[0];
+        rows = Array.FindAll(rows, r => r.Assignmentid == int.Parse(assignmentid) && (missiontype != 0 || r.Setdate == date));
+        if (rows.Length > 0) return;
+        ek_user_assignment row = new ek_user_assignment();
+        row.Userid = userid;
+        row.Assignmentid = int.Parse(assignmentid);
+        row.Missiontype = missiontype;
+        row.Status = 1;
+        row.Setdate = date;
+        row.Finishdate = date;
+        row.Clientdate = DateTime.Now.Ticks.ToString();
+        row.Push = 1;
+        ek_system_assignment[] tasks = SystemQuery.SELECT<ek_system_assignment>("assignmentid", row.Assignmentid);
+        if (tasks != null)
+        {
+            row.Title = tasks[0].Title;
+            row.Detail = tasks[0].Detail;
+            row.Rewardtype = tasks[0].Rewardtype;
+            row.Content1 = tasks[0].Content1;
+            row.Content2 = tasks[0].Content2;
+        }
+        UserQuery.INSERT(row);
+    }
+
+    /// <summary>
+    /// Shows a user's face on the target's Image: from its cache file, else from the server,
+    /// which is then cached.
+    /// </summary>
+    public void processUserFace(string photo, GameObject target)
+    {
+        if (string.IsNullOrEmpty(photo)) return;
+        string url = BaseServerDataUrl + "/faces/" + photo;
+        string path = Application.persistentDataPath + "/" + url.GetHashCode();
+        if (File.Exists(path)) setFace(File.ReadAllBytes(path), target);
+        else StartCoroutine(downloadFace(url, path, target));
+    }
+
+    private IEnumerator downloadFace(string url, string path, GameObject target)
+    {
+        UnityWebRequest www = UnityWebRequest.Get(url);
+        yield return www.SendWebRequest();
+        if (www.isError) yield break;
+        File.WriteAllBytes(path, www.downloadHandler.data);
+        setFace(www.downloadHandler.data, target);
+    }
+
+    private void setFace(byte[] bytes, GameObject target)
+    {
+        Texture2D texture = new Texture2D(2, 2);
+        if (!texture.LoadImage(bytes) || target == null) return;
+        Image image = target.GetComponent<Image>();
+        image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+        image.enabled = true;
+    }
+
+    /// <summary>
+    /// The banner ad: no ad service runs here, so nothing is shown and it takes no height.
+    /// </summary>
+    public void showGoogleBanner()
+    {
+    }
+
+    public void hiddenGoogleBanner()
+    {
+    }
+
+    public float getAdHeight()
+    {
+        return 0f;
     }
     #endregion
 
