@@ -13,6 +13,7 @@ public static class Program
         SceneManager.Register("LogoScene", typeof(EkLogoController));
         SceneManager.Register("LaunchScene", typeof(EkLaunchController));
         SceneManager.Register(ElroLin.SceneManager.DialogScene, typeof(EkDialogBox1));
+        SceneManager.Register("FriendScene", typeof(EkFriendListDataSourceMgr), typeof(EkFriendMessageDataSourceMgr), typeof(EkFriendGroupUserListDataSourceMgr), typeof(EkFriendMessageScrollView), typeof(EkFriendMessageBox), typeof(EkFriendDetailBox), typeof(EkFriendGroupUserDetailBox), typeof(EkFriendMarkBox), typeof(EkFriendGroupBox), typeof(EkFriendGroupNameBox), typeof(EkFriendGroupRegionBox), typeof(EkFriendGroupInfoBox), typeof(EkFriendGroupPhotoBox), typeof(EkFriendGroupUserListBox));
     }
 
     /// <summary>The server stand-in, on the port of the EK_SERVER_URL setting.</summary>

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ElroLin;
 using EvroRo;
-using FileHelper;
-using SimpleJSON;
 using System;
 using System.Xml.Serialization;
 using UnityEngine.Networking;

@@ -35,7 +35,7 @@ public class EkFriendGroupBox : MonoBehaviour {
     /// Read by resetGroup to choose the layout. Set it and userchannel before calling
     /// showFriendGroupBox.
     /// </summary>
-    public GroupType grouptype = GroupType.ADD;
+    public GroupType grouptype = GroupType.NEW;
 
     public ek_user_channels userchannel;
     public ek_system_channels systemchannel;
@@ -138,7 +138,7 @@ public class EkFriendGroupBox : MonoBehaviour {
 
     /// <summary>
     /// Hides every optional box first, then shows only the boxes for the current mode, so switching
-    /// modes keeps nothing from the previous one. Panel height by case: ADD and EDIT 1235 + 150 =
+    /// modes keeps nothing from the previous one. Panel height by case: NEW and EDIT 1235 + 150 =
     /// 1385, owner DETAIL 1165 + 150 = 1315, member DETAIL 1165 - 290 + 150 = 1025.
     /// </summary>
     void resetGroup()
@@ -156,11 +156,11 @@ public class EkFriendGroupBox : MonoBehaviour {
         groupDetailBoxItem.bannerbox.SetActive(false);
         groupDetailBoxItem.addbox.SetActive(false);
 
-        // The introduction is editable only in ADD and EDIT. Those branches turn the button back
+        // The introduction is editable only in NEW and EDIT. Those branches turn the button back
         // on.
         groupDetailBoxItem.infoButton.enabled = false;
 
-        if (grouptype == GroupType.ADD)//添加
+        if (grouptype == GroupType.NEW)//添加
         {
             groupTitle.text = "新建";
 
@@ -568,7 +568,7 @@ public class EkFriendGroupBox : MonoBehaviour {
         Debug.Log("OnValueChangedVerify:" + isverify);
 
         // Sends a request only when the value differs from the stored one. With no stored channel,
-        // as in ADD, the value is only kept for the create request.
+        // as in NEW, the value is only kept for the create request.
         if (systemchannel != null)
         {
             if (systemchannel.Isverify != isverify)
@@ -630,9 +630,9 @@ public class EkFriendGroupBox : MonoBehaviour {
                 httpUrl.Add("updatesystemchannel");
 
                 Dictionary<string, string> fieldspos = new Dictionary<string, string>();
-                // Sends the system channel's Id. The local lookup in showFriendGroupBox matches on
-                // systemid instead.
-                fieldspos.Add("channelid", systemchannel.Id.ToString());
+                // Sends the channel's server id, Systemid, the key the local lookup in
+                // showFriendGroupBox matches on.
+                fieldspos.Add("channelid", systemchannel.Systemid.ToString());
                 fieldspos.Add("rowname", rowname);
                 fieldspos.Add("value", value.ToString());
          

@@ -696,7 +696,7 @@ public class EkFriendMessageBox : MonoBehaviour
                   + userlevel + "|" + uservip + "|"
                   + userjob + "|" + userphoto;
 
-            var globalPacket = new ChatMessagePacket() { Head = head, Type = ChannelChatType, Receiver = string.Empty, Message = text };
+            var globalPacket = new ChatMessagePacket() { Head = head, Type = ChannelChatType, MessageType = TextMessageType, Receiver = string.Empty, Message = text };
             HandleLocalMessage(globalPacket);
 
         }
@@ -708,7 +708,7 @@ public class EkFriendMessageBox : MonoBehaviour
                   + userlevel + "|" + uservip + "|"
                   + userjob + "|" + userphoto;
 
-            var globalPacket = new ChatMessagePacket() { Head = head, Type = ChannelChatType, Receiver = string.Empty, Message = text };
+            var globalPacket = new ChatMessagePacket() { Head = head, Type = ChannelChatType, MessageType = TextMessageType, Receiver = string.Empty, Message = text };
             HandleLocalMessage(globalPacket);
         }
         else if (UserChannel.Ctype == 2)
@@ -720,7 +720,7 @@ public class EkFriendMessageBox : MonoBehaviour
                   + userlevel + "|" + uservip + "|"
                   + userjob + "|" + userphoto;
 
-            var globalPacket = new ChatMessagePacket() { Head = head, Type = ChannelChatType, Receiver = string.Empty, Message = text };
+            var globalPacket = new ChatMessagePacket() { Head = head, Type = ChannelChatType, MessageType = TextMessageType, Receiver = string.Empty, Message = text };
             HandleLocalMessage(globalPacket);
         }
         else
@@ -731,7 +731,7 @@ public class EkFriendMessageBox : MonoBehaviour
                   + userlevel + "|" + uservip + "|"
                   + userjob + "|" + userphoto;
 
-            var globalPacket = new ChatMessagePacket() { Head = head, Type = ChannelChatType, Receiver = string.Empty, Message = text };
+            var globalPacket = new ChatMessagePacket() { Head = head, Type = ChannelChatType, MessageType = TextMessageType, Receiver = string.Empty, Message = text };
             HandleLocalMessage(globalPacket);
         }
 

@@ -257,6 +257,37 @@ public class EkInitManager : MonoBehaviour
     }
     #endregion
 
+    #region chat
+    /// <summary>
+    /// The members of each group chat, under its channel id, as chat/getgroupchannellist gave them.
+    /// </summary>
+    public System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<ek_users>> mGroupChannelUserDic =
+        new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<ek_users>>();
+
+    /// <summary>
+    /// Joins the channel on the chat server, named by its id, and makes it the channel the chat box
+    /// sends to.
+    /// </summary>
+    public void joinNewChannel(ek_user_channels channel)
+    {
+        string name = channel.Channelid.ToString();
+        EKMasterServer.Msf.Client.Chat.SetDefaultChannel(name, (bool ok, string error) => {
+            if (!ok) Debug.Log("join channel " + name + ": " + error);
+        });
+    }
+
+    /// <summary>
+    /// Leaves the channel on the chat server, so its messages no longer arrive.
+    /// </summary>
+    public void leaveChannel(ek_user_channels channel)
+    {
+        string name = channel.Channelid.ToString();
+        EKMasterServer.Msf.Client.Chat.LeaveChannel(name, (bool ok, string error) => {
+            if (!ok) Debug.Log("leave channel " + name + ": " + error);
+        });
+    }
+    #endregion
+
     #region tables
 
     public EvroRo.ek_app_update[] selectData_ek_app_update(string condition)
