@@ -13,6 +13,7 @@ public static class Program
         SceneManager.Register("LogoScene", typeof(EkLogoController));
         SceneManager.Register("LaunchScene", typeof(EkLaunchController));
         SceneManager.Register(ElroLin.SceneManager.DialogScene, typeof(EkDialogBox1));
+        SceneManager.Register("PersonScene", typeof(EkPersonSceneController), typeof(EkPersonMain), typeof(EkPersonUserName), typeof(EkPersonGender), typeof(EkPersonFace), typeof(EkPersonInfo), typeof(EkPersonJob), typeof(EkPersonRegion), typeof(EkPersonBirthday), typeof(EkPersonSchool), typeof(EkPersonStudyDate));
     }
 
     /// <summary>The server stand-in, on the port of the EK_SERVER_URL setting.</summary>

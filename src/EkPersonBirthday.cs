@@ -100,7 +100,7 @@ public class EkPersonBirthday : MonoBehaviour {
                     Dictionary<string, string> TempDatas = new Dictionary<string, string>();
                     // A missing stored userid is sent as "0".
                     TempDatas.Add("userid", ElroLin.Register.GetString("userid", "0"));
-                    TempDatas.Add("rowname", "job");
+                    TempDatas.Add("rowname", "birthday");
                     TempDatas.Add("value", textField.text);
                     Dictionary<string, string> TempHeaders = new Dictionary<string, string>();
                     TempHeaders.Add("Content-Type", "application/json");
@@ -134,10 +134,6 @@ public class EkPersonBirthday : MonoBehaviour {
                             // bool.Parse throws on anything else.
                             if (bool.Parse(TempIDic["success"].ToString()))
                             {
-                                if (TempIDic["datavalue"] != null)
-                                {
-                                    ElroLin.Register.SetString("userjob", TempIDic["datavalue"].ToString());
-                                }
                                 if (TempIDic["udata"] != null)
                                 {
                                     // Single quotes are doubled so the randomid stays inside the

@@ -193,7 +193,7 @@ public class EkPersonFace : MonoBehaviour {
 					// shows either way.
 					if (TempIDic["datavalue"] != null)
 					{
-						string aPath = EkInitManager.Instance.BaseServerDataUrl + "/faces/" + ElroLin.Register.GetString("userphoto", "0");
+						string aPath = EkInitManager.Instance.BaseServerDataUrl + "/faces/" + filename;
 						// The cache file is named by the string hash of the face URL. For example,
 						// a hash of 987654321 gives persistentDataPath/987654321.
 						string ImgFilePath = Application.persistentDataPath + "/" + aPath.GetHashCode();

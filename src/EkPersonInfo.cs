@@ -134,9 +134,6 @@ public class EkPersonInfo : MonoBehaviour
                             // case-insensitive. Anything else throws here.
                             if (bool.Parse(jsonNode["success"].ToString()))
                             {
-                                if (jsonNode["datavalue"] != null)
-                                    Register.SetString("userjob", jsonNode["datavalue"].ToString());
-
                                 // When the server returns udata, the local row for the saved
                                 // randomid is swapped for the server's copy. The cached User is
                                 // then cleared so the old in-memory copy is not used again.

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// This editor caches its own user row from the database instead of reading the loaded User. It
-/// posts the text under rowname "job".
+/// posts the text under rowname "region".
 /// </summary>
 public class EkPersonRegion : MonoBehaviour
 {
@@ -70,7 +70,7 @@ public class EkPersonRegion : MonoBehaviour
     {
         // The row is read once in Awake. Later successful saves from this panel do not refresh
         // user.
-        if (user != null) textField.text = user.Job;
+        if (user != null) textField.text = user.Region;
         regionBox.SetActive(true);
     }
 
@@ -81,8 +81,8 @@ public class EkPersonRegion : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(textField.text))
         {
-            // Empty input shows a fading message. Text equal to user.Job sends nothing.
-            if (textField.text.CompareTo(user.Job) != 0)
+            // Empty input shows a fading message. Text equal to user.Region sends nothing.
+            if (textField.text.CompareTo(user.Region) != 0)
             {
                 var job = new LoadingJobData(string.Empty);
                 job.PutExtra("message", "请稍等...");
@@ -94,7 +94,7 @@ public class EkPersonRegion : MonoBehaviour
                     url.Add("updateuser");
                     var data = new Dictionary<string, string>();
                     data.Add("userid", Register.GetString("userid", "0"));
-                    data.Add("rowname", "job");
+                    data.Add("rowname", "region");
                     data.Add("value", textField.text);
 
                     var headers = new Dictionary<string, string>();
@@ -129,8 +129,6 @@ public class EkPersonRegion : MonoBehaviour
                             // "success" must parse as a boolean, or this throws.
                             if (bool.Parse(jsonNode["success"].ToString()))
                             {
-                                if (jsonNode["datavalue"] != null)
-                                    Register.SetString("userjob", jsonNode["datavalue"].ToString());
                                 // The local row for the saved randomid is replaced with the
                                 // server's udata, and the cached User is cleared.
                                 if (jsonNode["udata"] != null)
@@ -176,7 +174,7 @@ public class EkPersonRegion : MonoBehaviour
         {
             var jobData = new LoadingJobData(string.Empty);
             jobData.dialogType = DialogType.FadeInOrOut;
-            jobData.PutExtra("message", "职业不能为空！");
+            jobData.PutExtra("message", "区域不能为空！");
             SceneManager.Instance.LoadingJob(jobData);
         }
     }
@@ -244,7 +242,7 @@ public class EkPersonRegion : MonoBehaviour
         {
             if (!clear.activeSelf) clear.SetActive(true);
             // Once Done is enabled, only an empty field disables it again.
-            if (textField.text.CompareTo(user.Username) != 0)
+            if (textField.text.CompareTo(user.Region) != 0)
             {
                 if (doneButton.enabled) return;
                 doneButton.enabled = true;

@@ -126,8 +126,8 @@ public class EkPersonStudyDate : MonoBehaviour
 
                     Dictionary<string, string> formData = new Dictionary<string, string>();
                     formData.Add("userid",Register.GetString("userid", "0"));
-                    // The server picks the column to update from rowname; this popup sends "job".
-                    formData.Add("rowname", "job");
+                    // The server picks the column to update from rowname.
+                    formData.Add("rowname", "startlearndate");
                     // Read when the callback runs, not when Done was pressed.
                     formData.Add("value", textField.text);
 
@@ -169,12 +169,6 @@ public class EkPersonStudyDate : MonoBehaviour
                                 // value throws.
                                 if (bool.Parse(wwwDic["success"].ToString()))
                                 {
-                                    if (wwwDic["datavalue"] != null)
-                                    {
-                                        // The server's datavalue is kept in Register under
-                                        // userjob, independent of the udata branch below.
-                                        Register.SetString("userjob", wwwDic["datavalue"].ToString());
-                                    }
                                     if (wwwDic["udata"] != null)
                                     {
                                         // Quotes are doubled because the id is pasted into SQL,

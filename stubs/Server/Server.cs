@@ -105,7 +105,7 @@ namespace StubServer
             return d;
         }
 
-        // multipart/form-data: field `file` (its filename is the saved name), optional text field `folder`.
+        // multipart/form-data: field `file` (its filename is the saved name), optional text field `folder`; names quoted or not.
         static bool Upload(HttpListenerRequest req, string kind)
         {
             var ms = new MemoryStream();
@@ -121,9 +121,9 @@ namespace StubServer
                 string head = Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(part.Substring(0, h)));
                 string content = part.Substring(h + 4);
                 if (content.EndsWith("\r\n")) content = content.Substring(0, content.Length - 2);
-                var fn = Regex.Match(head, "filename=\"([^\"]*)\"");
+                var fn = Regex.Match(head, "filename=\"?([^\";\r\n]*)");
                 if (fn.Success) { name = fn.Groups[1].Value; data = Encoding.Latin1.GetBytes(content); }
-                else if (head.Contains("name=\"folder\"") && content != "")
+                else if (Regex.IsMatch(head, "\\bname=\"?folder\"?(;|\r|$)") && content != "")
                     folder = Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(content));
             }
             if (string.IsNullOrEmpty(name) || data == null) return false;
