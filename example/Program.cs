@@ -13,6 +13,7 @@ public static class Program
         SceneManager.Register("LogoScene", typeof(EkLogoController));
         SceneManager.Register("LaunchScene", typeof(EkLaunchController));
         SceneManager.Register(ElroLin.SceneManager.DialogScene, typeof(EkDialogBox1));
+        SceneManager.Register("LoginScene", typeof(EkLoginAndRegisterController), typeof(EkRegister), typeof(EkLogin), typeof(EkForgetPassword), typeof(EkUserServiceBox));
     }
 
     /// <summary>The server stand-in, on the port of the EK_SERVER_URL setting.</summary>

@@ -7,6 +7,7 @@ public class EkDialogManager
 {
     private static EkDialogManager instance;
     private SSceneController loadingBox;
+    private bool showing;
 
     public static EkDialogManager Instance
     {
@@ -21,11 +22,18 @@ public class EkDialogManager
     {
         LoadingJobData job = new LoadingJobData(string.Empty);
         job.PutExtra("message", message);
-        SceneManager.Instance.LoadingJob(job, (SSceneController ctrl) => { loadingBox = ctrl; });
+        showing = true;
+        SceneManager.Instance.LoadingJob(job, (SSceneController ctrl) =>
+        {
+            // Hidden before it came up: close it at once.
+            if (showing) loadingBox = ctrl;
+            else ctrl.OnClickClose();
+        });
     }
 
     public void hiddenLoadingBox()
     {
+        showing = false;
         if (loadingBox != null) loadingBox.OnClickClose();
         loadingBox = null;
     }

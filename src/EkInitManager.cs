@@ -257,6 +257,87 @@ public class EkInitManager : MonoBehaviour
     }
     #endregion
 
+    #region accounts
+    /// <summary>
+    /// Minutes an SMS code stays valid; also how long the send limit holds after the last code.
+    /// </summary>
+    public const int CodeMinutes = 10;
+
+    /// <summary>
+    /// The phone or e-mail last typed on the login, register or forgotten-password box.
+    /// </summary>
+    public string LoginPhone;
+
+    /// <summary>
+    /// Stores an SMS code the server sent for the phone.
+    /// </summary>
+    public void inseartData_ek_user_code(string phone, string code)
+    {
+        ek_user_code row = new ek_user_code();
+        row.Userid = int.Parse(Register.GetString("userid", "0"));
+        row.Phone = phone;
+        row.Code = code;
+        row.Date = DateTime.Now.Ticks.ToString();
+        row.Simpledate = EkLessonExtraConstant.formatDate2();
+        UserQuery.INSERT(row);
+    }
+
+    /// <summary>
+    /// Marks the rows of a code with the user it served and whether it was used.
+    /// </summary>
+    public void updateData_ek_user_code(string code, string userid, int used)
+    {
+        ek_user_code[] rows = UserQuery.SELECT<ek_user_code>("code", code) ?? new ek_user_code[0];
+        foreach (ek_user_code row in rows)
+        {
+            row.Userid = int.Parse(userid);
+            row.Used = used;
+            UserQuery.UPDATE(row, "id", row.Id);
+        }
+    }
+
+    /// <summary>
+    /// How many codes are stored for the phone.
+    /// </summary>
+    public int codeCount(string phone)
+    {
+        ek_user_code[] rows = UserQuery.SELECT<ek_user_code>("phone", phone);
+        return rows == null ? 0 : rows.Length;
+    }
+
+    public bool containCode(string phone, string code)
+    {
+        ek_user_code[] rows = UserQuery.SELECT<ek_user_code>("phone", phone) ?? new ek_user_code[0];
+        return Array.Exists(rows, r => r.Code == code);
+    }
+
+    /// <summary>
+    /// True when the code (an empty one: the newest code of all) was sent more than CodeMinutes ago,
+    /// or no such code is stored.
+    /// </summary>
+    public bool codeOvertime(string code)
+    {
+        ek_user_code[] rows = string.IsNullOrEmpty(code) ? UserQuery.SELECT<ek_user_code>("ORDER BY id")
+            : UserQuery.SELECT<ek_user_code>("code", code);
+        return rows == null || isOvertime(rows[rows.Length - 1]);
+    }
+
+    /// <summary>
+    /// Deletes the codes sent more than CodeMinutes ago.
+    /// </summary>
+    public void resetOvertimeCode()
+    {
+        ek_user_code[] rows = UserQuery.SELECT<ek_user_code>(string.Empty) ?? new ek_user_code[0];
+        foreach (ek_user_code row in Array.FindAll(rows, isOvertime))
+            UserQuery.DELETE<ek_user_code>("id", row.Id);
+    }
+
+    private bool isOvertime(ek_user_code row)
+    {
+        return DateTime.Now - new DateTime(long.Parse(row.Date)) > TimeSpan.FromMinutes(CodeMinutes);
+    }
+    #endregion
+
     #region tables
 
     public EvroRo.ek_app_update[] selectData_ek_app_update(string condition)

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using ElroLin;
 
 public class EkLogin : MonoBehaviour
 {

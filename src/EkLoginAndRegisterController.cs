@@ -1,10 +1,5 @@
 using UnityEngine;
-using FenneRia.Common;
-using FenneRia.WebService;
-using Assets.Project.Scripts.Database;
-using SQLite4Unity3d;
 using ElroLin;
-using ElroLin.UGUI;
 using EvroRo;
 
 public class EkLoginAndRegisterController : EkSceneController {

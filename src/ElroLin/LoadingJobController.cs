@@ -30,7 +30,8 @@ namespace ElroLin
         }
 
         /// <summary>
-        /// A dialog only shows; any other job shows its wait popup and goes on once it is up.
+        /// A dialog only shows; any other job shows its wait popup and goes on once it is up (a wait
+        /// popup that opens nothing is handed to active).
         /// </summary>
         public void Run()
         {
@@ -46,6 +47,7 @@ namespace ElroLin
                 List<object> objs = load(data.assetBundles);
                 if (data.finishedDelegate != null) data.finishedDelegate(objs, this);
                 else if (!string.IsNullOrEmpty(nextSceneName)) open(objs);
+                else if (active != null) active(ctrl);
             }, deactive);
         }
 

@@ -33,9 +33,10 @@ namespace StubServer
 
         static Row User(Fields d) => St.Find("ek_users", "id", d.N("userid"));
 
+        // randomid is all digits: the scripts put it unquoted into their SQL.
         static Row NewUser(string regdate)
         {
-            var u = St.Add("ek_users", Store.New("ek_users", "randomid", "10" + Guid.NewGuid().ToString("N").Substring(0, 8),
+            var u = St.Add("ek_users", Store.New("ek_users", "randomid", "10" + random.Next(10000000, 100000000),
                 "isguest", 1, "regclientdate", regdate, "regserverdate", Ticks));
             Activity(u);
             return u;
