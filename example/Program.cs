@@ -15,6 +15,7 @@ public static class Program
         SceneManager.Register(ElroLin.SceneManager.DialogScene, typeof(EkDialogBox1));
         SceneManager.Register("FriendScene", typeof(EkFriendListDataSourceMgr), typeof(EkFriendMessageDataSourceMgr), typeof(EkFriendGroupUserListDataSourceMgr), typeof(EkFriendMessageScrollView), typeof(EkFriendMessageBox), typeof(EkFriendDetailBox), typeof(EkFriendGroupUserDetailBox), typeof(EkFriendMarkBox), typeof(EkFriendGroupBox), typeof(EkFriendGroupNameBox), typeof(EkFriendGroupRegionBox), typeof(EkFriendGroupInfoBox), typeof(EkFriendGroupPhotoBox), typeof(EkFriendGroupUserListBox));
         SceneManager.Register("PersonScene", typeof(EkPersonSceneController), typeof(EkPersonMain), typeof(EkPersonUserName), typeof(EkPersonGender), typeof(EkPersonFace), typeof(EkPersonInfo), typeof(EkPersonJob), typeof(EkPersonRegion), typeof(EkPersonBirthday), typeof(EkPersonSchool), typeof(EkPersonStudyDate));
+        SceneManager.Register("LoginScene", typeof(EkLoginAndRegisterController), typeof(EkRegister), typeof(EkLogin), typeof(EkForgetPassword), typeof(EkUserServiceBox));
     }
 
     /// <summary>The server stand-in, on the port of the EK_SERVER_URL setting.</summary>
