@@ -13,6 +13,8 @@ public static class Program
         SceneManager.Register("LogoScene", typeof(EkLogoController));
         SceneManager.Register("LaunchScene", typeof(EkLaunchController));
         SceneManager.Register(ElroLin.SceneManager.DialogScene, typeof(EkDialogBox1));
+        SceneManager.Register("WordScene", typeof(EkWordSceneController), typeof(EkEnglishWordDataSourceMgr));
+        SceneManager.Register("FeedbackScene", typeof(EkFeedbackSceneController));
     }
 
     /// <summary>The server stand-in, on the port of the EK_SERVER_URL setting.</summary>

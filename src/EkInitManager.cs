@@ -257,6 +257,26 @@ public class EkInitManager : MonoBehaviour
     }
     #endregion
 
+    #region word
+    /// <summary>
+    /// Turns on the word scene's per-event logs (drags, collisions).
+    /// </summary>
+    public static bool LOG_LOCK = false;
+
+    /// <summary>
+    /// Shows a word's picture on the target's Image when the lesson's bundle lacks it: from its cache
+    /// file, else from the server's word pictures, which is then cached.
+    /// </summary>
+    public void processEnglishWordPicture(string photo, GameObject target)
+    {
+        if (string.IsNullOrEmpty(photo)) return;
+        string url = BaseServerDataUrl + "/allenwordpicture/" + photo;
+        string path = Application.persistentDataPath + "/" + url.GetHashCode();
+        if (File.Exists(path)) setFace(File.ReadAllBytes(path), target);
+        else StartCoroutine(downloadFace(url, path, target));
+    }
+    #endregion
+
     #region tables
 
     public EvroRo.ek_app_update[] selectData_ek_app_update(string condition)

@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using EvroRo;
-using EkEasyDownloader;
-using EKClient;
 using ElroLin;
 using CydeLin;
 

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using ElroLin;
-using GameEngine.GameUI;
-using GameEngine.GameUI.Control;
 using CydeLin;
 
 /// <summary>

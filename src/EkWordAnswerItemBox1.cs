@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ElroLin;
 using UnityEngine;
 using UnityEngine.UI;
 

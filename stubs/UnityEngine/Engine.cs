@@ -291,9 +291,23 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
         public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
+        /// <summary>The world box around the shape: its size scaled, centred on the object plus offset.</summary>
+        public Bounds bounds { get { return new Bounds(transform.position + (Vector3)offset, Vector3.Scale(Size, transform.lossyScale)); } }
+        internal virtual Vector2 Size { get { return Vector2.zero; } }
     }
 
-    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+    public struct Bounds
+    {
+        public Vector3 center, size;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 extents { get { return size * 0.5f; } }
+        public Vector3 min { get { return center - extents; } }
+        public Vector3 max { get { return center + extents; } }
+        public bool Contains(Vector3 p) { return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z; }
+    }
+
+    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; internal override Vector2 Size { get { return size; } } }
+    public class CapsuleCollider2D : Collider2D { public Vector2 size = Vector2.one; internal override Vector2 Size { get { return size; } } }
     public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
 
     public class Collision2D

@@ -106,7 +106,8 @@ namespace UnityEngine
 
         /// <summary>
         /// The blank placeholder for scene content: each null serialized reference field of a component
-        /// or game object type gets a new child named after the field, never the same type twice on one path.
+        /// or game object type gets a new child named after the field, never the same type twice on one path;
+        /// a null serialized list or array gets an empty one.
         /// </summary>
         static void FillPlaceholders(Component c)
         {
@@ -121,6 +122,11 @@ namespace UnityEngine
                         if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
                         if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector))) continue;
                         Type ft = f.FieldType;
+                        if (f.GetValue(c) == null && (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+                        {
+                            f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+                            continue;
+                        }
                         bool isGo = ft == typeof(GameObject);
                         if (!isGo && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.ContainsGenericParameters)) continue;
                         if (f.GetValue(c) != null || fillPath.Contains(ft)) continue;

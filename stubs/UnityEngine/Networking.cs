@@ -11,6 +11,8 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
+    public enum AudioType { UNKNOWN, MPEG, WAV, OGGVORBIS }
+
     public class WWWForm
     {
         internal readonly List<(string name, string value, byte[] data, string file, string mime)> fields = new List<(string, string, byte[], string, string)>();
@@ -213,5 +215,19 @@ namespace UnityEngine.Networking
     public static class UnityWebRequestAssetBundle
     {
         public static UnityWebRequest GetAssetBundle(string uri, uint crc = 0) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null); }
+    }
+
+    /// <summary>Sound is not decoded: the clip is a blank one named after the file.</summary>
+    public class DownloadHandlerAudioClip : DownloadHandler
+    {
+        readonly string uri;
+        public DownloadHandlerAudioClip(string uri, AudioType audioType) { this.uri = uri; }
+        public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileNameWithoutExtension(new Uri(uri).LocalPath) }; } }
+        public static AudioClip GetContent(UnityWebRequest www) { return ((DownloadHandlerAudioClip)www.downloadHandler).audioClip; }
+    }
+
+    public static class UnityWebRequestMultimedia
+    {
+        public static UnityWebRequest GetAudioClip(string uri, AudioType audioType) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAudioClip(uri, audioType), null); }
     }
 }

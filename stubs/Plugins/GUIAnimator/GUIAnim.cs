@@ -14,6 +14,12 @@ public class GUIAnimSystem : MonoBehaviour
     public static GUIAnimSystem Instance { get { if (instance == null) instance = new GameObject("GUIAnimSystem").AddComponent<GUIAnimSystem>(); return instance; } }
     public float m_GUISpeed = 1f;
     public bool m_AutoAnimation = true;
+
+    /// <summary>Moves in the transform's animated elements, and those of its children when recursive.</summary>
+    public void MoveIn(Transform trans, bool isRecursive)
+    {
+        foreach (GUIAnim a in isRecursive ? trans.GetComponentsInChildren<GUIAnim>(true) : trans.GetComponents<GUIAnim>()) a.MoveIn();
+    }
 }
 
 public class GUIAnim : MonoBehaviour

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using ElroLin;
+using UnityEngine.UI;
+
+/// <summary>
+/// FeedbackScene's controller, a popup. Opened with "type" "time" when the day's study time is
+/// over: the FinishDelegates in "timedelegate" run once it is closed.
+/// </summary>
+public class EkFeedbackSceneController : EkSceneController
+{
+    public delegate void FinishDelegate();
+
+    public Button closeButton;
+    private List<object> delegateList;
+
+    public override void OnSet(object data)
+    {
+        base.OnSet(data);
+        Dictionary<string, object> dic = Util.GetListObject<Dictionary<string, object>>(data as List<object>);
+        object delegates;
+        if (dic != null && dic.TryGetValue("timedelegate", out delegates)) delegateList = delegates as List<object>;
+        closeButton.onClick.AddListener(closeButtonClick);
+    }
+
+    public void closeButtonClick()
+    {
+        OnClickClose();
+        if (delegateList == null) return;
+        foreach (object finish in delegateList) ((FinishDelegate)finish)();
+    }
+}
