@@ -16,6 +16,8 @@ public static class Program
         SceneManager.Register("FriendScene", typeof(EkFriendListDataSourceMgr), typeof(EkFriendMessageDataSourceMgr), typeof(EkFriendGroupUserListDataSourceMgr), typeof(EkFriendMessageScrollView), typeof(EkFriendMessageBox), typeof(EkFriendDetailBox), typeof(EkFriendGroupUserDetailBox), typeof(EkFriendMarkBox), typeof(EkFriendGroupBox), typeof(EkFriendGroupNameBox), typeof(EkFriendGroupRegionBox), typeof(EkFriendGroupInfoBox), typeof(EkFriendGroupPhotoBox), typeof(EkFriendGroupUserListBox));
         SceneManager.Register("PersonScene", typeof(EkPersonSceneController), typeof(EkPersonMain), typeof(EkPersonUserName), typeof(EkPersonGender), typeof(EkPersonFace), typeof(EkPersonInfo), typeof(EkPersonJob), typeof(EkPersonRegion), typeof(EkPersonBirthday), typeof(EkPersonSchool), typeof(EkPersonStudyDate));
         SceneManager.Register("LoginScene", typeof(EkLoginAndRegisterController), typeof(EkRegister), typeof(EkLogin), typeof(EkForgetPassword), typeof(EkUserServiceBox));
+        SceneManager.Register("WordScene", typeof(EkWordSceneController), typeof(EkEnglishWordDataSourceMgr));
+        SceneManager.Register("FeedbackScene", typeof(EkFeedbackSceneController));
     }
 
     /// <summary>The server stand-in, on the port of the EK_SERVER_URL setting.</summary>
