@@ -11,7 +11,8 @@ public static class Program
     public static void RegisterScenes()
     {
         SceneManager.Register("LogoScene", typeof(EkLogoController));
-        SceneManager.Register("LaunchScene", typeof(EkLaunchController));
+        SceneManager.Register("LaunchScene", typeof(EkLaunchController), typeof(bsavefilezip));
+        SceneManager.Register("MainScene", typeof(EkHomeSceneController), typeof(EkMask), typeof(EkHomeTopBox), typeof(EkHomeScrollText), typeof(EkHomeToolBox), typeof(EkHomeDataSourceMgr1), typeof(EkHomeScrollView1), typeof(EkHomePersonDataSourceMgr), typeof(EkHomePersonScrollView), typeof(EkAssignmentDataSourceMgr), typeof(EkAssignmentScrollView), typeof(EkBagDataSourceMgr), typeof(EkBagScrollView));
         SceneManager.Register(ElroLin.SceneManager.DialogScene, typeof(EkDialogBox1));
     }
 

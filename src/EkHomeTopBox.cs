@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using ElroLin;
 
 /// <summary>
 /// 1、程序的头部信息显示组件.

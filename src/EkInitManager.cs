@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using ElroLin;
 using EvroRo;
@@ -254,6 +255,151 @@ public class EkInitManager : MonoBehaviour
     public float getAdHeight()
     {
         return 0f;
+    }
+    #endregion
+
+    #region home
+    /// <summary>
+    /// The store rows of single lessons on sale, by lesson id; EkHomeSceneController.processStore fills it.
+    /// </summary>
+    public Dictionary<string, ek_system_store> BookStoreDictionary = new Dictionary<string, ek_system_store>();
+
+    /// <summary>
+    /// The broadcast ticker's queue: EkHomeScrollText shows and removes the first message.
+    /// </summary>
+    public List<string> mScrollList = new List<string>();
+
+    /// <summary>
+    /// Set when this run made the device's user, so the home screen welcomes it.
+    /// </summary>
+    public bool isNewUser;
+
+    /// <summary>
+    /// The dialog ad's sprite, once loaded.
+    /// </summary>
+    public object loadingadsprite;
+
+    /// <summary>
+    /// The stored user's lessons, as getUserStudyLesssons last read them.
+    /// </summary>
+    public ek_user_lesson[] userStudyLessons;
+
+    /// <summary>
+    /// The running app's version number.
+    /// </summary>
+    public string AppVersion { get { return "1"; } }
+
+    /// <summary>
+    /// Queues a message on the broadcast ticker.
+    /// </summary>
+    public void processGlobalMessage(string msg)
+    {
+        mScrollList.Add(msg);
+    }
+
+    /// <summary>
+    /// Reads the stored user's lessons again, for the home list.
+    /// </summary>
+    public void getUserStudyLesssons()
+    {
+        userStudyLessons = UserQuery.SELECT<ek_user_lesson>("userid", int.Parse(Register.GetString("userid", "0")));
+    }
+
+    /// <summary>
+    /// Records that the data of this app version is in place.
+    /// </summary>
+    public void updateAPP(string version)
+    {
+        Register.SetString("oldversion", version);
+    }
+
+    /// <summary>
+    /// Unpacks the zip file into the folder at once; every type of archive unpacks the same way.
+    /// </summary>
+    public void unzipFile(string zip, string path, int type, string zipname)
+    {
+        Debug.Log("unzipFile:" + zipname);
+        EkFileSaveAndZip.Unzip(zip, path, null);
+    }
+
+    private static readonly System.Reflection.MethodInfo selectByKey = typeof(Query).GetMethod("SELECT", new Type[] { typeof(string), typeof(object) });
+
+    /// <summary>
+    /// Sends the stored user's rows marked push = 1 of the "|"-separated tables to the server
+    /// (app/pushdata), each table's rows as JSON under its name; once the server took them they are
+    /// marked pushed. finished gets whether it took them.
+    /// </summary>
+    public void processUpdateData(string tables, Action<bool> finished)
+    {
+        string userid = Register.GetString("userid", "0");
+        HttpData data = new HttpData(Http.CreateURL(new List<string> { BaseServerUrl, "app", "pushdata" }));
+        data.headers.Add("Content-Type", "application/json");
+        data.datas.Add("userid", userid);
+        data.datas.Add("tables", tables);
+        List<KeyValuePair<string, object>> marks = new List<KeyValuePair<string, object>>();
+        foreach (string table in tables.Split('|'))
+        {
+            Type model = typeof(ek_users).Assembly.GetType("EvroRo." + table);
+            List<object> rows = new List<object>();
+            Array found = (Array)selectByKey.MakeGenericMethod(model).Invoke(UserQuery, new object[] { "push", 1 });
+            foreach (object row in found ?? new object[0])
+            {
+                if (ModelFields.Find(model, "userid").GetValue(row).ToString() != userid) continue;
+                rows.Add(row);
+                marks.Add(new KeyValuePair<string, object>(table, ModelFields.Find(model, "id").GetValue(row)));
+            }
+            data.datas.Add(table, JsonUtil.ToJson(rows));
+        }
+        data.finishedDelegate = (UnityWebRequest www) =>
+        {
+            bool success = www != null && !www.isError && bool.Parse(JsonUtil.FromJson(www.downloadHandler.text)["success"].ToString());
+            if (success)
+            {
+                foreach (KeyValuePair<string, object> mark in marks)
+                {
+                    UserQuery.ExecuteNonQuery("UPDATE \"" + mark.Key + "\" SET push = 0 WHERE id = $p0", mark.Value);
+                }
+            }
+            if (finished != null) finished(success);
+        };
+        HttpManager.Instance.Post(data);
+    }
+
+    private static readonly int[] SUBSCRIBE_TYPES = new int[] { 41, 42, 43, 44, 51, 52, 53, 54, 61, 62, 63, 64 };
+
+    /// <summary>
+    /// The stored user's subscriptions (the store's types 41-64) that have not ended yet.
+    /// </summary>
+    private List<ek_user_purchase> runningSubscriptions()
+    {
+        List<ek_user_purchase> running = new List<ek_user_purchase>();
+        ek_user_purchase[] purchases = UserQuery.SELECT<ek_user_purchase>("userid", int.Parse(Register.GetString("userid", "0")));
+        foreach (ek_user_purchase purchase in purchases ?? new ek_user_purchase[0])
+        {
+            long end;
+            if (Array.IndexOf(SUBSCRIBE_TYPES, purchase.Type) >= 0 && long.TryParse(purchase.Enddate, out end) && end > DateTime.Now.Ticks)
+            {
+                running.Add(purchase);
+            }
+        }
+        return running;
+    }
+
+    /// <summary>
+    /// False while a running subscription that binds one course (the 4x and 5x plans; 6x plans bind
+    /// every course) has no course bound to it yet.
+    /// </summary>
+    public bool checkUserPurchase()
+    {
+        return runningSubscriptions().TrueForAll(p => p.Type > 60 || p.Lessonid != 0);
+    }
+
+    /// <summary>
+    /// True when a running subscription ends within 7 days.
+    /// </summary>
+    public bool checkUserSubscribeDate()
+    {
+        return runningSubscriptions().Exists(p => long.Parse(p.Enddate) - DateTime.Now.Ticks <= TimeSpan.TicksPerDay * 7);
     }
     #endregion
 

@@ -13,16 +13,16 @@ public class bsavefilezip : ElroLin.EkSceneController
     /// </summary>
     void OnEnable ()
     {
-        EkSaveAndZip.OnFileSaved += FileSaved;
-        EkSaveAndZip.OnFileDecopressContinue += FileDecopressContinue;
-        EkSaveAndZip.OnFileDecopressComplete += FileDecopressComplete;
+        EkFileSaveAndZip.OnFileSaved += FileSaved;
+        EkFileSaveAndZip.OnFileDecopressContinue += FileDecopressContinue;
+        EkFileSaveAndZip.OnFileDecopressComplete += FileDecopressComplete;
     }
 
     void OnDisable ()
     {
-        EkSaveAndZip.OnFileSaved -= FileSaved;
-        EkSaveAndZip.OnFileDecopressContinue -= FileDecopressContinue;
-        EkSaveAndZip.OnFileDecopressComplete -= FileDecopressComplete;
+        EkFileSaveAndZip.OnFileSaved -= FileSaved;
+        EkFileSaveAndZip.OnFileDecopressContinue -= FileDecopressContinue;
+        EkFileSaveAndZip.OnFileDecopressComplete -= FileDecopressComplete;
     }
 
     public void ontest ()
@@ -40,7 +40,7 @@ public class bsavefilezip : ElroLin.EkSceneController
                 TextAsset t = (obj as TextAsset);
                 string f = bookAD.objName + ".zip";
                 
-                EkSaveAndZip.SaveFile(t.bytes,f,string.Empty,true);
+                EkFileSaveAndZip.SaveFile(t.bytes,f,string.Empty,true);
             };
 
             abd.Add(bookAD);
@@ -54,7 +54,7 @@ public class bsavefilezip : ElroLin.EkSceneController
                 TextAsset t = (obj as TextAsset);
                 string f = systemAD.objName + ".zip";
 
-                EkSaveAndZip.SaveFile(t.bytes,f,string.Empty,true);
+                EkFileSaveAndZip.SaveFile(t.bytes,f,string.Empty,true);
             };
 
             abd.Add(systemAD);

@@ -30,6 +30,8 @@ namespace ElroLin
         public object mSystemResourceVersion;
         public object mUserResourceVersion;
         public object mBookLessonList;
+        public object mLessonAsk;
+        public int mPage;
         public BookDownloadStatus mDownloadStatus = BookDownloadStatus.NONE;
         public int mAssetBuntleCount;
         public int mTestScopeType;

@@ -54,6 +54,14 @@ namespace ElroLin
             else if (t == typeof(float)) field.SetValue(target, (float)ToNumber(value));
             else if (t == typeof(double)) field.SetValue(target, ToNumber(value));
             else if (t == typeof(bool)) field.SetValue(target, value is bool ? value : ToNumber(value) != 0);
+            // A JSON list into an array field.
+            else if (t.IsArray && value is System.Collections.IList)
+            {
+                System.Collections.IList list = (System.Collections.IList)value;
+                Array array = Array.CreateInstance(t.GetElementType(), list.Count);
+                for (int i = 0; i < list.Count; i++) array.SetValue(Convert.ChangeType(list[i], t.GetElementType(), CultureInfo.InvariantCulture), i);
+                field.SetValue(target, array);
+            }
             else field.SetValue(target, value);
         }
 

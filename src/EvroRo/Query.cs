@@ -168,5 +168,13 @@ namespace EvroRo
         {
             return command(sql).ExecuteNonQuery();
         }
+
+        /// <summary>
+        /// Runs the statement with the values as its parameters $p0, $p1, ...
+        /// </summary>
+        public int ExecuteNonQuery(string sql, params object[] values)
+        {
+            return command(sql, values).ExecuteNonQuery();
+        }
     }
 }

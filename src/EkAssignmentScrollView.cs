@@ -1,0 +1,7 @@
+public class EkAssignmentScrollView : EkItemScrollView
+{
+	public void refreshListView()
+	{
+		showItems(EkAssignmentDataSourceMgr.Get.mItemDataList);
+	}
+}

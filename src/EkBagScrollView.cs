@@ -1,0 +1,7 @@
+public class EkBagScrollView : EkItemScrollView
+{
+	public void refreshListView()
+	{
+		showItems(EkBagDataSourceMgr.Get.mItemDataList);
+	}
+}

@@ -1,0 +1,7 @@
+public class EkHomeScrollView1 : EkItemScrollView
+{
+	public void refreshListView()
+	{
+		showItems(EkHomeDataSourceMgr1.Get.mItemDataList);
+	}
+}

@@ -1,0 +1,106 @@
+// Makes the asset bundles the app ships in StreamingAssets, the editor build's part: each bundle is a zip
+// whose entries are its assets (the form the engine stand-in loads). "qicaishibook" holds the book
+// category database that the project's buildsqlite builds; "qicaishisystem" the system database made
+// from the models (the store's subscription plans, the lucky wheel's prize products, the app-wide lesson
+// 1000) and the home screen's assets. A database travels zipped inside its TextAsset, as the app unpacks
+// it. Art carries no pixels: the engine stand-in loads it as blank sprites.
+// Usage: dotnet Bundles.dll <output folder>
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+using EvroRo;
+using UnityEngine;
+
+public static class Program
+{
+    static readonly string[] ART = { "qicaishiad", "store_ico_0", "store_ico_1", "store_ico_2", "home_person", "home_set" };
+
+    public static int Main(string[] args)
+    {
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ek-bundles", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(args[0]);
+        try
+        {
+            Dictionary<string, byte[]> book = new Dictionary<string, byte[]>();
+            book["bookcategory.bytes"] = zip("bookcategory.sqlite", bookCategory());
+            write(Path.Combine(args[0], "qicaishibook.unity3d"), book);
+
+            Dictionary<string, byte[]> system = new Dictionary<string, byte[]>();
+            system["systemdb.bytes"] = zip("systemdb.sqlite", systemDb());
+            system["home.json"] = Encoding.UTF8.GetBytes("{\"_Sprite\":[\"home_person\",\"home_set\"]}");
+            foreach (string art in ART) system[art + ".png"] = new byte[0];
+            write(Path.Combine(args[0], "qicaishisystem.unity3d"), system);
+        }
+        finally
+        {
+            Directory.Delete(Application.persistentDataPath, true);
+        }
+        return 0;
+    }
+
+    /// <summary>The category tree as buildsqlite builds it, published (visible = 0) and without a password.</summary>
+    static byte[] bookCategory()
+    {
+        buildsqlite builder = new GameObject("buildsqlite").AddComponent<buildsqlite>();
+        Player.Frame();
+        foreach (string level in new[] { "root", "second", "third", "four" })
+        {
+            builder.query.ExecuteNonQuery("UPDATE ek_category_" + level + " SET visible = 0");
+        }
+        builder.query.Sqlite.Encrypt(string.Empty);
+        builder.query.CloseDB();
+        return File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "tempDatabase.db"));
+    }
+
+    /// <summary>
+    /// The three plans (store types 4x, 5x, 6x) by a month (x1), a quarter (x2) and a year (x3), at 10, 20
+    /// and 30 a month; products 1002 and 1005, the wheel's item prizes; lesson 1000, which asks and the
+    /// leaderboard are kept under.
+    /// </summary>
+    static byte[] systemDb()
+    {
+        Query query = new Query("systemdb.sqlite", string.Empty);
+        string[] plans = { "好奇", "天才", "卓越" };
+        string[] terms = { "包月", "包季", "包年" };
+        int[] months = { 1, 3, 12 };
+        for (int plan = 0; plan < plans.Length; plan++)
+        {
+            for (int term = 0; term < terms.Length; term++)
+            {
+                int type = 41 + plan * 10 + term;
+                string price = ((plan + 1) * 10 * months[term]).ToString();
+                query.INSERT(new ek_system_store { Storeid = type, Type = type, Title = plans[plan] + terms[term], Price1 = price, Price2 = price, Content1 = price });
+            }
+        }
+        query.INSERT(new ek_system_product { Productid = 1002, Title = "蛋糕" });
+        query.INSERT(new ek_system_product { Productid = 1005, Title = "煎蛋" });
+        query.INSERT(new ek_system_lesson { Lessonid = 1000, Title = "七彩课" });
+        query.CloseDB();
+        return File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "systemdb.sqlite"));
+    }
+
+    static byte[] zip(string name, byte[] data)
+    {
+        return zip(new Dictionary<string, byte[]> { { name, data } });
+    }
+
+    static byte[] zip(Dictionary<string, byte[]> entries)
+    {
+        MemoryStream ms = new MemoryStream();
+        using (ZipArchive archive = new ZipArchive(ms, ZipArchiveMode.Create, true))
+        {
+            foreach (KeyValuePair<string, byte[]> entry in entries)
+            {
+                using (Stream s = archive.CreateEntry(entry.Key).Open()) s.Write(entry.Value, 0, entry.Value.Length);
+            }
+        }
+        return ms.ToArray();
+    }
+
+    static void write(string path, Dictionary<string, byte[]> assets)
+    {
+        File.WriteAllBytes(path, zip(assets));
+    }
+}
