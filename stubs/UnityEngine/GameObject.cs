@@ -122,7 +122,8 @@ namespace UnityEngine
                         if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
                         if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector))) continue;
                         Type ft = f.FieldType;
-                        if (f.GetValue(c) == null && (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+                        Type element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+                        if (f.GetValue(c) == null && element != null && Serializable(element))
                         {
                             f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
                             continue;
@@ -138,6 +139,13 @@ namespace UnityEngine
                 }
             }
             finally { fillPath.RemoveAt(fillPath.Count - 1); }
+        }
+
+        /// <summary>What the engine can keep in a scene: a list of anything else stays null.</summary>
+        static bool Serializable(Type t)
+        {
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+                || t != typeof(object) && t.IsDefined(typeof(SerializableAttribute), false) || t.IsValueType && t.Namespace == "UnityEngine";
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
