@@ -493,7 +493,7 @@ public class EkHomeSceneController : EkSceneController
         LoadingJobData loadingJobData = new LoadingJobData(string.Empty);
         loadingJobData.PutExtra("message", string.Empty);
         loadingJobData.finishedDelegate = delegate (List<System.Object> obj, LoadingJobController job) {
-            job.PutExtra("type", "diamond");
+            job.PutExtra("gametype", "study");
             job.nextSceneName = "WordScene";
             job.LoadAssetBundle(null);
         };
@@ -571,7 +571,10 @@ public class EkHomeSceneController : EkSceneController
 
     public void showFriendList()
     {
-
+        LoadingJobData loadingJobData = new LoadingJobData("FriendScene");
+        loadingJobData.PutExtra("message", string.Empty);
+        loadingJobData.nextScenePopUp = true;
+        SceneManager.Instance.LoadingJob(loadingJobData);
     }
     public void showBookDetail(object bookdata){
 		// processFileDone hands this value to the category scene as "type". It is set back to

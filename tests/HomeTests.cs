@@ -18,7 +18,7 @@ public class SceneProbe : EkSceneController
 
 public class HomeTests : IDisposable
 {
-    static readonly string[] Targets = { "LoginScene", "PersonScene", "SetScene", "AskScene", "LeaderBoardScene", "CategoryScene", "StoreScene", "ExtraScene" };
+    static readonly string[] Targets = { "LoginScene", "PersonScene", "SetScene", "AskScene", "LeaderBoardScene", "CategoryScene", "StoreScene", "ExtraScene", "WordScene", "FriendScene" };
 
     public HomeTests()
     {
@@ -124,6 +124,16 @@ public class HomeTests : IDisposable
         Assert.IsType<LoadingJobData>(SceneProbe.Opened["PersonScene"]);
         Assert.NotNull(Extras("SetScene"));
         Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void WordAndFriendButtonsOpenTheirScenes()
+    {
+        EkHomeSceneController home = Home();
+        home.showWord();
+        home.showFriendList();
+        Assert.True(Harness.Wait(() => SceneProbe.Opened.ContainsKey("WordScene") && SceneProbe.Opened.ContainsKey("FriendScene"), 2));
+        Assert.Equal("study", Extras("WordScene")["gametype"]);
     }
 
     [Fact]
