@@ -18,6 +18,7 @@ public static class Program
         SceneManager.Register("LoginScene", typeof(EkLoginAndRegisterController), typeof(EkRegister), typeof(EkLogin), typeof(EkForgetPassword), typeof(EkUserServiceBox));
         SceneManager.Register("WordScene", typeof(EkWordSceneController), typeof(EkEnglishWordDataSourceMgr));
         SceneManager.Register("FeedbackScene", typeof(EkFeedbackSceneController));
+        SceneManager.Register("SetScene", typeof(EkSetSceneController), typeof(EkSetBox), typeof(EkSetEmailBox), typeof(EkSetPasswordBox), typeof(EkSetNewPasswordBox), typeof(EkSetReviewBox), typeof(EkSetCloudBox));
     }
 
     /// <summary>The server stand-in, on the port of the EK_SERVER_URL setting.</summary>

@@ -389,6 +389,55 @@ public class EkInitManager : MonoBehaviour
     }
     #endregion
 
+    #region settings
+    /// <summary>
+    /// Sends the rows with push = 1 of the named user tables ("table|table…") to app/pushdata. When
+    /// the server took them they get push = 0 and the cloud log notes that the user database changed
+    /// since its last backup. done gets whether it succeeded (true when there was nothing to send).
+    /// </summary>
+    public void processUpdateData(string tables, Action<bool> done)
+    {
+        System.Collections.Generic.Dictionary<string, string> datas = new System.Collections.Generic.Dictionary<string, string>();
+        datas.Add("userid", Register.GetString("userid", "0"));
+        datas.Add("tables", tables);
+        System.Collections.Generic.List<object> rows = new System.Collections.Generic.List<object>();
+        foreach (string table in tables.Split('|'))
+        {
+            object[] found = (object[])typeof(Query).GetMethod("SELECT", new Type[] { typeof(string), typeof(object) })
+                .MakeGenericMethod(Type.GetType("EvroRo." + table)).Invoke(UserQuery, new object[] { "push", 1 });
+            if (found == null) continue;
+            rows.AddRange(found);
+            datas.Add(table, JsonUtil.ToJson(new System.Collections.Generic.List<object>(found)));
+        }
+        if (rows.Count == 0)
+        {
+            done(true);
+            return;
+        }
+        HttpData data = new HttpData(Http.CreateURL(new System.Collections.Generic.List<string> { BaseServerUrl, "app", "pushdata" }));
+        data.headers = new System.Collections.Generic.Dictionary<string, string> { { "Content-Type", "application/json" } };
+        data.datas = datas;
+        data.popUp = false;
+        data.finishedDelegate = delegate (UnityWebRequest www)
+        {
+            bool success = www != null && !www.isError && bool.Parse(JsonUtil.FromJson(www.downloadHandler.text)["success"].ToString());
+            if (success)
+            {
+                foreach (object row in rows)
+                {
+                    row.GetType().GetProperty("Push").SetValue(row, 0);
+                    typeof(Query).GetMethod("UPDATE").MakeGenericMethod(row.GetType())
+                        .Invoke(UserQuery, new object[] { row, "id", row.GetType().GetProperty("Id").GetValue(row) });
+                }
+                UserCloudLog.Updatedb = 1;
+                updateData_ek_cloud_log(UserCloudLog);
+            }
+            done(success);
+        };
+        HttpManager.Instance.Post(data);
+    }
+    #endregion
+
     #region tables
 
     public EvroRo.ek_app_update[] selectData_ek_app_update(string condition)

@@ -1,14 +1,9 @@
 using System;
 using System.IO;
 using ElroLin;
-using ElroLin.Event;
-using ElroLin.Utils;
-using ElroLin.UIWidget;
-using ElroLin.Model;
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using SQLite.Attribute;
 
 /// <summary>
 /// Settings panel that first pushes the local course and purchase tables, then uploads or downloads

@@ -250,6 +250,8 @@ namespace UnityEngine
         internal void DestroyNow()
         {
             if (destroyed) return;
+            // OnDisable runs while the whole tree still exists, as a script's may reach its children.
+            if (activeInHierarchy) Deactivate();
             foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
             foreach (Component c in components.Skip(1).Reverse().ToArray()) c.DestroyNow();
             Transform t = transform;
