@@ -459,7 +459,8 @@ public class EkInitManager : MonoBehaviour
     /// <summary>
     /// Sends the stored user's rows marked push = 1 of the "|"-separated tables to the server
     /// (app/pushdata), each table's rows as JSON under its name; once the server took them they are
-    /// marked pushed. finished gets whether it took them.
+    /// marked pushed and the cloud log notes that the user database changed since its last backup.
+    /// finished gets whether it took them (true when there was nothing to send).
     /// </summary>
     public void processUpdateData(string tables, Action<bool> finished)
     {
@@ -482,37 +483,12 @@ public class EkInitManager : MonoBehaviour
             }
             data.datas.Add(table, JsonUtil.ToJson(rows));
         }
-        data.finishedDelegate = (UnityWebRequest www) =>
-    #region settings
-    /// <summary>
-    /// Sends the rows with push = 1 of the named user tables ("table|table…") to app/pushdata. When
-    /// the server took them they get push = 0 and the cloud log notes that the user database changed
-    /// since its last backup. done gets whether it succeeded (true when there was nothing to send).
-    /// </summary>
-    public void processUpdateData(string tables, Action<bool> done)
-    {
-        System.Collections.Generic.Dictionary<string, string> datas = new System.Collections.Generic.Dictionary<string, string>();
-        datas.Add("userid", Register.GetString("userid", "0"));
-        datas.Add("tables", tables);
-        System.Collections.Generic.List<object> rows = new System.Collections.Generic.List<object>();
-        foreach (string table in tables.Split('|'))
+        if (marks.Count == 0)
         {
-            object[] found = (object[])typeof(Query).GetMethod("SELECT", new Type[] { typeof(string), typeof(object) })
-                .MakeGenericMethod(Type.GetType("EvroRo." + table)).Invoke(UserQuery, new object[] { "push", 1 });
-            if (found == null) continue;
-            rows.AddRange(found);
-            datas.Add(table, JsonUtil.ToJson(new System.Collections.Generic.List<object>(found)));
-        }
-        if (rows.Count == 0)
-        {
-            done(true);
+            if (finished != null) finished(true);
             return;
         }
-        HttpData data = new HttpData(Http.CreateURL(new System.Collections.Generic.List<string> { BaseServerUrl, "app", "pushdata" }));
-        data.headers = new System.Collections.Generic.Dictionary<string, string> { { "Content-Type", "application/json" } };
-        data.datas = datas;
-        data.popUp = false;
-        data.finishedDelegate = delegate (UnityWebRequest www)
+        data.finishedDelegate = (UnityWebRequest www) =>
         {
             bool success = www != null && !www.isError && bool.Parse(JsonUtil.FromJson(www.downloadHandler.text)["success"].ToString());
             if (success)
@@ -521,6 +497,8 @@ public class EkInitManager : MonoBehaviour
                 {
                     UserQuery.ExecuteNonQuery("UPDATE \"" + mark.Key + "\" SET push = 0 WHERE id = $p0", mark.Value);
                 }
+                UserCloudLog.Updatedb = 1;
+                updateData_ek_cloud_log(UserCloudLog);
             }
             if (finished != null) finished(success);
         };
@@ -562,19 +540,6 @@ public class EkInitManager : MonoBehaviour
     public bool checkUserSubscribeDate()
     {
         return runningSubscriptions().Exists(p => long.Parse(p.Enddate) - DateTime.Now.Ticks <= TimeSpan.TicksPerDay * 7);
-    }
-                foreach (object row in rows)
-                {
-                    row.GetType().GetProperty("Push").SetValue(row, 0);
-                    typeof(Query).GetMethod("UPDATE").MakeGenericMethod(row.GetType())
-                        .Invoke(UserQuery, new object[] { row, "id", row.GetType().GetProperty("Id").GetValue(row) });
-                }
-                UserCloudLog.Updatedb = 1;
-                updateData_ek_cloud_log(UserCloudLog);
-            }
-            done(success);
-        };
-        HttpManager.Instance.Post(data);
     }
     #endregion
 
