@@ -18,7 +18,8 @@ public static class Program
         SceneManager.Register("PersonScene", typeof(EkPersonSceneController), typeof(EkPersonMain), typeof(EkPersonUserName), typeof(EkPersonGender), typeof(EkPersonFace), typeof(EkPersonInfo), typeof(EkPersonJob), typeof(EkPersonRegion), typeof(EkPersonBirthday), typeof(EkPersonSchool), typeof(EkPersonStudyDate));
         SceneManager.Register("LoginScene", typeof(EkLoginAndRegisterController), typeof(EkRegister), typeof(EkLogin), typeof(EkForgetPassword), typeof(EkUserServiceBox));
         SceneManager.Register("WordScene", typeof(EkWordSceneController), typeof(EkEnglishWordDataSourceMgr));
-        SceneManager.Register("FeedbackScene", typeof(EkFeedbackSceneController));
+        SceneManager.Register("FeedbackScene", typeof(EkFeedbackSceneController), typeof(EkLikeFeedbackBox), typeof(EkSystemReviewFeedbackBox));
+        SceneManager.Register("AskScene", typeof(EkAskListDataSourceMgr), typeof(EkAskListScrollView), typeof(EkAskDetailDataSourceMgr), typeof(EkAskDetailScrollView), typeof(EkAskOwnListDataSourceMgr), typeof(EkAskOwnListScrollView), typeof(EkAskNewBox), typeof(EkAskAnswerBox), typeof(EkAskDetailBox), typeof(EkAskOwnListBox));
         SceneManager.Register("SetScene", typeof(EkSetSceneController), typeof(EkSetBox), typeof(EkSetEmailBox), typeof(EkSetPasswordBox), typeof(EkSetNewPasswordBox), typeof(EkSetReviewBox), typeof(EkSetCloudBox));
     }
 

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// FeedbackScene's controller, a popup. Opened with "type" "time" when the day's study time is
-/// over: the FinishDelegates in "timedelegate" run once it is closed.
+/// over: the lesson of "lessondata" may be liked, or reviewed through the like box's dislike, and
+/// the FinishDelegates in "timedelegate" run once it is closed.
 /// </summary>
 public class EkFeedbackSceneController : EkSceneController
 {
@@ -20,6 +21,13 @@ public class EkFeedbackSceneController : EkSceneController
         object delegates;
         if (dic != null && dic.TryGetValue("timedelegate", out delegates)) delegateList = delegates as List<object>;
         closeButton.onClick.AddListener(closeButtonClick);
+        object type;
+        if (dic != null && dic.TryGetValue("type", out type) && "time".Equals(type))
+        {
+            EkLikeFeedbackBox like = GetComponent<EkLikeFeedbackBox>();
+            like.itemData = dic["lessondata"] as ItemData;
+            like.showLikeFeedbackBox();
+        }
     }
 
     public void closeButtonClick()

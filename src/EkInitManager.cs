@@ -543,6 +543,21 @@ public class EkInitManager : MonoBehaviour
     }
     #endregion
 
+    #region ask
+    /// <summary>
+    /// Shows a question's uploaded photo on the target's Image: from its cache file, else from the
+    /// server's question photos, which is then cached.
+    /// </summary>
+    public void processLessonAskImage(string photo, GameObject target)
+    {
+        if (string.IsNullOrEmpty(photo)) return;
+        string url = BaseServerDataUrl + "/ask/" + photo;
+        string path = Application.persistentDataPath + "/" + url.GetHashCode();
+        if (File.Exists(path)) setFace(File.ReadAllBytes(path), target);
+        else StartCoroutine(downloadFace(url, path, target));
+    }
+    #endregion
+
     #region tables
 
     public EvroRo.ek_app_update[] selectData_ek_app_update(string condition)

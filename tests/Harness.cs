@@ -39,4 +39,7 @@ public static class Harness
     public static void Click(Component owner, string child) { owner.transform.Find(child).GetComponent<Button>().onClick.Invoke(); }
 
     public static EkDialogBox1[] Dialogs() { return UnityEngine.Object.FindObjectsOfType<EkDialogBox1>(); }
+
+    /// <summary>Whether a dialog or toast with the message shows within the seconds.</summary>
+    public static bool Shown(string message, float seconds = 10f) { return Wait(() => Dialogs().Any(d => Text(d, "messageText") == message), seconds); }
 }

@@ -172,8 +172,26 @@ namespace StubServer
             ["ask/putlessondashang"] = d =>
             {
                 foreach (var ask in Store.Rows(d.V("lessonask"))) St.Upsert("ek_system_lesson_ask", ask, true);
-                foreach (var answer in Store.Rows(d.V("lessonanswer"))) St.Upsert("ek_system_lesson_answer", answer, true);
+                foreach (var sent in Store.Rows(d.V("lessonanswer")))
+                {
+                    // The question's reward goes to the rewarded answer's writer.
+                    var answer = St.Upsert("ek_system_lesson_answer", sent, true);
+                    var act = St.Find("ek_user_activity", "userid", answer["userid"]);
+                    if (act != null) act["diamond"] = Store.I(act, "diamond") + Store.I(St.Find("ek_system_lesson_ask", "id", answer["askid"]), "gif1");
+                }
                 return Ok();
+            },
+            ["ask/getlessonanswer"] = d => Ok("data", St.Where("ek_system_lesson_answer", "askid", d.N("askid"))),
+            ["ask/putlessonanswer"] = d =>
+            {
+                var added = new List<Row>();
+                foreach (var answer in Store.Rows(d.V("lessonanswer")))
+                {
+                    answer["userid"] = d.N("userid");
+                    answer["serverdate"] = Ticks;
+                    added.Add(St.Add("ek_system_lesson_answer", answer));
+                }
+                return Ok("data", added);
             },
 
             ["lesson/checklessonpush"] = d =>
@@ -183,7 +201,15 @@ namespace StubServer
                 Push("ek_user_activity", d.V("activity"), d.N("userid"));
                 return Ok();
             },
-            ["lesson/updatelessonstatistic"] = d => { AddAll("ek_lesson_feedback", d.V("feedback")); return Ok(); },
+            ["lesson/updatelessonstatistic"] = d =>
+            {
+                AddAll("ek_lesson_feedback", d.V("feedback"));
+                // One more of the lesson's `rowname` count (rate5: liked).
+                object[] key = { "lessonid", d.N("lessonid") };
+                var stat = St.Find("ek_system_lesson_statistic", key) ?? St.Add("ek_system_lesson_statistic", Store.New("ek_system_lesson_statistic", key));
+                stat[d.V("rowname")] = Store.I(stat, d.V("rowname")) + 1;
+                return Ok();
+            },
             ["lesson/buildlesson"] = d => Ok("data", UserLesson(d)),
 
             ["store/paylesson"] = d =>

@@ -46,7 +46,7 @@ namespace UnityEngine
             arrived.Set();
         }
 
-        /// <summary>One frame: replies, Start, Update, coroutines, timers, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>One frame: Start, Update, coroutines, timers, replies, LateUpdate, end of frame, destroys.</summary>
         public static void Frame()
         {
             if (Volatile.Read(ref pending) > 0 && posted.IsEmpty) arrived.WaitOne(50);
@@ -54,7 +54,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.time += Step;
             Time.deltaTime = Step;
-            while (posted.TryDequeue(out Action a)) Run(a);
             MonoBehaviour[] live = behaviours.Where(b => !b.destroyed).ToArray();
             foreach (MonoBehaviour b in live)
                 if (!b.started && b.isEnabledNow && !b.destroyed) { b.started = true; b.CallMethod("Start"); }
@@ -66,6 +65,8 @@ namespace UnityEngine
                 if (t.owner is Object o && !o) continue;
                 Run(t.action);
             }
+            // Replies come in after the timers, so none is seen before a scene loaded alongside it.
+            while (posted.TryDequeue(out Action a)) Run(a);
             foreach (MonoBehaviour b in live) if (b.started && b.isEnabledNow && !b.destroyed) b.CallMethod("LateUpdate");
             Coroutine.EndOfFrame = true;
             foreach (MonoBehaviour b in live) foreach (Coroutine c in b.coroutines.ToArray()) c.Step();
