@@ -216,8 +216,17 @@ public class EkInitManager : MonoBehaviour
     /// </summary>
     public void processUserFace(string photo, GameObject target)
     {
+        showImage("faces", photo, target);
+    }
+
+    /// <summary>
+    /// Shows an image of the server's data folder on the target's Image: from its cache file, else
+    /// downloaded and then cached.
+    /// </summary>
+    private void showImage(string folder, string photo, GameObject target)
+    {
         if (string.IsNullOrEmpty(photo)) return;
-        string url = BaseServerDataUrl + "/faces/" + photo;
+        string url = BaseServerDataUrl + "/" + folder + "/" + photo;
         string path = Application.persistentDataPath + "/" + url.GetHashCode();
         if (File.Exists(path)) setFace(File.ReadAllBytes(path), target);
         else StartCoroutine(downloadFace(url, path, target));
@@ -382,11 +391,7 @@ public class EkInitManager : MonoBehaviour
     /// </summary>
     public void processEnglishWordPicture(string photo, GameObject target)
     {
-        if (string.IsNullOrEmpty(photo)) return;
-        string url = BaseServerDataUrl + "/allenwordpicture/" + photo;
-        string path = Application.persistentDataPath + "/" + url.GetHashCode();
-        if (File.Exists(path)) setFace(File.ReadAllBytes(path), target);
-        else StartCoroutine(downloadFace(url, path, target));
+        showImage("allenwordpicture", photo, target);
     }
     #endregion
 
@@ -550,11 +555,7 @@ public class EkInitManager : MonoBehaviour
     /// </summary>
     public void processLessonAskImage(string photo, GameObject target)
     {
-        if (string.IsNullOrEmpty(photo)) return;
-        string url = BaseServerDataUrl + "/ask/" + photo;
-        string path = Application.persistentDataPath + "/" + url.GetHashCode();
-        if (File.Exists(path)) setFace(File.ReadAllBytes(path), target);
-        else StartCoroutine(downloadFace(url, path, target));
+        showImage("ask", photo, target);
     }
     #endregion
 
