@@ -18,15 +18,16 @@ public static class Program
         SceneManager.Register("PersonScene", typeof(EkPersonSceneController), typeof(EkPersonMain), typeof(EkPersonUserName), typeof(EkPersonGender), typeof(EkPersonFace), typeof(EkPersonInfo), typeof(EkPersonJob), typeof(EkPersonRegion), typeof(EkPersonBirthday), typeof(EkPersonSchool), typeof(EkPersonStudyDate));
         SceneManager.Register("LoginScene", typeof(EkLoginAndRegisterController), typeof(EkRegister), typeof(EkLogin), typeof(EkForgetPassword), typeof(EkUserServiceBox));
         SceneManager.Register("WordScene", typeof(EkWordSceneController), typeof(EkEnglishWordDataSourceMgr));
-        SceneManager.Register("FeedbackScene", typeof(EkFeedbackSceneController));
+        SceneManager.Register("FeedbackScene", typeof(EkFeedbackSceneController), typeof(EkLessonWrongFeedbackBox));
+        SceneManager.Register("CategoryScene", typeof(EkCategorySceneController), typeof(EkBookDetailDataSourceMgr), typeof(EkBookDetailScrollView), typeof(EkSubCategoryDataSourceMgr), typeof(EkSubCategoryScrollView), typeof(EkSubCategory), typeof(EkLessonCategoryTestMenuBox), typeof(EkLessonHistoryDataSourceMgr), typeof(EkLessonHistoryScrollView), typeof(EkLessonHistoryBox));
         SceneManager.Register("SetScene", typeof(EkSetSceneController), typeof(EkSetBox), typeof(EkSetEmailBox), typeof(EkSetPasswordBox), typeof(EkSetNewPasswordBox), typeof(EkSetReviewBox), typeof(EkSetCloudBox));
     }
 
-    /// <summary>The server stand-in, on the port of the EK_SERVER_URL setting.</summary>
+    /// <summary>The server stand-in, on the port of the EK_SERVER_URL setting, its data folder the ServerData the build made.</summary>
     public static void StartServer()
     {
         string url = Environment.GetEnvironmentVariable("EK_SERVER_URL");
-        StubServer.Server.Start(string.IsNullOrEmpty(url) ? 5080 : new Uri(url).Port);
+        StubServer.Server.Start(string.IsNullOrEmpty(url) ? 5080 : new Uri(url).Port, System.IO.Path.Combine(AppContext.BaseDirectory, "ServerData"));
     }
 
     /// <summary>The root object, then the first scene.</summary>

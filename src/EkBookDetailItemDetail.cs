@@ -765,7 +765,7 @@ public class EkBookDetailItemDetail : MonoBehaviour {
 				}
 
 				userbill.Push = 0;
-				EkInitManager.Instance.inseartData_ek_user_billing_list(userbill);
+				EkInitManager.Instance.updateData_ek_user_billing_list(userbill);
 
 				EkBookDetailBottom detailButtom = detailBottomBox.GetComponent<EkBookDetailBottom>();
 				detailButtom.buy.SetActive(false);

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// FeedbackScene's controller, a popup. Opened with "type" "time" when the day's study time is
-/// over: the FinishDelegates in "timedelegate" run once it is closed.
+/// over: the FinishDelegates in "timedelegate" run once it is closed. Opened with "type" "wrong" it
+/// shows the form to report a wrong item ("subject", its word), closed once the report is sent.
 /// </summary>
 public class EkFeedbackSceneController : EkSceneController
 {
@@ -20,6 +21,14 @@ public class EkFeedbackSceneController : EkSceneController
         object delegates;
         if (dic != null && dic.TryGetValue("timedelegate", out delegates)) delegateList = delegates as List<object>;
         closeButton.onClick.AddListener(closeButtonClick);
+        object type;
+        if (dic != null && dic.TryGetValue("type", out type) && "wrong".Equals(type))
+        {
+            EkLessonWrongFeedbackBox wrong = GetComponent<EkLessonWrongFeedbackBox>();
+            wrong.bookdata = dic["subject"] as BookData;
+            wrong.FinishDone = OnClickClose;
+            wrong.showLessonWrongBox();
+        }
     }
 
     public void closeButtonClick()

@@ -543,6 +543,76 @@ public class EkInitManager : MonoBehaviour
     }
     #endregion
 
+    #region lessons
+    /// <summary>
+    /// The lessons whose bundles are to be fetched (each an AssetBundleInitialMultipleDownloader's
+    /// bookDownloadItemData), the bundle being fetched and how many in all.
+    /// </summary>
+    public List<ItemData> bookUpdateList = new List<ItemData>();
+    public int downloadAssetBundleIndex;
+    public int downloadAssetBundleCount;
+
+    private Dictionary<string, ek_system_lesson_statistic> lessonStatistics;
+
+    /// <summary>
+    /// The build of the app's resources: each build reads its own lesson resource index.
+    /// </summary>
+    public string InnerBuildingVersion { get { return "1"; } }
+
+    /// <summary>
+    /// The system database's study and rating totals, by lesson id.
+    /// </summary>
+    public Dictionary<string, ek_system_lesson_statistic> LessonStatisticDictionary
+    {
+        get
+        {
+            if (lessonStatistics == null)
+            {
+                lessonStatistics = new Dictionary<string, ek_system_lesson_statistic>();
+                foreach (ek_system_lesson_statistic row in SystemQuery.SELECT<ek_system_lesson_statistic>(string.Empty) ?? new ek_system_lesson_statistic[0])
+                    lessonStatistics[row.Lessonid.ToString()] = row;
+            }
+            return lessonStatistics;
+        }
+    }
+
+    /// <summary>
+    /// "bundle|database" of the lesson's base lesson, empty when it has none.
+    /// </summary>
+    public string getBaseBundle(ek_system_lesson lesson)
+    {
+        ek_system_lesson[] bases = lesson.Baselessonid == 0 ? null : SystemQuery.SELECT<ek_system_lesson>("lessonid", lesson.Baselessonid);
+        return bases == null ? string.Empty : bases[0].Assetbundle + "|" + bases[0].Sqlite1.Replace(".sqlite", string.Empty);
+    }
+
+    /// <summary>
+    /// Once a lesson's database is unpacked: the stored user gets a study row (to be pushed) for each
+    /// skill of the lesson it lacks, and the word scene takes up the lesson added last.
+    /// </summary>
+    public void processResetLessonStudyData(ek_system_lesson lesson)
+    {
+        int userid = int.Parse(Register.GetString("userid", "0"));
+        Query book = new Query(lesson.Sqlite1, string.Empty);
+        ek_lesson_skill[] skills = book.SELECT<ek_lesson_skill>(string.Empty) ?? new ek_lesson_skill[0];
+        book.CloseDB();
+        ek_user_lesson_skill[] owned = UserQuery.SELECT<ek_user_lesson_skill>("userid", userid) ?? new ek_user_lesson_skill[0];
+        foreach (ek_lesson_skill skill in skills)
+        {
+            if (Array.Exists(owned, s => s.Lessonid == lesson.Lessonid && s.Skillid == skill.Skillid)) continue;
+            ek_user_lesson_skill row = new ek_user_lesson_skill();
+            row.Userid = userid;
+            row.Lessonid = lesson.Lessonid;
+            row.Skillid = skill.Skillid;
+            row.Alldaytime = skill.Alldaytime;
+            row.Begindate = DateTime.Now.Ticks.ToString();
+            row.Clientdate = row.Begindate;
+            row.Push = 1;
+            inseartData_ek_user_lesson_skill(row);
+        }
+        EkLessonManager.Instance.bookItemData = null;
+    }
+    #endregion
+
     #region tables
 
     public EvroRo.ek_app_update[] selectData_ek_app_update(string condition)

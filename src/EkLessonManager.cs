@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using ElroLin;
@@ -280,5 +281,172 @@ public class EkLessonManager : MonoBehaviour
         skill.Lastdate = row.Clientdate;
         skill.Push = 1;
         EkInitManager.Instance.updateData_ek_user_lesson_skill(skill);
+    }
+
+    /// <summary>
+    /// The test menu's choices of what to test: mTestScopeType 0 none chosen yet, 1 a practice on
+    /// all the words or on a unit (mLessonCategory), 2 the exam on all the words.
+    /// </summary>
+    public List<ItemData> scopeList = new List<ItemData>();
+    /// <summary>
+    /// The newest attempt of the test on the menu, and the attempt under way (ek_user_lesson_examlist_records).
+    /// </summary>
+    public object lastExamInfo;
+    public object currentExamListRecord;
+    /// <summary>
+    /// The attempt's questions by position, and those answered, answered right and answered wrong.
+    /// </summary>
+    public Dictionary<int, ek_user_lesson_examcontent_records> examDictionary = new Dictionary<int, ek_user_lesson_examcontent_records>();
+    public List<ek_user_lesson_examcontent_records> testDoList = new List<ek_user_lesson_examcontent_records>();
+    public List<ek_user_lesson_examcontent_records> testRightList = new List<ek_user_lesson_examcontent_records>();
+    public List<ek_user_lesson_examcontent_records> testWrongList = new List<ek_user_lesson_examcontent_records>();
+    /// <summary>
+    /// The attempt's settings: answers shown as each is given, a time limit; testOrExamOver once it
+    /// was handed in. A new attempt asks between minCount and maxCount questions (as the scope has).
+    /// </summary>
+    public bool showAnswer;
+    public bool limitTime;
+    public bool testOrExamOver;
+    public int minCount = 50;
+    public int maxCount = 100;
+
+    /// <summary>
+    /// Readies the test menu of the lesson in bookItemData (taken and unpacked) for a practice (1) or
+    /// the exam (2): the lesson's skill with an exam (mLessonSkill) and the user's row of it, the
+    /// scopes, and the newest attempt of that kind.
+    /// </summary>
+    public void processLessonTest(int testtype)
+    {
+        ek_system_lesson lesson = bookItemData.mLesson as ek_system_lesson;
+        Query book = new Query(lesson.Sqlite1, string.Empty);
+        ek_lesson_skill skill = book.SELECT<ek_lesson_skill>("WHERE examscore > 0 ORDER BY id")[0];
+        ek_book_category[] units = book.SELECT<ek_book_category>("ORDER BY id") ?? new ek_book_category[0];
+        book.CloseDB();
+        bookItemData.mLessonSkill = skill;
+        bookItemData.mUserLessonSkill = Array.Find(EkInitManager.Instance.UserQuery.SELECT<ek_user_lesson_skill>("userid", userid()) ?? new ek_user_lesson_skill[0],
+            s => s.Lessonid == lesson.Lessonid && s.Skillid == skill.Skillid);
+        scopeList.Clear();
+        if (testtype == 1)
+        {
+            scopeList.Add(scope("请选择考试范围", 0, null));
+            scopeList.Add(scope("全部单词", 1, null));
+            foreach (ek_book_category unit in units) scopeList.Add(scope(unit.Title, 1, unit));
+        }
+        else
+        {
+            scopeList.Add(scope("全部单词", 2, null));
+        }
+        List<ek_user_lesson_examlist_records> records = examRecords(testtype);
+        lastExamInfo = records.Count > 0 ? records[0] : null;
+    }
+
+    private static ItemData scope(string name, int type, ek_book_category unit)
+    {
+        ItemData item = new ItemData();
+        item.mName = name;
+        item.mTestScopeType = type;
+        item.mLessonCategory = unit;
+        return item;
+    }
+
+    private static int userid()
+    {
+        return int.Parse(Register.GetString("userid", "0"));
+    }
+
+    /// <summary>
+    /// The stored user's attempts at the lesson skill of bookItemData of one kind (0: every kind),
+    /// newest first.
+    /// </summary>
+    public List<ek_user_lesson_examlist_records> examRecords(int testtype)
+    {
+        ek_system_lesson lesson = bookItemData.mLesson as ek_system_lesson;
+        ek_lesson_skill skill = bookItemData.mLessonSkill as ek_lesson_skill;
+        List<ek_user_lesson_examlist_records> records = new List<ek_user_lesson_examlist_records>(
+            EkInitManager.Instance.UserQuery.SELECT<ek_user_lesson_examlist_records>("userid", userid()) ?? new ek_user_lesson_examlist_records[0]);
+        records = records.FindAll(r => r.Lessonid == lesson.Lessonid && r.Skillid == skill.Skillid && (testtype == 0 || r.Examtype == testtype));
+        records.Sort((a, b) => b.Examid.CompareTo(a.Examid));
+        return records;
+    }
+
+    /// <summary>
+    /// Sets up an attempt at the test skill of bookItemData, then runs done. isLast takes up the
+    /// newest attempt (lastExamInfo) with its questions and answers; else a new attempt on the scope's
+    /// words (shuffled when asked, else in the lesson's order) is saved, a question a word: its meaning
+    /// among up to three other meanings of the lesson, the right one's letter kept.
+    /// </summary>
+    public void processEnglishExam(ItemData testScope, bool isLast, bool shuffle, Action done)
+    {
+        testDoList.Clear();
+        testRightList.Clear();
+        testWrongList.Clear();
+        examDictionary.Clear();
+        ek_system_lesson lesson = bookItemData.mLesson as ek_system_lesson;
+        ek_lesson_skill skill = bookItemData.mLessonSkill as ek_lesson_skill;
+        ek_user_lesson_examlist_records record = lastExamInfo as ek_user_lesson_examlist_records;
+        if (isLast && record != null)
+        {
+            currentExamListRecord = record;
+            foreach (ek_user_lesson_examcontent_records exam in EkInitManager.Instance.UserQuery.SELECT<ek_user_lesson_examcontent_records>("userid", record.Userid) ?? new ek_user_lesson_examcontent_records[0])
+            {
+                if (exam.Lessonid != record.Lessonid || exam.Skillid != record.Skillid || exam.Examid != record.Examid) continue;
+                examDictionary[exam.Position] = exam;
+                if (exam.Useranswer == string.Empty) continue;
+                testDoList.Add(exam);
+                (exam.Useranswer == exam.Rightanswer ? testRightList : testWrongList).Add(exam);
+            }
+            done();
+            return;
+        }
+        List<ek_user_lesson_examlist_records> all = examRecords(0);
+        ek_book_category unit = testScope.mLessonCategory as ek_book_category;
+        record = new ek_user_lesson_examlist_records();
+        record.Userid = userid();
+        record.Lessonid = lesson.Lessonid;
+        record.Skillid = skill.Skillid;
+        record.Examid = all.Count > 0 ? all[0].Examid + 1 : 1;
+        record.Examtype = testScope.mTestScopeType == 2 ? 2 : 1;
+        record.Scopevalue = testScope.mTestScopeValue;
+        record.Examscope = testScope.mName + "|" + (unit == null ? 0 : unit.Categoryid);
+        record.Title = skill.Skilltitle;
+        record.Timetype = limitTime ? 1 : 0;
+        record.Showanswer = showAnswer ? 1 : 0;
+        record.Alltime = skill.Examtime;
+        record.Usedtime = "0";
+        record.Status = 1;
+        record.Builddate = DateTime.Now.Ticks.ToString();
+        record.Clientdate = record.Builddate;
+        processEnglishWord();
+        List<BookData> words = learnWordList.FindAll(b => unit == null || ((ek_book_word)b.mCurrentData).Categoryid == unit.Categoryid);
+        if (shuffle) words = JsonUtil.RandomSortList(words);
+        words = words.GetRange(0, Math.Min(words.Count, UnityEngine.Random.Range(minCount, maxCount + 1)));
+        record.Subjectcount = words.Count;
+        EkInitManager.Instance.UserQuery.INSERT(record);
+        List<string> means = learnWordList.ConvertAll(b => b.mMean).Distinct().ToList();
+        for (int i = 0; i < words.Count; i++)
+        {
+            BookData word = words[i];
+            List<string> options = JsonUtil.RandomSortList(means.FindAll(m => m != word.mMean)).Take(3).ToList();
+            options.Add(word.mMean);
+            options = JsonUtil.RandomSortList(options);
+            ek_user_lesson_examcontent_records exam = new ek_user_lesson_examcontent_records();
+            exam.Userid = record.Userid;
+            exam.Lessonid = record.Lessonid;
+            exam.Skillid = record.Skillid;
+            exam.Examid = record.Examid;
+            exam.Examtype = record.Examtype;
+            exam.Position = i + 1;
+            exam.Cateid = ((ek_book_word)word.mCurrentData).Categoryid;
+            exam.Subjectid = word.mWordId;
+            exam.Type = 1;
+            exam.Title = word.mWord;
+            exam.Options = string.Join("|", options.ToArray());
+            exam.Rightanswer = EkLessonExtraConstant.getOptionName(options.IndexOf(word.mMean));
+            exam.Builddate = record.Builddate;
+            EkInitManager.Instance.UserQuery.INSERT(exam);
+            examDictionary[exam.Position] = exam;
+        }
+        currentExamListRecord = record;
+        done();
     }
 }

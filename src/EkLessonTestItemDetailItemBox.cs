@@ -3,7 +3,6 @@ using DG.Tweening;
 using UnityEngine.UI;
 using TMPro;
 using ElroLin;
-using VacuumShaders;
 
 /// <summary>
 /// Holds inspector-assigned references for one answer-detail item. The class has no behaviour of

@@ -6,7 +6,6 @@ using DG.Tweening;
 using UnityEngine.UI;
 using ElroLin;
 using EvroRo;
-using VacuumShaders;
 
 /// <summary>
 /// Result screen for a finished lesson quiz or exam. It saves the attempt, charts recent attempts,

@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 using ElroLin;
-using VacuumShaders;
 
 /// <summary>
 /// References that the result box reads and toggles. The result box fills them in processExamEnd.

@@ -8,7 +8,7 @@ namespace ElroLin
     /// <summary>
     /// Opens the app's scenes by name: one main scene at a time (a cached one is hidden and shown again
     /// with OnReset) and a stack of popups above it (popup scenes and dialogs), each handed its data
-    /// through its controller's OnSet. Close always closes the top popup.
+    /// through its controller's OnSet. Close closes the top popup that is not a toast.
     /// </summary>
     public class SceneManager : MonoBehaviour
     {
@@ -78,11 +78,13 @@ namespace ElroLin
         }
 
         /// <summary>
-        /// Closes the top popup, runs its close delegate, then the callback.
+        /// Closes the top popup, runs its close delegate, then the callback. A toast, which closes
+        /// itself, is passed over: the popup under it is the one its opener closes.
         /// </summary>
         public void Close(CallbackDelegate callback)
         {
-            Close(popups.Count > 0 ? popups[popups.Count - 1].controller : null, callback);
+            Opened top = popups.FindLast(p => !(p.controller is EkDialogBox1 && ((EkDialogBox1)p.controller).dialogType == DialogType.FadeInOrOut));
+            Close(top != null ? top.controller : null, callback);
         }
 
         /// <summary>

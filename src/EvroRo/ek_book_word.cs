@@ -12,6 +12,7 @@ namespace EvroRo
 		[Column(DataConstraints.AI)]
 		private int id = 0;
 		private int wordid = 0;
+		private int categoryid = 0;
 		private string word = string.Empty;
 		private string mean = string.Empty;
 		private string photo = string.Empty;
@@ -19,6 +20,7 @@ namespace EvroRo
 
 		public int Id { get { return id; } set { id = value; } }
 		public int Wordid { get { return wordid; } set { wordid = value; } }
+		public int Categoryid { get { return categoryid; } set { categoryid = value; } }
 		public string Word { get { return word; } set { word = value; } }
 		public string Mean { get { return mean; } set { mean = value; } }
 		public string Photo { get { return photo; } set { photo = value; } }

@@ -10,9 +10,11 @@ namespace EvroRo
 	{
 		[Column(DataConstraints.AI)]
 		private int id = 0;
+		private int lessonid = 0;
 		private string path = string.Empty;
 
 		public int Id { get { return id; } set { id = value; } }
+		public int Lessonid { get { return lessonid; } set { lessonid = value; } }
 		public string Path { get { return path; } set { path = value; } }
 	}
 }

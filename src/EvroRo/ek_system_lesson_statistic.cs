@@ -10,6 +10,7 @@ namespace EvroRo
 	{
 		[Column(DataConstraints.AI)]
 		private int id = 0;
+		private int lessonid = 0;
 		private int ordernum = 0;
 		private int nowstudynum = 0;
 		private int finishstudynum = 0;
@@ -21,6 +22,7 @@ namespace EvroRo
 		private int rate5 = 0;
 
 		public int Id { get { return id; } set { id = value; } }
+		public int Lessonid { get { return lessonid; } set { lessonid = value; } }
 		public int Ordernum { get { return ordernum; } set { ordernum = value; } }
 		public int Nowstudynum { get { return nowstudynum; } set { nowstudynum = value; } }
 		public int Finishstudynum { get { return finishstudynum; } set { finishstudynum = value; } }

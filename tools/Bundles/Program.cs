@@ -2,9 +2,11 @@
 // whose entries are its assets (the form the engine stand-in loads). "qicaishibook" holds the book
 // category database that the project's buildsqlite builds; "qicaishisystem" the system database made
 // from the models (the store's subscription plans, the lucky wheel's prize products, the app-wide lesson
-// 1000) and the home screen's assets. A database travels zipped inside its TextAsset, as the app unpacks
-// it. Art carries no pixels: the engine stand-in loads it as blank sprites.
-// Usage: dotnet Bundles.dll <output folder>
+// 1000, the sample lesson 1001's rows) and the home screen's assets. A database travels zipped inside its
+// TextAsset, as the app unpacks it. Art carries no pixels: the engine stand-in loads it as blank sprites.
+// Into the server's data folder go the sample lesson's resource index and bundle (its word database), at
+// the path the app reads them from.
+// Usage: dotnet Bundles.dll <output folder> [<server data folder>]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +18,7 @@ using UnityEngine;
 public static class Program
 {
     static readonly string[] ART = { "qicaishiad", "store_ico_0", "store_ico_1", "store_ico_2", "home_person", "home_set" };
+    static readonly string[] WORDS = { "apple|苹果|1", "banana|香蕉|1", "grape|葡萄|1", "pear|梨|1", "cat|猫|2", "dog|狗|2", "duck|鸭子|2", "fish|鱼|2" };
 
     public static int Main(string[] args)
     {
@@ -25,6 +28,7 @@ public static class Program
         {
             Dictionary<string, byte[]> book = new Dictionary<string, byte[]>();
             book["bookcategory.bytes"] = zip("bookcategory.sqlite", bookCategory());
+            book["lesson1001.png"] = new byte[0];
             write(Path.Combine(args[0], "qicaishibook.unity3d"), book);
 
             Dictionary<string, byte[]> system = new Dictionary<string, byte[]>();
@@ -32,6 +36,7 @@ public static class Program
             system["home.json"] = Encoding.UTF8.GetBytes("{\"_Sprite\":[\"home_person\",\"home_set\"]}");
             foreach (string art in ART) system[art + ".png"] = new byte[0];
             write(Path.Combine(args[0], "qicaishisystem.unity3d"), system);
+            if (args.Length > 1) lessonResources(args[1]);
         }
         finally
         {
@@ -77,8 +82,39 @@ public static class Program
         query.INSERT(new ek_system_product { Productid = 1002, Title = "蛋糕" });
         query.INSERT(new ek_system_product { Productid = 1005, Title = "煎蛋" });
         query.INSERT(new ek_system_lesson { Lessonid = 1000, Title = "七彩课" });
+        query.INSERT(new ek_system_lesson { Lessonid = 1001, Title = "小学英语单词", Extratitle = "水果和动物", Info = "八个常用单词，两个单元。",
+            Descript = "看图识词，听音记词，学完参加考试。", Image = "lesson1001.png", Studyscore = "10", Builddate = "2018-09-01 08:00:00",
+            Assetbundle = "lesson1001", Sqlite1 = "lesson1001.sqlite", Lessontype = 10001, Difficulty = 1, Version = "1" });
+        query.INSERT(new ek_system_category_lesson { Lessonid = 1001, Path = "基础课程|小学英语" });
+        query.INSERT(new ek_system_lesson_statistic { Lessonid = 1001, Ordernum = 3, Nowstudynum = 2, Finishstudynum = 1, Rate5 = 2, Rate4 = 1 });
         query.CloseDB();
         return File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "systemdb.sqlite"));
+    }
+
+    /// <summary>
+    /// Lesson 1001's word database (its two units, its study skill and its tested skill) in the bundle
+    /// "lesson1001", and the index that lists it, under the server's folder of this build's resources.
+    /// </summary>
+    static void lessonResources(string serverData)
+    {
+        Query query = new Query("lesson1001.sqlite", string.Empty);
+        query.INSERT(new ek_book_category { Categoryid = 1, Title = "水果" });
+        query.INSERT(new ek_book_category { Categoryid = 2, Title = "动物" });
+        query.INSERT(new ek_lesson_skill { Skillid = 1001, Skilltitle = "单词学习", Alldaytime = "1800" });
+        query.INSERT(new ek_lesson_skill { Skillid = 1005, Skilltitle = "单词测试", Examscore = 100, Examtime = "10" });
+        for (int i = 0; i < WORDS.Length; i++)
+        {
+            string[] w = WORDS[i].Split('|');
+            query.INSERT(new ek_book_word { Wordid = i + 1, Word = w[0], Mean = w[1], Categoryid = int.Parse(w[2]), Photo = w[0] + ".png", Mp3 = w[0] + ".mp3" });
+        }
+        query.CloseDB();
+        byte[] bundle = zip(new Dictionary<string, byte[]> { { "lesson1001.bytes", zip("lesson1001.sqlite", File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "lesson1001.sqlite"))) } });
+        string folder = Path.Combine(serverData, Encrypt.SHA1Key(EkInitManager.Instance.InnerBuildingVersion + "SALT_PLACEHOLDER"), "book", "lesson1001");
+        Directory.CreateDirectory(folder);
+        File.WriteAllBytes(Path.Combine(folder, "lesson1001.unity3d"), bundle);
+        File.WriteAllText(Path.Combine(folder, "resource.json"), "{\"lessonid\":1001,\"resourcemajor\":\"1\",\"resourceminor\":\"0\",\"bundleversion\":\"1\","
+            + "\"bundles\":[{\"name\":\"lesson1001\",\"size\":" + bundle.Length + "}]}");
+        UnityEngine.Object.DestroyImmediate(EkInitManager.Instance.gameObject);
     }
 
     static byte[] zip(string name, byte[] data)

@@ -1,0 +1,7 @@
+public class EkLessonHistoryScrollView : EkItemScrollView
+{
+	public void refreshListView()
+	{
+		showItems(EkLessonHistoryDataSourceMgr.Get.mItemDataList);
+	}
+}

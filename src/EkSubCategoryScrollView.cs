@@ -1,0 +1,7 @@
+public class EkSubCategoryScrollView : EkItemScrollView
+{
+	public void initScrollView()
+	{
+		showItems(EkSubCategoryDataSourceMgr.Get.mItemDataList);
+	}
+}
