@@ -5,7 +5,8 @@ using UnityEngine.UI;
 /// <summary>
 /// FeedbackScene's controller, a popup. Opened with "type" "time" when the day's study time is
 /// over: the lesson of "lessondata" may be liked, or reviewed through the like box's dislike, and
-/// the FinishDelegates in "timedelegate" run once it is closed.
+/// the FinishDelegates in "timedelegate" run once it is closed. Opened with "type" "wrong" it
+/// shows the form to report a wrong item ("subject", its word), closed once the report is sent.
 /// </summary>
 public class EkFeedbackSceneController : EkSceneController
 {
@@ -27,6 +28,13 @@ public class EkFeedbackSceneController : EkSceneController
             EkLikeFeedbackBox like = GetComponent<EkLikeFeedbackBox>();
             like.itemData = dic["lessondata"] as ItemData;
             like.showLikeFeedbackBox();
+        }
+        if (dic != null && dic.TryGetValue("type", out type) && "wrong".Equals(type))
+        {
+            EkLessonWrongFeedbackBox wrong = GetComponent<EkLessonWrongFeedbackBox>();
+            wrong.bookdata = dic["subject"] as BookData;
+            wrong.FinishDone = OnClickClose;
+            wrong.showLessonWrongBox();
         }
     }
 
