@@ -21,6 +21,7 @@ public static class Program
         SceneManager.Register("FeedbackScene", typeof(EkFeedbackSceneController), typeof(EkLikeFeedbackBox), typeof(EkSystemReviewFeedbackBox), typeof(EkLessonWrongFeedbackBox));
         SceneManager.Register("AskScene", typeof(EkAskListDataSourceMgr), typeof(EkAskListScrollView), typeof(EkAskDetailDataSourceMgr), typeof(EkAskDetailScrollView), typeof(EkAskOwnListDataSourceMgr), typeof(EkAskOwnListScrollView), typeof(EkAskNewBox), typeof(EkAskAnswerBox), typeof(EkAskDetailBox), typeof(EkAskOwnListBox));
         SceneManager.Register("CategoryScene", typeof(EkCategorySceneController), typeof(EkBookDetailDataSourceMgr), typeof(EkBookDetailScrollView), typeof(EkSubCategoryDataSourceMgr), typeof(EkSubCategoryScrollView), typeof(EkSubCategory), typeof(EkLessonCategoryTestMenuBox), typeof(EkLessonHistoryDataSourceMgr), typeof(EkLessonHistoryScrollView), typeof(EkLessonHistoryBox));
+        SceneManager.Register("ToolScene", typeof(EkToolSceneController), typeof(EkToolMenuBox), typeof(EkToolSearchBox), typeof(EkToolSearchResultBox), typeof(EkToolSearchDataSourceMgr), typeof(EkToolHistoryDataSourceMgr), typeof(EkToolSearchScrollView));
         SceneManager.Register("SetScene", typeof(EkSetSceneController), typeof(EkSetBox), typeof(EkSetEmailBox), typeof(EkSetPasswordBox), typeof(EkSetNewPasswordBox), typeof(EkSetReviewBox), typeof(EkSetCloudBox));
     }
 

@@ -35,6 +35,27 @@ public class EkHomeToolBox : MonoBehaviour {
 		StartCoroutine(MoveOut(toolBox));
 	}
 
+	/// <summary>
+	/// A tool's button: opens its menu (ToolScene, "toolmenu") over the home screen with the tool, its
+	/// lessons (the system lessons whose Lessontype is its Toolid), the stored and the system resource
+	/// versions, and its icon from the system bundle.
+	/// </summary>
+	public void showToolMenu(int toolid) {
+		EvroRo.ek_system_tool tool = EkInitManager.Instance.SystemQuery.SELECT<EvroRo.ek_system_tool>("toolid", toolid)[0];
+		ItemData data = new ItemData();
+		data.mData = tool;
+		data.mLesson = new List<EvroRo.ek_system_lesson>(EkInitManager.Instance.SystemQuery.SELECT<EvroRo.ek_system_lesson>("lessontype", toolid) ?? new EvroRo.ek_system_lesson[0]);
+		data.mUserResourceVersion = new List<EvroRo.ek_user_resource_version>(EkInitManager.Instance.UserQuery.SELECT<EvroRo.ek_user_resource_version>(string.Empty) ?? new EvroRo.ek_user_resource_version[0]);
+		data.mSystemResourceVersion = new List<EvroRo.ek_system_resource_version>(EkInitManager.Instance.SystemQuery.SELECT<EvroRo.ek_system_resource_version>(string.Empty) ?? new EvroRo.ek_system_resource_version[0]);
+		LoadingJobData job = new LoadingJobData("ToolScene");
+		job.PutExtra("message", string.Empty);
+		job.PutExtra("tooltype", "toolmenu");
+		job.PutExtra("tooldata", data);
+		job.assetBundles.Add(new CydeLin.AssetBundleData("qicaishisystem", tool.Image.Replace(".png", string.Empty), typeof(Sprite)));
+		job.nextScenePopUp = true;
+		SceneManager.Instance.LoadingJob(job);
+	}
+
 	IEnumerator MoveIn(GameObject box, float time) {
 		yield return new WaitForSeconds(time);
 		GEAnim anim = box.GetComponent<GEAnim>();

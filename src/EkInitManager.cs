@@ -629,6 +629,26 @@ public class EkInitManager : MonoBehaviour
     }
     #endregion
 
+    #region tools
+    /// <summary>
+    /// The newest lesson version this app opens: a lesson (or tool) of a higher Version needs an
+    /// update of the app.
+    /// </summary>
+    public string AppLessonVersion { get { return "1"; } }
+
+    /// <summary>
+    /// Gives each Image under parent that is named after one of the loaded sprites that sprite.
+    /// </summary>
+    public void SetUI2DSpriteValue(GameObject parent, List<object> objs)
+    {
+        foreach (Image image in parent.GetComponentsInChildren<Image>(true))
+        {
+            Sprite sprite = objs.Find(o => o is Sprite && ((Sprite)o).name == image.name) as Sprite;
+            if (sprite != null) image.sprite = sprite;
+        }
+    }
+    #endregion
+
     #region tables
 
     public EvroRo.ek_app_update[] selectData_ek_app_update(string condition)

@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The fields, buttons and texts of a settings panel (bind e-mail, passwords, review, cloud backup).
+/// The fields, buttons and texts of a settings panel (bind e-mail, passwords, review, cloud backup),
+/// or of an entry of a tool menu.
 /// </summary>
 public class EkSetItemBox : MonoBehaviour
 {
@@ -24,4 +25,16 @@ public class EkSetItemBox : MonoBehaviour
     /// The review's stars, first to last.
     /// </summary>
     public List<Image> starList = new List<Image>();
+
+    /// <summary>
+    /// A tool menu's entry: its icon and title, the lesson it opens (ek_system_lesson), the lock shown
+    /// until the lesson's resources are downloaded with its download button, and whether newer
+    /// resources wait on the server.
+    /// </summary>
+    public Image itemIco;
+    public Text itemText;
+    public GameObject lockbox;
+    public Button lockButton;
+    public object mLesson;
+    public bool isUpdate;
 }

@@ -115,6 +115,14 @@ namespace EvroRo
             return read<T>(command("SELECT * FROM \"" + table<T>() + "\" WHERE " + key + " = $p0", value));
         }
 
+        /// <summary>
+        /// The rows that the clause picks, its values given as the parameters $p0, $p1, ...
+        /// </summary>
+        public T[] SELECT<T>(string addQuery, object[] values) where T : new()
+        {
+            return read<T>(command("SELECT * FROM \"" + table<T>() + "\" " + addQuery, values));
+        }
+
         public void INSERT(string table, string[] columns, string[] values)
         {
             string names = string.Join(", ", columns.Select(c => "\"" + c + "\""));

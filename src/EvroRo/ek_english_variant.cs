@@ -10,6 +10,7 @@ namespace EvroRo
 	{
 		[Column(DataConstraints.AI)]
 		private int id = 0;
+		private int wordid = 0;
 		private string complex = string.Empty;
 		private string thirdsingle = string.Empty;
 		private string presentpart = string.Empty;
@@ -19,6 +20,7 @@ namespace EvroRo
 		private string superlative = string.Empty;
 
 		public int Id { get { return id; } set { id = value; } }
+		public int Wordid { get { return wordid; } set { wordid = value; } }
 		public string Complex { get { return complex; } set { complex = value; } }
 		public string Thirdsingle { get { return thirdsingle; } set { thirdsingle = value; } }
 		public string Presentpart { get { return presentpart; } set { presentpart = value; } }

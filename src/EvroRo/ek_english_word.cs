@@ -3,13 +3,14 @@ using ElroLin;
 namespace EvroRo
 {
 	/// <summary>
-	/// One dictionary word with its phonetics and recordings.
+	/// One dictionary word with its meaning, phonetics and recordings.
 	/// </summary>
 	[Table("ek_english_word", false)]
 	public class ek_english_word
 	{
 		[Column(DataConstraints.AI)]
 		private int id = 0;
+		private string mean = string.Empty;
 		private int wordid = 0;
 		private string word = string.Empty;
 		private string uksound = string.Empty;
@@ -20,6 +21,7 @@ namespace EvroRo
 		private string usboymp3 = string.Empty;
 
 		public int Id { get { return id; } set { id = value; } }
+		public string Mean { get { return mean; } set { mean = value; } }
 		public int Wordid { get { return wordid; } set { wordid = value; } }
 		public string Word { get { return word; } set { word = value; } }
 		public string Uksound { get { return uksound; } set { uksound = value; } }

@@ -2,10 +2,11 @@
 // whose entries are its assets (the form the engine stand-in loads). "qicaishibook" holds the book
 // category database that the project's buildsqlite builds; "qicaishisystem" the system database made
 // from the models (the store's subscription plans, the lucky wheel's prize products, the app-wide lesson
-// 1000, the sample lesson 1001's rows) and the home screen's assets. A database travels zipped inside its
-// TextAsset, as the app unpacks it. Art carries no pixels: the engine stand-in loads it as blank sprites.
-// Into the server's data folder go the sample lesson's resource index and bundle (its word database), at
-// the path the app reads them from.
+// 1000, the sample lesson 1001's rows, the dictionary tool 2000 with its lesson 2000001) and the home screen's
+// assets. A database travels zipped inside its TextAsset, as the app unpacks it. Art carries no pixels: the
+// engine stand-in loads it as blank sprites.
+// Into the server's data folder go the sample lesson's and the dictionary's resource indexes and bundles
+// (their databases), at the path the app reads them from.
 // Usage: dotnet Bundles.dll <output folder> [<server data folder>]
 using System;
 using System.Collections.Generic;
@@ -17,7 +18,7 @@ using UnityEngine;
 
 public static class Program
 {
-    static readonly string[] ART = { "qicaishiad", "store_ico_0", "store_ico_1", "store_ico_2", "home_person", "home_set" };
+    static readonly string[] ART = { "qicaishiad", "store_ico_0", "store_ico_1", "store_ico_2", "home_person", "home_set", "tool_dictionary" };
     static readonly string[] WORDS = { "apple|苹果|1", "banana|香蕉|1", "grape|葡萄|1", "pear|梨|1", "cat|猫|2", "dog|狗|2", "duck|鸭子|2", "fish|鱼|2" };
 
     public static int Main(string[] args)
@@ -62,7 +63,7 @@ public static class Program
     /// <summary>
     /// The three plans (store types 4x, 5x, 6x) by a month (x1), a quarter (x2) and a year (x3), at 10, 20
     /// and 30 a month; products 1002 and 1005, the wheel's item prizes; lesson 1000, which asks and the
-    /// leaderboard are kept under.
+    /// leaderboard are kept under; the dictionary tool (its lessons are those of its Toolid as Lessontype).
     /// </summary>
     static byte[] systemDb()
     {
@@ -87,34 +88,61 @@ public static class Program
             Assetbundle = "lesson1001", Sqlite1 = "lesson1001.sqlite", Lessontype = 10001, Difficulty = 1, Version = "1" });
         query.INSERT(new ek_system_category_lesson { Lessonid = 1001, Path = "基础课程|小学英语" });
         query.INSERT(new ek_system_lesson_statistic { Lessonid = 1001, Ordernum = 3, Nowstudynum = 2, Finishstudynum = 1, Rate5 = 2, Rate4 = 1 });
+        query.INSERT(new ek_system_tool { Toolid = 2000, Title = "查字典", Image = "tool_dictionary.png" });
+        query.INSERT(new ek_system_lesson { Lessonid = 2000001, Title = "英汉词典", Lessontype = 2000, Assetbundle = "tool2000001", Sqlite1 = "tool2000001.sqlite", Version = "1" });
         query.CloseDB();
         return File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "systemdb.sqlite"));
     }
 
     /// <summary>
     /// Lesson 1001's word database (its two units, its study skill and its tested skill) in the bundle
-    /// "lesson1001", and the index that lists it, under the server's folder of this build's resources.
+    /// "lesson1001" and the dictionary's (two words with their variants, roots, sentences and a memory hint)
+    /// in "tool2000001", each with the index that lists it, under the server's folder of this build's resources.
     /// </summary>
     static void lessonResources(string serverData)
     {
-        Query query = new Query("lesson1001.sqlite", string.Empty);
-        query.INSERT(new ek_book_category { Categoryid = 1, Title = "水果" });
-        query.INSERT(new ek_book_category { Categoryid = 2, Title = "动物" });
-        query.INSERT(new ek_lesson_skill { Skillid = 1001, Skilltitle = "单词学习", Alldaytime = "1800" });
-        query.INSERT(new ek_lesson_skill { Skillid = 1005, Skilltitle = "单词测试", Examscore = 100, Examtime = "10" });
-        for (int i = 0; i < WORDS.Length; i++)
+        resources(serverData, 1001, "lesson1001", query =>
         {
-            string[] w = WORDS[i].Split('|');
-            query.INSERT(new ek_book_word { Wordid = i + 1, Word = w[0], Mean = w[1], Categoryid = int.Parse(w[2]), Photo = w[0] + ".png", Mp3 = w[0] + ".mp3" });
-        }
-        query.CloseDB();
-        byte[] bundle = zip(new Dictionary<string, byte[]> { { "lesson1001.bytes", zip("lesson1001.sqlite", File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "lesson1001.sqlite"))) } });
-        string folder = Path.Combine(serverData, Encrypt.SHA1Key(EkInitManager.Instance.InnerBuildingVersion + "SALT_PLACEHOLDER"), "book", "lesson1001");
-        Directory.CreateDirectory(folder);
-        File.WriteAllBytes(Path.Combine(folder, "lesson1001.unity3d"), bundle);
-        File.WriteAllText(Path.Combine(folder, "resource.json"), "{\"lessonid\":1001,\"resourcemajor\":\"1\",\"resourceminor\":\"0\",\"bundleversion\":\"1\","
-            + "\"bundles\":[{\"name\":\"lesson1001\",\"size\":" + bundle.Length + "}]}");
+            query.INSERT(new ek_book_category { Categoryid = 1, Title = "水果" });
+            query.INSERT(new ek_book_category { Categoryid = 2, Title = "动物" });
+            query.INSERT(new ek_lesson_skill { Skillid = 1001, Skilltitle = "单词学习", Alldaytime = "1800" });
+            query.INSERT(new ek_lesson_skill { Skillid = 1005, Skilltitle = "单词测试", Examscore = 100, Examtime = "10" });
+            for (int i = 0; i < WORDS.Length; i++)
+            {
+                string[] w = WORDS[i].Split('|');
+                query.INSERT(new ek_book_word { Wordid = i + 1, Word = w[0], Mean = w[1], Categoryid = int.Parse(w[2]), Photo = w[0] + ".png", Mp3 = w[0] + ".mp3" });
+            }
+        });
+        resources(serverData, 2000001, "tool2000001", query =>
+        {
+            query.INSERT(new ek_english_word { Wordid = 1, Word = "apple", Mean = "n. 苹果", Uksound = "[ˈæpl]", Ussound = "[ˈæpəl]" });
+            query.INSERT(new ek_english_word { Wordid = 2, Word = "apply", Mean = "v. 申请；应用", Uksound = "[əˈplaɪ]", Ussound = "[əˈplaɪ]" });
+            query.INSERT(new ek_english_variant { Wordid = 1, Complex = "apples" });
+            query.INSERT(new ek_english_variant { Wordid = 2, Thirdsingle = "applies", Presentpart = "applying", Pasttense = "applied", Passpart = "applied" });
+            query.INSERT(new ek_english_remember { Wordid = 1, Content = "a + pple：一个苹果" });
+            query.INSERT(new ek_english_word_root { Wordid = 2, Baseprefix = "ap", Baseroot = "ply" });
+            query.INSERT(new ek_english_root_base { Name = "ap", Mean = "加强" });
+            query.INSERT(new ek_english_root_base { Name = "ply", Mean = "折叠" });
+            query.INSERT(new ek_english_sentence { Mean = "我每天吃一个苹果。" });
+            query.INSERT(new ek_english_sentence { Mean = "她要申请这份工作。" });
+            query.INSERT(new ek_english_word_sentence { Wordid = 1, Sentenceid = 1, Sentence = "I eat an #==# every day.", Sentenceword = "apple" });
+            query.INSERT(new ek_english_word_sentence { Wordid = 2, Sentenceid = 2, Sentence = "She will #==# for the job.", Sentenceword = "apply" });
+        });
         UnityEngine.Object.DestroyImmediate(EkInitManager.Instance.gameObject);
+    }
+
+    /// <summary>The database the rows fill, as the bundle of its name, and its resource index (version 1.0, bundle 1).</summary>
+    static void resources(string serverData, int lessonid, string name, Action<Query> fill)
+    {
+        Query query = new Query(name + ".sqlite", string.Empty);
+        fill(query);
+        query.CloseDB();
+        byte[] bundle = zip(new Dictionary<string, byte[]> { { name + ".bytes", zip(name + ".sqlite", File.ReadAllBytes(Path.Combine(Application.persistentDataPath, name + ".sqlite"))) } });
+        string folder = Path.Combine(serverData, Encrypt.SHA1Key(EkInitManager.Instance.InnerBuildingVersion + "SALT_PLACEHOLDER"), "book", name);
+        Directory.CreateDirectory(folder);
+        File.WriteAllBytes(Path.Combine(folder, name + ".unity3d"), bundle);
+        File.WriteAllText(Path.Combine(folder, "resource.json"), "{\"lessonid\":" + lessonid + ",\"resourcemajor\":\"1\",\"resourceminor\":\"0\",\"bundleversion\":\"1\","
+            + "\"bundles\":[{\"name\":\"" + name + "\",\"size\":" + bundle.Length + "}]}");
     }
 
     static byte[] zip(string name, byte[] data)

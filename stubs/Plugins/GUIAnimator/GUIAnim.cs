@@ -24,7 +24,8 @@ public class GUIAnimSystem : MonoBehaviour
 
 public class GUIAnim : MonoBehaviour
 {
-    [System.Serializable] public class cMoveIn { public bool Enable = true; public ePosMoveIn MoveFrom = ePosMoveIn.From_LeftScreenEdge; public float Delay; public float Time = 0.5f; }
+    // m_MoveIn.Done: the move-in has completed and no move has started since.
+    [System.Serializable] public class cMoveIn { public bool Enable = true; public ePosMoveIn MoveFrom = ePosMoveIn.From_LeftScreenEdge; public float Delay; public float Time = 0.5f; public bool Done; }
     [System.Serializable] public class cMoveOut { public bool Enable = true; public ePosMoveOut MoveTo = ePosMoveOut.To_RightScreenEdge; public float Delay; public float Time = 0.5f; }
     [System.Serializable] public class cLoop { public bool Enable; public float Delay; public float Time = 1f; }
 
@@ -63,6 +64,7 @@ public class GUIAnim : MonoBehaviour
     {
         int id = ++run;
         IsAnimating = true;
+        m_MoveIn.Done = false;
         if (moveIn) { Anim_In_Move(); Anim_In_Rotate(); Anim_In_Scale(); Anim_In_Fade(); }
         else { Anim_Out_Move(); Anim_Out_Rotate(); Anim_Out_Scale(); Anim_Out_Fade(); }
         float speed = GUIAnimSystem.Instance.m_GUISpeed > 0 ? GUIAnimSystem.Instance.m_GUISpeed : 1f;
@@ -71,6 +73,7 @@ public class GUIAnim : MonoBehaviour
         {
             if (id != run || !this) return;
             IsAnimating = false;
+            m_MoveIn.Done = moveIn;
             if (moveIn) { Anim_In_MoveComplete(); Anim_In_RotateComplete(); Anim_In_ScaleComplete(); Anim_In_FadeComplete(); Anim_In_AllComplete(); }
             else { Anim_Out_MoveComplete(); Anim_Out_RotateComplete(); Anim_Out_ScaleComplete(); Anim_Out_FadeComplete(); Anim_Out_AllComplete(); }
         });
@@ -81,6 +84,7 @@ public class GUIAnim : MonoBehaviour
     {
         run++;
         IsAnimating = false;
+        m_MoveIn.Done = false;
     }
 
     public virtual void Anim_Awake() { }
