@@ -274,6 +274,9 @@ public class EkAskDetailBox : MonoBehaviour
     ItemData tempData = EkAskDetailDataSourceMgr.Get.currentData;
       
     gifText.color = EkLessonExtraConstant.BLUE_COLOR;
+    // Each question opens out of reward mode, also after a reward on the one before.
+    gifText.text = "打赏";
+    EkAskDetailDataSourceMgr.Get.isDashang = false;
     gifButton.interactable = true;
     gifButton.gameObject.SetActive(false);
     editButton.gameObject.SetActive(false);

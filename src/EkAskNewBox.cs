@@ -640,16 +640,16 @@ public class EkAskNewBox : MonoBehaviour
         gifcount = int.Parse(modelItem.coinInputField.text);
         if (type == 1)
         {
-            // New questions need at least 5 gems. An amount above the balance or below 5 is put
-            // back to 5, and only the below-5 case shows a message.
-            if ((EkInitManager.Instance.UserActivity.Diamond - gifcount) < 0)
+            // New questions need at least 5 gems. A reward (at least 5) above the balance is put
+            // back to 5, or to none when the balance is below 5; an amount below 5 that can be
+            // paid is put back to 5 with a message.
+            if ((EkInitManager.Instance.UserActivity.Diamond - Mathf.Max(gifcount, 5)) < 0)
             {
-                modelItem.coinInputField.text = "5";
-                modelItem.coinSlider.value = 5;
-                gifcount = 5;
+                gifcount = EkInitManager.Instance.UserActivity.Diamond < 5 ? 0 : 5;
+                modelItem.coinInputField.text = gifcount.ToString();
+                modelItem.coinSlider.value = gifcount;
             }
-
-            if (gifcount < 5)
+            else if (gifcount < 5)
             {
                 LoadingJobData job1 = new LoadingJobData(string.Empty);
                 job1.dialogType = DialogType.FadeInOrOut;

@@ -38,7 +38,7 @@ public class EkDialogBox1 : EkSceneController
         titleText.text = extra(job, "title");
         messageText.text = extra(job, "message");
         button0Text.text = extra(job, "button0message");
-        button1Text.text = extra(job, "button1message");
+        button1Text.text = extra(job, dialogType == DialogType.YesAndDo ? "buttonmessage" : "button1message");
         delegates = job != null ? job.GetExtra("delegate") as List<object> : null;
         bool two = dialogType == DialogType.YesOrNo || dialogType == DialogType.SelectTwo;
         bool one = dialogType == DialogType.Yes || dialogType == DialogType.BigYes || dialogType == DialogType.YesAndDo;

@@ -68,8 +68,7 @@ public class EkPersonRegion : MonoBehaviour
 
     private void Start()
     {
-        // The row is read once in Awake. Later successful saves from this panel do not refresh
-        // user.
+        // The row is read once in Awake; a successful save from this panel refreshes user.
         if (user != null) textField.text = user.Region;
         regionBox.SetActive(true);
     }
@@ -146,6 +145,7 @@ public class EkPersonRegion : MonoBehaviour
                                     var node = jsonNode["udata"] as IDictionary;
                                     var userOut = JsonUtil.FromJson<ek_users>(node);
                                     EkInitManager.Instance.inseartData_ek_users(userOut);
+                                    user = userOut;
 
                                     EkInitManager.Instance.User = null;
                                     // end

@@ -74,6 +74,17 @@ public class AskTests : IDisposable
         return list.GetComponent<EkAskDetailBox>();
     }
 
+    /// <summary>A new question with a picked photo of 600x400.</summary>
+    void NewWithPhoto()
+    {
+        string photo = Path.Combine(Application.persistentDataPath, "picked.png");
+        File.WriteAllBytes(photo, new Texture2D(600, 400).EncodeToPNG());
+        Environment.SetEnvironmentVariable("EK_PICK_PHOTO", photo);
+        list.newButton.onClick.Invoke();
+        newBox.addImageButton.onClick.Invoke();
+        Assert.True(Harness.Wait(() => newBox.photoList[0].activeSelf && Harness.Dialogs().Length == 0));
+    }
+
     void Reward(int gems)
     {
         newBox.gifButton.onClick.Invoke();
@@ -85,12 +96,7 @@ public class AskTests : IDisposable
     [Fact]
     public void AskWithPhotosAndRewardUploadsThemSmallThenFullAndTakesTheGems()
     {
-        string photo = Path.Combine(Application.persistentDataPath, "picked.png");
-        File.WriteAllBytes(photo, new Texture2D(600, 400).EncodeToPNG());
-        Environment.SetEnvironmentVariable("EK_PICK_PHOTO", photo);
-        list.newButton.onClick.Invoke();
-        newBox.addImageButton.onClick.Invoke();
-        Assert.True(Harness.Wait(() => newBox.photoList[0].activeSelf && Harness.Dialogs().Length == 0));
+        NewWithPhoto();
         Reward(8);
         Assert.Equal("x8", newBox.diamondText.text);
         newBox.newInputField.text = "how?";
@@ -105,6 +111,39 @@ public class AskTests : IDisposable
         Assert.True(Harness.Wait(() => list.mItemDataList.Count == 3));
         Assert.Equal("how?", Rows(list.GetComponent<EkAskListScrollView>())[0]);
         Assert.Empty(Player.Errors);
+    }
+
+    /// <summary>Timers that take a while each frame, as on a busy phone: a reply is back before the frame ends.</summary>
+    class BusyFrames : MonoBehaviour { void Busy() { System.Threading.Thread.Sleep(100); } }
+
+    [Fact]
+    public void OnBusyFramesEachUploadReplyClosesItsOwnWaitPopupNotTheScene()
+    {
+        new GameObject("busy").AddComponent<BusyFrames>().InvokeRepeating("Busy", 0f, Player.Step);
+        NewWithPhoto();
+        newBox.newInputField.text = "how?";
+        newBox.submitButton.onClick.Invoke();
+        Assert.True(Harness.Shown("发布问答成功！", 2));
+        Assert.All(Harness.Dialogs(), d => Assert.Equal(DialogType.FadeInOrOut, d.dialogType));
+        Assert.NotNull(Harness.Find<EkAskNewBox>());
+        Assert.Equal("how?", Store.S(ServerRow("ek_system_lesson_ask", 3), "content"));
+    }
+
+    [Fact]
+    public void ARewardAboveABalanceUnderFiveIsNotKept()
+    {
+        EkInitManager.Instance.UserActivity.Diamond = 2;
+        list.newButton.onClick.Invoke();
+        newBox.gifButton.onClick.Invoke();
+        EkPlayModelItem prompt = list.promptCoin.GetComponent<EkPlayModelItem>();
+        prompt.coinInputField.text = "10";
+        prompt.coinBuyButton.onClick.Invoke();
+        Assert.Equal("x0", newBox.diamondText.text);
+        newBox.newInputField.text = "how?";
+        newBox.submitButton.onClick.Invoke();
+        Assert.True(Harness.Shown("发布问答成功！"));
+        Assert.Equal(0, Store.I(ServerRow("ek_system_lesson_ask", 3), "gif1"));
+        Assert.Equal(2, EkInitManager.Instance.UserActivity.Diamond);
     }
 
     [Fact]
@@ -174,6 +213,10 @@ public class AskTests : IDisposable
         Assert.Equal(1, Store.I(ServerRow("ek_system_lesson_answer", 1), "iscorrect"));
         lock (Server.Store.Lock) Assert.Equal(5, Store.I(Server.Store.Find("ek_user_activity", "userid", 2), "diamond"));
         Assert.False(detail.gifButton.gameObject.activeSelf || detail.editButton.gameObject.activeSelf);
+        // The next question opens out of reward mode.
+        Detail(list.GetComponent<EkAskListScrollView>(), "theirs");
+        Assert.Equal("打赏", detail.gifText.text);
+        Assert.False(EkAskDetailDataSourceMgr.Get.isDashang);
         Assert.Empty(Player.Errors);
     }
 }

@@ -221,6 +221,16 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
+    public void AnUnboundPlanPromptsToBindOnAButtonSoLabelled()
+    {
+        EkHomeSceneController home = Home();
+        EkInitManager.Instance.inseartData_ek_user_purchase(new ek_user_purchase { Userid = UserId, Type = 41, Enddate = DateTime.Now.AddDays(30).Ticks.ToString() });
+        home.processCloudDB();
+        Assert.True(Harness.Wait(() => Dialog() != null, 1));
+        Assert.Equal("去绑定", Harness.Text(Dialog(), "button1Text"));
+    }
+
+    [Fact]
     public void StoreDiscountIsTheRunningSaleElseThreeForAUserWithoutPlans()
     {
         EkHomeSceneController home = Home();

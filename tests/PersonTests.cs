@@ -152,6 +152,20 @@ public class PersonTests : IDisposable
     }
 
     [Fact]
+    public void ARegionJustSavedIsUnchangedAndSendsNothing()
+    {
+        EkPersonRegion editor = Open<EkPersonRegion>();
+        editor.showRegionBox();
+        Field<InputField>(editor, "textField").text = "Chengdu";
+        editor.OnDoneButton();
+        Assert.True(Harness.Wait(() => Column("region") == "Chengdu", 10));
+        Server.Stop();
+        editor.OnDoneButton();
+        Harness.Wait(() => false, 0.5f);
+        Assert.Empty(Harness.Dialogs());
+    }
+
+    [Fact]
     public void RefusedSaveShowsItAndKeepsTheRow()
     {
         ElroLin.Register.SetString("userid", "0");

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: web requests over System.Net.Http. The reply arrives on another thread
-// and is handed to the frame loop, so the scripts see it on a later frame, never from another thread.
+// and is handed to the frame loop, so the scripts see it on a frame after the one it was sent in, never
+// from another thread.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -174,6 +175,7 @@ namespace UnityEngine.Networking
             msg.Content = content;
             if (timeout > 0) abort.CancelAfter(TimeSpan.FromSeconds(timeout));
             Player.BeginPending();
+            int sent = Time.frameCount;
             Task.Run(async () =>
             {
                 long code = 0; byte[] body = null; string err = null; Result res;
@@ -191,7 +193,7 @@ namespace UnityEngine.Networking
                 }
                 catch (OperationCanceledException) { res = Result.ConnectionError; err = timeout > 0 ? "Request timeout" : "Request aborted"; }
                 catch (Exception e) { res = Result.ConnectionError; err = e is HttpRequestException ? "Cannot connect to destination host" : e.Message; }
-                Player.Post(() =>
+                Player.Post(sent, () =>
                 {
                     responseCode = code; error = err; result = res; responseHeaders = rh;
                     if (body != null && downloadHandler != null) downloadHandler.Received(body);

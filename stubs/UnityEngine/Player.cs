@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the frame driver (stand-in only). Each frame advances Time by a fixed
-// step, so runs are repeatable; web replies arrive on another thread and are handed to the frame loop.
+// step, so runs are repeatable; web replies arrive on another thread and are handed to the frame loop,
+// never in the frame their request was sent in.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -13,7 +14,7 @@ namespace UnityEngine
         public const float Step = 0.02f;
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Timer> timers = new List<Timer>();
-        static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
+        static readonly ConcurrentQueue<(int frame, Action action)> posted = new ConcurrentQueue<(int, Action)>();
         static readonly AutoResetEvent arrived = new AutoResetEvent(false);
         static int pending;
 
@@ -38,10 +39,10 @@ namespace UnityEngine
         /// <summary>Work started off the frame loop (a web request): frames wait briefly for it.</summary>
         internal static void BeginPending() { Interlocked.Increment(ref pending); }
 
-        /// <summary>Hands an action from another thread to the next frame.</summary>
-        internal static void Post(Action action)
+        /// <summary>Hands an action from another thread to a frame after the given one (the frame its work began in).</summary>
+        internal static void Post(int frame, Action action)
         {
-            posted.Enqueue(action);
+            posted.Enqueue((frame, action));
             Interlocked.Decrement(ref pending);
             arrived.Set();
         }
@@ -65,8 +66,10 @@ namespace UnityEngine
                 if (t.owner is Object o && !o) continue;
                 Run(t.action);
             }
-            // Replies come in after the timers, so none is seen before a scene loaded alongside it.
-            while (posted.TryDequeue(out Action a)) Run(a);
+            // Replies come in after the timers, so none is seen before a scene loaded alongside it,
+            // and, as in Unity, never in the frame the request was sent in: those wait for the next.
+            for (int n = posted.Count; n > 0 && posted.TryDequeue(out var p); n--)
+                if (p.frame < Time.frameCount) Run(p.action); else posted.Enqueue(p);
             foreach (MonoBehaviour b in live) if (b.started && b.isEnabledNow && !b.destroyed) b.CallMethod("LateUpdate");
             Coroutine.EndOfFrame = true;
             foreach (MonoBehaviour b in live) foreach (Coroutine c in b.coroutines.ToArray()) c.Step();
