@@ -89,6 +89,7 @@ public class EkHomeSceneController : EkSceneController
 		// processStore runs first so BookStoreDictionary is filled before anything else in the
 		// home screen reads it.
 		processStore();
+		processAssignment();
         Debug.Log("EkHomeSceneController Start refresh");
 		processCloudDB();
 		
@@ -784,6 +785,7 @@ public class EkHomeSceneController : EkSceneController
 						EkInitManager.Instance.UserCloudLog.Dbname=EkInitManager.Instance.UserActivity.Clouddb;
 						EkInitManager.Instance.UserCloudLog.Updatedb=0;
 						EkInitManager.Instance.updateData_ek_cloud_log(EkInitManager.Instance.UserCloudLog);
+						refreshStudyLessons();
 					}else{
 						message = "云同步失败！";
 					}
@@ -806,6 +808,16 @@ public class EkHomeSceneController : EkSceneController
 		// Cleared right away, before any download dialog finishes. The home tab therefore re-syncs
 		// only once per login or register.
 		EkInitManager.Instance.isLoginOrRegister = false;
+		refreshStudyLessons();
+	}
+
+	/// <summary>
+	/// Reads the stored user's lessons again into the home list.
+	/// </summary>
+	private void refreshStudyLessons(){
+		EkInitManager.Instance.getUserStudyLesssons();
+		EkHomeDataSourceMgr1.Get.DoRefreshDataSource();
+		EkHomeDataSourceMgr1.Get.gameObject.GetComponent<EkHomeScrollView1>().refreshListView();
 	}
 	
 	/// <summary>

@@ -181,15 +181,15 @@ public class EkInitManager : MonoBehaviour
 
     /// <summary>
     /// Records a finished task of the given mission type in ek_user_assignment, once (a daily task
-    /// once a day).
+    /// once a day): the home screen's open row of the task is marked done, else a done row is added.
     /// </summary>
     public void processAssignment(int missiontype, string date, string assignmentid)
     {
         int userid = int.Parse(Register.GetString("userid", "0"));
         ek_user_assignment[] rows = UserQuery.SELECT<ek_user_assignment>("userid", userid) ?? new ek_user_assignment[0];
         rows = Array.FindAll(rows, r => r.Assignmentid == int.Parse(assignmentid) && (missiontype != 0 || r.Setdate == date));
-        if (rows.Length > 0) return;
-        ek_user_assignment row = new ek_user_assignment();
+        if (Array.Exists(rows, r => r.Status != 0)) return;
+        ek_user_assignment row = rows.Length > 0 ? rows[0] : new ek_user_assignment();
         row.Userid = userid;
         row.Assignmentid = int.Parse(assignmentid);
         row.Missiontype = missiontype;
@@ -207,7 +207,8 @@ public class EkInitManager : MonoBehaviour
             row.Content1 = tasks[0].Content1;
             row.Content2 = tasks[0].Content2;
         }
-        UserQuery.INSERT(row);
+        if (rows.Length > 0) updateData_ek_user_assignment(row);
+        else UserQuery.INSERT(row);
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ElroLin;
 using UnityEngine;
@@ -35,6 +36,20 @@ public class EkItemScrollView : MonoBehaviour
 				row.transform.Find("Icon").GetComponent<Image>().sprite = sprite;
 			}
 			rows.Add(row);
+		}
+	}
+
+	/// <summary>
+	/// The rows of the entries, each row's EkItemBox holding its entry's mData; a tap hands the row to click.
+	/// </summary>
+	public void showItems(List<ItemData> items, Action<GameObject> click)
+	{
+		showItems(items);
+		for (int i = 0; i < rows.Count; i++)
+		{
+			GameObject row = rows[i];
+			row.GetComponent<EkItemBox>().dataObject = items[i].mData;
+			row.GetComponent<Button>().onClick.AddListener(() => click(row));
 		}
 	}
 }

@@ -2,6 +2,6 @@ public class EkSubCategoryScrollView : EkItemScrollView
 {
 	public void initScrollView()
 	{
-		showItems(EkSubCategoryDataSourceMgr.Get.mItemDataList);
+		showItems(EkSubCategoryDataSourceMgr.Get.mItemDataList, GetComponent<EkCategorySceneController>().showCategoryLessons);
 	}
 }

@@ -74,7 +74,7 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
-    public void ACloudCopyNamedOnTheAccountReplacesTheLocalDatabase()
+    public void ACloudCopyNamedOnTheAccountReplacesTheLocalDatabaseAndTheHomeListShowsItsLessons()
     {
         EkHomeSceneController home = Home();
         string name = Guid.NewGuid().ToString("N");
@@ -82,13 +82,17 @@ public class HomeTests : IDisposable
         activity.Clouddb = name;
         activity.Coin = 5;
         EkInitManager.Instance.updateData_ek_user_activity(activity);
+        EkInitManager.Instance.inseartData_ek_user_lesson(new ek_user_lesson { Userid = UserId, Lessonid = 1000 });
         Directory.CreateDirectory(Path.Combine(StubServer.Server.DataFolder, "cloud"));
         File.Copy(Path.Combine(Application.persistentDataPath, "clouddb.sqlite"), Path.Combine(StubServer.Server.DataFolder, "cloud", name + ".sqlite"));
         activity.Coin = 0;
         EkInitManager.Instance.updateData_ek_user_activity(activity);
+        EkInitManager.Instance.UserQuery.DELETE<ek_user_lesson>("lessonid", 1000);
         home.processCloudDB();
+        Assert.Empty(Rows(Harness.Find<EkHomeScrollView1>()));
         Assert.True(Harness.Wait(() => Harness.Dialogs().Any(d => Harness.Text(d, "messageText") == "云同步完成！"), 5));
         Assert.Equal((5, name), (EkInitManager.Instance.UserActivity.Coin, EkInitManager.Instance.UserCloudLog.Dbname));
+        Assert.Equal(new[] { "七彩课" }, Rows(Harness.Find<EkHomeScrollView1>()));
         Assert.Empty(Player.Errors);
     }
 
@@ -206,7 +210,8 @@ public class HomeTests : IDisposable
         Assert.True(purchase.Systemid > 0);
         ek_user_billing_list bill = EkInitManager.Instance.UserQuery.SELECT<ek_user_billing_list>("").Single();
         Assert.Equal(("好奇包月|7", 0), (bill.Info, bill.Push));
-        Assert.Equal(1505, EkInitManager.Instance.selectData_ek_user_assignment("")[0].Assignmentid);
+        ek_user_assignment task = EkInitManager.Instance.UserQuery.SELECT<ek_user_assignment>("assignmentid", 1505).Single();
+        Assert.Equal(("订阅好奇学习计划", 1), (task.Title, task.Status));
         Assert.False(EkInitManager.Instance.checkUserPurchase());
         Assert.Empty(Player.Errors);
     }
@@ -254,15 +259,15 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
-    public void HeaderShowsTheMissionsTheFetchedBagAndTheCoinPrompt()
+    public void HeaderShowsTheShippedMissionsTheFetchedBagAndTheCoinPrompt()
     {
         EkHomeSceneController home = Home();
         EkHomeTopBox top = home.GetComponent<EkHomeTopBox>();
         EkMask mask = home.GetComponent<EkMask>();
-        EkInitManager.Instance.inseartData_ek_user_assignment(new ek_user_assignment { Userid = UserId, Title = "学习10分钟" });
+        string[] titles = EkInitManager.Instance.selectData_ek_system_assignment("ORDER BY assignmentid").Select(a => a.Title).ToArray();
+        Assert.Contains("查一个单词", titles);
         top.missionButton.onClick.Invoke();
-        Assert.True(Harness.Wait(() => Rows(home.GetComponent<EkAssignmentScrollView>()).Length == 1, 2));
-        Assert.Equal("学习10分钟", Rows(home.GetComponent<EkAssignmentScrollView>())[0]);
+        Assert.True(Harness.Wait(() => Rows(home.GetComponent<EkAssignmentScrollView>()).SequenceEqual(titles), 2));
         Assert.True(mask.promptMission.GetComponent<GAui>().IsAnimating);
         StubServer.Server.Store.Add("ek_user_product", new Dictionary<string, object> { ["userid"] = UserId, ["productid"] = 1002, ["title"] = "蛋糕", ["count"] = 3 });
         Register.SetString("userproduct", "1");

@@ -144,6 +144,29 @@ public class LessonTests : IDisposable
         Assert.Empty(Player.Errors);
     }
 
+    static Transform Entry(EkItemScrollView view, string name) => view.content.Cast<Transform>().Single(r => r.Find("Text").GetComponent<Text>().text == name);
+
+    [Fact]
+    public void AddBookFindsTheSampleLessonAmongTheHotLessonsAndUnderItsCategoryThenEnrolsItForTheHomeList()
+    {
+        EkHomeSceneController.Instance.addBook();
+        Assert.True(Harness.Wait(() => Harness.Find<EkCategorySceneController>() != null, 5));
+        EkCategorySceneController page = Harness.Find<EkCategorySceneController>();
+        Assert.Equal(1, page.hotLessonView.content.childCount);
+        Assert.NotNull(Entry(page.hotLessonView, Sample.Title));
+        Entry(page.secondCategoryView, "小学").GetComponent<Button>().onClick.Invoke();
+        Entry(Harness.Find<EkSubCategoryScrollView>(), "小学英语-专题").GetComponent<Button>().onClick.Invoke();
+        Entry(page.categoryLessonView, Sample.Title).GetComponent<Button>().onClick.Invoke();
+        Assert.True(Harness.Wait(() => EkBookDetailDataSourceMgr.Get.bookItemData != null && EkBookDetailDataSourceMgr.Get.bookItemData.mDownloadStatus != BookDownloadStatus.NONE, 5));
+        Player.Run(0.1f);
+        Row(0).detailBottomBox.GetComponent<Button>().onClick.Invoke();
+        Unpacked();
+        Assert.Equal("基础课程|小学|英语|专题", Taken.Categorypath);
+        page.closeButton.onClick.Invoke();
+        Assert.NotNull(Entry(Harness.Find<EkHomeScrollView1>(), Sample.Title));
+        Assert.Empty(Player.Errors);
+    }
+
     [Fact]
     public void AFreeLessonIsEnrolledItsBundleFetchedItsDatabaseUnpackedAndTheTaskRecorded()
     {
@@ -153,7 +176,7 @@ public class LessonTests : IDisposable
         Assert.Equal("1", Init.UserQuery.SELECT<ek_user_resource_version>("lessonid", 1001)[0].Bundleversion);
         ek_user_lesson_skill[] skills = Init.UserQuery.SELECT<ek_user_lesson_skill>("lessonid", 1001);
         Assert.Equal(new[] { (1001, "1800"), (1005, "") }, skills.Select(s => (s.Skillid, s.Alldaytime)));
-        Assert.NotNull(Init.UserQuery.SELECT<ek_user_assignment>("assignmentid", 1509));
+        Assert.Equal(1, Init.UserQuery.SELECT<ek_user_assignment>("assignmentid", 1509).Single().Status);
         Assert.Equal(BookDownloadStatus.Download, EkBookDetailDataSourceMgr.Get.bookItemData.mDownloadStatus);
         Assert.Empty(Player.Errors);
     }
@@ -389,7 +412,7 @@ public class LessonTests : IDisposable
         Assert.True(File.Exists(Path.Combine(StubServer.Server.DataFolder, "feedback", "wrong1.png")));
         var row = StubServer.Server.Store.Table("ek_lesson_wrong_feedback").Single();
         Assert.Equal(("wrong1.png", "apple", "1|3|A|B", "答案错了"), (StubServer.Store.S(row, "screenshot"), StubServer.Store.S(row, "title"), StubServer.Store.S(row, "info"), StubServer.Store.S(row, "content")));
-        Assert.NotNull(Init.UserQuery.SELECT<ek_user_assignment>("assignmentid", 1005));
+        Assert.Equal(1, Init.UserQuery.SELECT<ek_user_assignment>("assignmentid", 1005).Single().Status);
         Harness.Click(Harness.Dialogs().Last(), "button1");
         Assert.True(Harness.Wait(() => Harness.Find<EkFeedbackSceneController>() == null, 3));
         Assert.Empty(Player.Errors);

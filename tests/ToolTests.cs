@@ -91,7 +91,7 @@ public class ToolTests
         Assert.Equal(("折叠(ply)", "ap", "加强(ap)", false), (Card(2).rootRightText.text, Card(2).prevLeftText.text, Card(2).prevRightText.text, Card(2).suffixcontent.activeSelf));
         Assert.Equal("She will <color=#53b8ff>apply</color> for the job.\n她要申请这份工作。", Card(3).itemText.text);
         Assert.NotNull(Card(4).feedbackButton);
-        Assert.NotNull(Init.UserQuery.SELECT<ek_user_assignment>("assignmentid", 1004));
+        Assert.Equal(1, Init.UserQuery.SELECT<ek_user_assignment>("assignmentid", 1004).Single().Status);
         Harness.Find<EkToolSearchBox>().searchInputField.text = "";
         Assert.Equal("apply", EkToolHistoryDataSourceMgr.Get.mItemDataList.Single().mName);
         Assert.Empty(Player.Errors);

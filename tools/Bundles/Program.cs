@@ -2,9 +2,9 @@
 // whose entries are its assets (the form the engine stand-in loads). "qicaishibook" holds the book
 // category database that the project's buildsqlite builds; "qicaishisystem" the system database made
 // from the models (the store's subscription plans, the lucky wheel's prize products, the app-wide lesson
-// 1000, the sample lesson 1001's rows, the dictionary tool 2000 with its lesson 2000001) and the home screen's
-// assets. A database travels zipped inside its TextAsset, as the app unpacks it. Art carries no pixels: the
-// engine stand-in loads it as blank sprites.
+// 1000, the sample lesson 1001's rows, the dictionary tool 2000 with its lesson 2000001, the missions) and the
+// home screen's assets. A database travels zipped inside its TextAsset, as the app unpacks it. Art carries no
+// pixels: the engine stand-in loads it as blank sprites.
 // Into the server's data folder go the sample lesson's and the dictionary's resource indexes and bundles
 // (their databases), at the path the app reads them from.
 // Usage: dotnet Bundles.dll <output folder> [<server data folder>]
@@ -19,6 +19,9 @@ using UnityEngine;
 public static class Program
 {
     static readonly string[] ART = { "qicaishiad", "store_ico_0", "store_ico_1", "store_ico_2", "home_person", "home_set", "tool_dictionary" };
+    static readonly string[] ASSIGNMENTS = { "1004|0|查一个单词", "1005|0|报告一处错题", "1006|0|提一个问题", "1501|2|注册账号", "1505|2|订阅好奇学习计划",
+        "1506|2|订阅天才学习计划", "1507|2|订阅卓越学习计划", "1509|2|下载一门课程", "1523|2|设置昵称", "1524|2|上传头像", "1525|2|填写地区",
+        "1526|2|填写个人简介", "1527|2|绑定邮箱", "1528|2|修改密码", "1529|2|填写性别", "1530|2|填写职业" };
     static readonly string[] WORDS = { "apple|苹果|1", "banana|香蕉|1", "grape|葡萄|1", "pear|梨|1", "cat|猫|2", "dog|狗|2", "duck|鸭子|2", "fish|鱼|2" };
 
     public static int Main(string[] args)
@@ -63,7 +66,9 @@ public static class Program
     /// <summary>
     /// The three plans (store types 4x, 5x, 6x) by a month (x1), a quarter (x2) and a year (x3), at 10, 20
     /// and 30 a month; products 1002 and 1005, the wheel's item prizes; lesson 1000, which asks and the
-    /// leaderboard are kept under; the dictionary tool (its lessons are those of its Toolid as Lessontype).
+    /// leaderboard are kept under; lesson 1001 under its category path and among the hot lessons; the
+    /// missions that the app records (daily: Missiontype 0, once: 2); the dictionary tool (its lessons are
+    /// those of its Toolid as Lessontype).
     /// </summary>
     static byte[] systemDb()
     {
@@ -86,8 +91,14 @@ public static class Program
         query.INSERT(new ek_system_lesson { Lessonid = 1001, Title = "小学英语单词", Extratitle = "水果和动物", Info = "八个常用单词，两个单元。",
             Descript = "看图识词，听音记词，学完参加考试。", Image = "lesson1001.png", Studyscore = "10", Builddate = "2018-09-01 08:00:00",
             Assetbundle = "lesson1001", Sqlite1 = "lesson1001.sqlite", Lessontype = 10001, Difficulty = 1, Version = "1" });
-        query.INSERT(new ek_system_category_lesson { Lessonid = 1001, Path = "基础课程|小学英语" });
+        query.INSERT(new ek_system_category_lesson { Lessonid = 1001, Path = "基础课程|小学|英语|专题" });
+        query.INSERT(new ek_system_hot_lesson { Lessonid = 1001 });
         query.INSERT(new ek_system_lesson_statistic { Lessonid = 1001, Ordernum = 3, Nowstudynum = 2, Finishstudynum = 1, Rate5 = 2, Rate4 = 1 });
+        foreach (string task in ASSIGNMENTS)
+        {
+            string[] t = task.Split('|');
+            query.INSERT(new ek_system_assignment { Assignmentid = int.Parse(t[0]), Missiontype = int.Parse(t[1]), Title = t[2] });
+        }
         query.INSERT(new ek_system_tool { Toolid = 2000, Title = "查字典", Image = "tool_dictionary.png" });
         query.INSERT(new ek_system_lesson { Lessonid = 2000001, Title = "英汉词典", Lessontype = 2000, Assetbundle = "tool2000001", Sqlite1 = "tool2000001.sqlite", Version = "1" });
         query.CloseDB();
