@@ -382,14 +382,49 @@ public class EkFriendGroupBox : MonoBehaviour {
         SceneManager.Instance.LoadingJob(loadingjob);
     }
 
+    /// <summary>
+    /// Saves the edited name, region and introduction on the server, one column after the other, then
+    /// in the local rows, and shows the details again.
+    /// </summary>
     void onGroupModifyButtonClick()
     {
+        if (!validateField())
+        {
+            return;
+        }
 
+        EkFriendGroupItemDetail groupDetailBoxItem = groupDetailBox.GetComponent<EkFriendGroupItemDetail>();
+        string name = groupDetailBoxItem.nameText.text;
+        string region = groupDetailBoxItem.regionText.text;
+        string info = groupDetailBoxItem.infoText.text;
+        Action<string, string, Action> save = (rowname, value, saved) =>
+            postChannel("updatesystemchannel", systemchannel.Systemid, rowname, value, "编辑群信息失败！", saved);
+        save("showname", name, () => save("region", region, () => save("info", info, () =>
+        {
+            systemchannel.Showname = name;
+            systemchannel.Region = region;
+            systemchannel.Info = info;
+            EkInitManager.Instance.updateData_ek_system_channels(systemchannel);
+            userchannel.Cshowname = name;
+            userchannel.Cregion = region;
+            userchannel.Cinfo = info;
+            EkInitManager.Instance.updateData_ek_user_channels(userchannel);
+            onModifyButtonClick();
+        })));
     }
 
+    /// <summary>
+    /// Takes the group off the user's list (visible 1 on the user's channel row) and leaves its channel.
+    /// </summary>
     void onGroupRemoveButtonClick()
     {
-
+        postChannel("updateuserchannel", userchannel.Channelid, "visible", "1", "退出群失败！", () =>
+        {
+            userchannel.Visible = 1;
+            EkInitManager.Instance.updateData_ek_user_channels(userchannel);
+            EkInitManager.Instance.leaveChannel(userchannel);
+            hiddenFriendGroupBox();
+        });
     }
 
     /// <summary>
@@ -616,6 +651,27 @@ public class EkFriendGroupBox : MonoBehaviour {
     /// </summary>
     void modifyChannel(int value, string rowname, bool isstatus)
     {
+        postChannel("updatesystemchannel", systemchannel.Systemid, rowname, value.ToString(), "编辑群信息失败！", () =>
+        {
+            if (isstatus == false)
+            {
+                systemchannel.Isverify = value;
+            }
+            else
+            {
+                systemchannel.Status = value;
+            }
+            EkInitManager.Instance.updateData_ek_system_channels(systemchannel);
+        });
+    }
+
+    /// <summary>
+    /// Posts chat/action (updatesystemchannel, or updateuserchannel for the user's own row, which also
+    /// sends the userid) setting the channel's column rowname to value; saved runs once the server has
+    /// it, else failure is shown.
+    /// </summary>
+    void postChannel(string action, int channelid, string rowname, string value, string failure, Action saved)
+    {
         System.Action mAction = () =>
         {
             LoadingJobData loadingjob = new LoadingJobData(string.Empty);
@@ -627,14 +683,18 @@ public class EkFriendGroupBox : MonoBehaviour {
                 List<string> httpUrl = new List<string>();//必须要写，这样底下程序好重构
                 httpUrl.Add(EkInitManager.Instance.BaseServerUrl);
                 httpUrl.Add("chat");
-                httpUrl.Add("updatesystemchannel");
+                httpUrl.Add(action);
 
                 Dictionary<string, string> fieldspos = new Dictionary<string, string>();
-                // Sends the channel's server id, Systemid, the key the local lookup in
-                // showFriendGroupBox matches on.
-                fieldspos.Add("channelid", systemchannel.Systemid.ToString());
+                if (action == "updateuserchannel")
+                {
+                    fieldspos.Add("userid", Register.GetString("userid", "0"));
+                }
+                // The channel's server id: Systemid of the system channel, the key the local lookup
+                // in showFriendGroupBox matches on, and Channelid of the user's row.
+                fieldspos.Add("channelid", channelid.ToString());
                 fieldspos.Add("rowname", rowname);
-                fieldspos.Add("value", value.ToString());
+                fieldspos.Add("value", value);
          
 
                 Dictionary<string, string> headerspos = new Dictionary<string, string>();
@@ -684,21 +744,13 @@ public class EkFriendGroupBox : MonoBehaviour {
                         if (bool.Parse(jsonObject["success"].ToString()))
                         {
                             //更新数据
-                            if (isstatus == false)
-                            {
-                                systemchannel.Isverify = value;
-                            }
-                            else
-                            {
-                                systemchannel.Status = value;
-                            }
-                            EkInitManager.Instance.updateData_ek_system_channels(systemchannel);
+                            saved();
                         }
                         else
                         {
                             LoadingJobData loadingjob1 = new LoadingJobData(string.Empty);
                             loadingjob1.dialogType = DialogType.FadeInOrOut;
-                            loadingjob1.PutExtra("message", "编辑群信息失败！");
+                            loadingjob1.PutExtra("message", failure);
 
                             SceneManager.Instance.LoadingJob(loadingjob1);
                         }

@@ -943,6 +943,8 @@ public class EkFriendMessageBox : MonoBehaviour
     public void showMessageBox()
     {
         Debug.Log("EkFriendMessageBox");
+        // The open chat's channel is the one HandleLocalMessage sends to.
+        Msf.Client.Chat.SetDefaultChannel(userchannel.Channelid.ToString(), null);
         reset();
         StartCoroutine(MoveIn(messageBox, 0f));
     }

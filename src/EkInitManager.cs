@@ -161,13 +161,14 @@ public class EkInitManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the user database again, as after its file was replaced.
+    /// Opens the user database again, as after its file was replaced or a login, and joins its channels.
     /// </summary>
     public void resetCloudDB()
     {
         UserQuery.CloseDB();
         UserQuery = new Query("clouddb.sqlite", string.Empty);
         resetUser();
+        joinUserChannels();
     }
     #endregion
 
@@ -275,15 +276,27 @@ public class EkInitManager : MonoBehaviour
         new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<ek_users>>();
 
     /// <summary>
-    /// Joins the channel on the chat server, named by its id, and makes it the channel the chat box
-    /// sends to.
+    /// Joins the channel on the chat server, named by its id, so its texts arrive. The chat box sends
+    /// to the channel of the open chat.
     /// </summary>
     public void joinNewChannel(ek_user_channels channel)
     {
         string name = channel.Channelid.ToString();
-        EKMasterServer.Msf.Client.Chat.SetDefaultChannel(name, (bool ok, string error) => {
+        EKMasterServer.Msf.Client.Chat.JoinChannel(name, (bool ok, string error) => {
             if (!ok) Debug.Log("join channel " + name + ": " + error);
         });
+    }
+
+    /// <summary>
+    /// Joins the user's channels that are neither blocked (enable 1) nor taken off the list (visible 1),
+    /// as when the app starts or the user logs in.
+    /// </summary>
+    public void joinUserChannels()
+    {
+        ek_user_channels[] rows = UserQuery.SELECT<ek_user_channels>("WHERE userid = $p0 AND enable = 0 AND visible = 0",
+            new object[] { int.Parse(Register.GetString("userid", "0")) });
+        if (rows == null) return;
+        foreach (ek_user_channels row in rows) joinNewChannel(row);
     }
 
     /// <summary>

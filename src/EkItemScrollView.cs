@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ElroLin;
 using UnityEngine;
@@ -35,6 +36,19 @@ public class EkItemScrollView : MonoBehaviour
 				row.transform.Find("Icon").GetComponent<Image>().sprite = sprite;
 			}
 			rows.Add(row);
+		}
+	}
+
+	/// <summary>
+	/// The rows, each handing its entry to open when tapped.
+	/// </summary>
+	protected void showItems(List<ItemData> items, Action<ItemData> open)
+	{
+		showItems(items);
+		for (int i = 0; i < rows.Count; i++)
+		{
+			ItemData item = items[i];
+			rows[i].GetComponent<Button>().onClick.AddListener(() => open(item));
 		}
 	}
 }

@@ -8,9 +8,9 @@ using UnityEngine.Networking;
 
 /// <summary>
 /// LaunchScene's controller. On the first run bsavefilezip unpacks the shipped databases and opens this
-/// scene again with their bundle objects. Once both databases are in place EkInitManager is set up: a
-/// device without a user gets one from the server (register/checkuser), who is then new. Then MainScene
-/// opens.
+/// scene again with their bundle objects. Once both databases are in place EkInitManager is set up and
+/// the user's chat channels joined: a device without a user gets one from the server (register/checkuser),
+/// who is then new. Then MainScene opens.
 /// </summary>
 public class EkLaunchController : EkSceneController
 {
@@ -39,6 +39,7 @@ public class EkLaunchController : EkSceneController
     {
         yield return new WaitUntil(databasesReady);
         EkInitManager.Instance.initCloudDB();
+        EkInitManager.Instance.joinUserChannels();
         if (Register.GetString("userid", "0") == "0") checkUser();
         else openMain();
     }

@@ -23,17 +23,22 @@ public class FriendTests
         Server.Store = new Store();
         Register.SetString("userid", "1");
         Register.SetString("randomid", "10me");
-        ek_users me = new ek_users();
-        me.Randomid = "10me";
-        EkInitManager.Instance.inseartData_ek_users(me);
+        // The user (local id 1) and two friends, Ann (2) and Bob (3), each on a channel of its own (21, 22).
+        foreach (string name in new[] { "me", "Ann", "Bob" })
+        {
+            ek_users user = new ek_users();
+            user.Randomid = "10" + name;
+            user.Username = name;
+            EkInitManager.Instance.inseartData_ek_users(user);
+            if (user.Id > 1) StoreFriend(user.Id, name, 19 + user.Id);
+        }
         ek_user_activity activity = new ek_user_activity();
         activity.Userid = 1;
         EkInitManager.Instance.inseartData_ek_user_activity(activity);
-        // As EkHomeSceneController.showFriendList opens the screen.
-        LoadingJobData job = new LoadingJobData("FriendScene");
-        job.PutExtra("message", string.Empty);
-        job.nextScenePopUp = true;
-        SceneManager.Instance.LoadingJob(job);
+        ElroLin.SceneManager.Instance.ShowScene("LaunchScene", null, null);
+        Assert.True(Harness.Wait(() => Harness.Find<EkHomeSceneController>() != null));
+        Player.Run(0.2f);
+        EkHomeSceneController.Instance.showFriendList();
         Assert.True(Harness.Wait(() => Harness.Find<EkFriendListDataSourceMgr>() != null && Harness.Dialogs().Length == 0));
         Player.Frame();
         root = EkFriendListDataSourceMgr.Get.gameObject;
@@ -46,21 +51,13 @@ public class FriendTests
         return (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
     }
 
-    static void Set(object owner, string field, object value)
+    /// <summary>The user's friend and its chat's channel, stored as the app keeps its friends.</summary>
+    static ItemData StoreFriend(int friendid, string name, int channelid, string mark = "")
     {
-        owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
-    }
-
-    /// <summary>Friend Tom (user 2) on the given channel, stored as the app keeps its friends.</summary>
-    static ItemData Friend(int channelid, string mark = "")
-    {
-        ek_users user = new ek_users();
-        user.Id = 2;
-        user.Username = "Tom";
         ek_user_friends friend = new ek_user_friends();
         friend.Userid = 1;
-        friend.Friendid = 2;
-        friend.Fname = "Tom";
+        friend.Friendid = friendid;
+        friend.Fname = name;
         friend.Fmark = mark;
         friend.Channelid = channelid;
         EkInitManager.Instance.UserQuery.INSERT(friend);
@@ -69,10 +66,20 @@ public class FriendTests
         channel.Channelid = channelid;
         EkInitManager.Instance.inseartData_ek_user_channels(channel);
         ItemData data = new ItemData();
-        data.mUser = user;
         data.mFriend = friend;
         data.mData = channel;
         data.mRole = new ek_role_level();
+        return data;
+    }
+
+    /// <summary>Friend Tom (user 4) on the given channel.</summary>
+    static ItemData Friend(int channelid, string mark = "")
+    {
+        ek_users user = new ek_users();
+        user.Id = 4;
+        user.Username = "Tom";
+        ItemData data = StoreFriend(4, "Tom", channelid, mark);
+        data.mUser = user;
         return data;
     }
 
@@ -150,7 +157,7 @@ public class FriendTests
         detail.friendData = Friend(5);
         card.addButton.onClick.Invoke();
         Assert.Equal("已发送好友申请！", Toast());
-        Assert.NotNull(Server.Store.Find("ek_user_add_message", "userid", 1, "friendid", 2));
+        Assert.NotNull(Server.Store.Find("ek_user_add_message", "userid", 1, "friendid", 4));
     }
 
     [Fact]
@@ -163,8 +170,8 @@ public class FriendTests
         F<InputField>(markBox, "markInputField").text = "Bob";
         markBox.OnDoneButton();
         Assert.True(Harness.Wait(() => ((ek_user_friends)data.mFriend).Fmark == "Bob"));
-        Assert.Equal("Bob", EkInitManager.Instance.UserQuery.SELECT<ek_user_friends>("friendid", 2)[0].Fmark);
-        Assert.Equal("Bob", Store.S(Server.Store.Find("ek_user_friends", "userid", 1, "friendid", 2), "fmark"));
+        Assert.Equal("Bob", EkInitManager.Instance.UserQuery.SELECT<ek_user_friends>("friendid", 4)[0].Fmark);
+        Assert.Equal("Bob", Store.S(Server.Store.Find("ek_user_friends", "userid", 1, "friendid", 4), "fmark"));
         Assert.Equal("Tom(Bob)", F<Text>(markBox, "markText").text);
     }
 
@@ -305,9 +312,6 @@ public class FriendTests
         EkFriendGroupNameBox name = root.GetComponent<EkFriendGroupNameBox>();
         EkFriendGroupRegionBox region = root.GetComponent<EkFriendGroupRegionBox>();
         EkFriendGroupInfoBox info = root.GetComponent<EkFriendGroupInfoBox>();
-        Set(name, "groupNameText", form.nameText);
-        Set(region, "groupRegionText", form.regionText);
-        Set(info, "groupInfoText", form.infoText);
 
         form.nameButton.onClick.Invoke();
         Assert.Equal("Readers", F<InputField>(name, "groupNameInputField").text);
@@ -322,5 +326,128 @@ public class FriendTests
         Assert.Equal(new[] { "Book club", "Shanghai", "we read on Sundays" }, new[] { form.nameText.text, form.regionText.text, form.infoText.text });
         Harness.Wait(() => false, 1);
         Assert.Empty(Player.Errors);
+    }
+
+    static void Tap(EkItemScrollView list, int row) { list.content.GetChild(row).GetComponent<Button>().onClick.Invoke(); }
+
+    [Fact]
+    public void TheFriendListShowsTheFriendsEachOpeningItsCardWithItsRoleTitle()
+    {
+        EkFriendListScrollView list = root.GetComponent<EkFriendListScrollView>();
+        Assert.Equal(new[] { "Ann", "Bob" }, list.content.Cast<Transform>().Select(r => r.Find("Text").GetComponent<Text>().text));
+        Tap(list, 1);
+        Assert.Equal(("Bob", "新手"), (card.usernameText.text, card.jueseText.text));
+        Assert.True(card.sendMessage.activeSelf);
+        Tap(list, 0);
+        Assert.Equal("Ann", card.usernameText.text);
+        Harness.Wait(() => false, 1);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void AMembersRowOpensTheMembersCard()
+    {
+        EkFriendMessageBox box = root.GetComponent<EkFriendMessageBox>();
+        box.UserChannel = Group();
+        box.showGroupBox();
+        Assert.True(Harness.Wait(() => EkFriendGroupUserListDataSourceMgr.Get.ItemDataList.Count == 2 && Harness.Dialogs().Length == 0));
+        Tap(root.GetComponent<EkFriendGroupUserListScrollView>(), 1);
+        EkFriendItem memberCard = root.GetComponent<EkFriendGroupUserDetailBox>().contentDetailBox.GetComponent<EkFriendItem>();
+        Assert.Equal(("Ann", "新手"), (memberCard.usernameText.text, memberCard.jueseText.text));
+        Assert.True(memberCard.banner.activeSelf);
+        Harness.Wait(() => false, 1);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void TheOpenChatsChannelIsTheOneSentToAlsoAfterAGroupIsCreated()
+    {
+        ChatClient bob = new ChatClient("10Bob");
+        bob.SetDefaultChannel("22", null);
+        List<string> got = new List<string>();
+        bob.MessageReceived += p => got.Add(p.Message);
+        EkFriendMessageBox box = OpenChat(EkFriendListDataSourceMgr.Get.mItemDataList[1]);
+        box.InputField.text = "hi Bob";
+        box.OnSendClick();
+        bob.SendToDefaultChannel(new ChatMessagePacket { Type = 4, MessageType = 10, Head = "22|c|3|Bob|0|1|0||", Message = "hi" }, null);
+
+        EkFriendGroupItemDetail form = F<GameObject>(root.GetComponent<EkFriendGroupBox>(), "groupDetailBox").GetComponent<EkFriendGroupItemDetail>();
+        form.nameText.text = "Readers";
+        form.regionText.text = "Beijing";
+        form.infoText.text = "we read";
+        form.addButton.onClick.Invoke();
+        Assert.Equal("创建群成功！", Toast());
+        box.InputField.text = "still you";
+        box.OnSendClick();
+        Assert.Equal(new[] { "hi Bob", "still you" }, got);
+        Assert.Equal(new[] { "hi Bob", "hi", "still you" }, Shown().Select(m => m.mSrtMsg));
+    }
+
+    /// <summary>The group's details as the chat box opens them.</summary>
+    EkFriendGroupItemDetail ShowGroup(ek_user_channels channel)
+    {
+        EkFriendMessageBox box = root.GetComponent<EkFriendMessageBox>();
+        box.UserChannel = channel;
+        box.showGroupBox();
+        EkFriendGroupItemDetail form = F<GameObject>(root.GetComponent<EkFriendGroupBox>(), "groupDetailBox").GetComponent<EkFriendGroupItemDetail>();
+        Assert.True(Harness.Wait(() => form.detailNameText.text == "Readers" && Harness.Dialogs().Length == 0));
+        return form;
+    }
+
+    [Fact]
+    public void TheOwnersEditedGroupIsSavedOnTheServerAndLocally()
+    {
+        EkFriendGroupItemDetail form = ShowGroup(Group());
+        F<Button>(root.GetComponent<EkFriendGroupBox>(), "modifyButton").onClick.Invoke();
+        EkFriendGroupNameBox name = root.GetComponent<EkFriendGroupNameBox>();
+        form.nameButton.onClick.Invoke();
+        F<InputField>(name, "groupNameInputField").text = "Book club";
+        name.OnDoneButton();
+        form.modifyButton.onClick.Invoke();
+        Assert.True(Harness.Wait(() => form.detailNameText.text == "Book club" && Harness.Dialogs().Length == 0));
+        Dictionary<string, object> group = Server.Store.Find("ek_system_channels", "id", 2);
+        Assert.Equal(new[] { "Book club", "Beijing", "we read" }, new[] { Store.S(group, "showname"), Store.S(group, "region"), Store.S(group, "info") });
+        Assert.Equal("Book club", EkInitManager.Instance.selectData_ek_system_channels("where systemid = 2")[0].Showname);
+        Assert.Equal("Book club", EkInitManager.Instance.UserQuery.SELECT<ek_user_channels>("channelid", 2)[0].Cshowname);
+    }
+
+    [Fact]
+    public void AnEditTheServerRefusesIsNotSavedLocally()
+    {
+        EkFriendGroupItemDetail form = ShowGroup(Group());
+        F<Button>(root.GetComponent<EkFriendGroupBox>(), "modifyButton").onClick.Invoke();
+        lock (Server.Store.Lock) Server.Store.Table("ek_system_channels").Clear();
+        form.nameText.text = "Book club";
+        form.modifyButton.onClick.Invoke();
+        Assert.Equal("编辑群信息失败！", Toast());
+        Assert.Equal("Readers", EkInitManager.Instance.selectData_ek_system_channels("where systemid = 2")[0].Showname);
+        Assert.Equal("Readers", EkInitManager.Instance.UserQuery.SELECT<ek_user_channels>("channelid", 2)[0].Cshowname);
+    }
+
+    [Fact]
+    public void AMemberRemovingAGroupTakesItOffTheListAndLeavesItsChannel()
+    {
+        ek_user_channels channel = Group();
+        channel.Cadminid = 2;
+        EkInitManager.Instance.updateData_ek_user_channels(channel);
+        EkInitManager.Instance.joinNewChannel(channel);
+        ShowGroup(channel).removeButton.onClick.Invoke();
+        Assert.True(Harness.Wait(() => channel.Visible == 1 && Harness.Dialogs().Length == 0));
+        Assert.Equal(1, EkInitManager.Instance.UserQuery.SELECT<ek_user_channels>("channelid", 2)[0].Visible);
+        Assert.Equal(1, Store.I(Server.Store.Find("ek_user_channels", "userid", 1, "channelid", 2), "visible"));
+        Assert.DoesNotContain("2", MyChannels());
+    }
+
+    [Fact]
+    public void TheStartJoinsTheUsersChannelsButTheBlockedOnes()
+    {
+        StoreFriend(4, "Tom", 31);
+        ek_user_channels blocked = (ek_user_channels)StoreFriend(5, "Sam", 32).mData;
+        blocked.Enable = 1;
+        EkInitManager.Instance.updateData_ek_user_channels(blocked);
+        ElroLin.SceneManager.Instance.ShowScene("LaunchScene", null, null);
+        Assert.True(Harness.Wait(() => Harness.Find<EkHomeSceneController>() != null && Harness.Find<EkFriendListDataSourceMgr>() == null));
+        Assert.Contains("31", MyChannels());
+        Assert.DoesNotContain("32", MyChannels());
     }
 }

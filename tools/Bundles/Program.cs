@@ -2,7 +2,7 @@
 // whose entries are its assets (the form the engine stand-in loads). "qicaishibook" holds the book
 // category database that the project's buildsqlite builds; "qicaishisystem" the system database made
 // from the models (the store's subscription plans, the lucky wheel's prize products, the app-wide lesson
-// 1000, the sample lesson 1001's rows, the dictionary tool 2000 with its lesson 2000001) and the home screen's
+// 1000, the sample lesson 1001's rows, the dictionary tool 2000 with its lesson 2000001, the role levels) and the home screen's
 // assets. A database travels zipped inside its TextAsset, as the app unpacks it. Art carries no pixels: the
 // engine stand-in loads it as blank sprites.
 // Into the server's data folder go the sample lesson's and the dictionary's resource indexes and bundles
@@ -63,7 +63,8 @@ public static class Program
     /// <summary>
     /// The three plans (store types 4x, 5x, 6x) by a month (x1), a quarter (x2) and a year (x3), at 10, 20
     /// and 30 a month; products 1002 and 1005, the wheel's item prizes; lesson 1000, which asks and the
-    /// leaderboard are kept under; the dictionary tool (its lessons are those of its Toolid as Lessontype).
+    /// leaderboard are kept under; the dictionary tool (its lessons are those of its Toolid as Lessontype); the
+    /// role levels a card's role line reads.
     /// </summary>
     static byte[] systemDb()
     {
@@ -90,6 +91,10 @@ public static class Program
         query.INSERT(new ek_system_lesson_statistic { Lessonid = 1001, Ordernum = 3, Nowstudynum = 2, Finishstudynum = 1, Rate5 = 2, Rate4 = 1 });
         query.INSERT(new ek_system_tool { Toolid = 2000, Title = "查字典", Image = "tool_dictionary.png" });
         query.INSERT(new ek_system_lesson { Lessonid = 2000001, Title = "英汉词典", Lessontype = 2000, Assetbundle = "tool2000001", Sqlite1 = "tool2000001.sqlite", Version = "1" });
+        // Role level 0, every user's (rolelevelid, Froleid) as the server makes them, under its own id rather than the
+        // table's next one (the SELECT makes the table).
+        query.SELECT<ek_role_level>(string.Empty);
+        query.INSERT("ek_role_level", new[] { "id", "title" }, new[] { "0", "新手" });
         query.CloseDB();
         return File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "systemdb.sqlite"));
     }
