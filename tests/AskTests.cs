@@ -41,13 +41,6 @@ public class AskTests : IDisposable
         Assert.True(Harness.Wait(() => Harness.Find<EkAskListDataSourceMgr>() != null));
         list = Harness.Find<EkAskListDataSourceMgr>();
         newBox = list.GetComponent<EkAskNewBox>();
-        // The box's three photo slots, each with its remove button.
-        for (int i = 0; i < 3; i++)
-        {
-            GameObject slot = new GameObject("photo_" + i, typeof(Image), typeof(Button));
-            new GameObject("remove", typeof(Button)).transform.SetParent(slot.transform, false);
-            newBox.photoList.Add(slot);
-        }
         list.refreshList();
         Assert.True(Harness.Wait(() => list.mItemDataList.Count == 2 && Harness.Dialogs().Length == 0));
     }

@@ -5,7 +5,6 @@ using ElroLin;
 using EvroRo;
 using StubServer;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>FeedbackScene as the word scene opens it when the day's study time is over: like the lesson, or
@@ -56,10 +55,9 @@ public class FeedbackTests
         EkSystemReviewFeedbackBox review = like.GetComponent<EkSystemReviewFeedbackBox>();
         GameObject panel = (GameObject)typeof(EkSystemReviewFeedbackBox).GetField("reviewBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(review);
         EkSetItemBox item = panel.GetComponent<EkSetItemBox>();
-        for (int i = 0; i < 5; i++) item.starList.Add(new GameObject("star" + i).AddComponent<Image>());
         review.submitButtonClick();
         Assert.True(Harness.Shown("内容不能为空！"));
-        review.starButtonClick(2);
+        ClickEventListener.Get(item.starList[2].gameObject).OnPointerClick(null);
         item.contentInputField.text = "too hard";
         item.submitButton.onClick.Invoke();
         Assert.True(Harness.Shown("提交成功！感谢您的反馈！"));

@@ -2,60 +2,37 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ElroLin;
 using EvroRo;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Stands for the scenes the home screen opens: keeps the data each was opened with.</summary>
-public class SceneProbe : EkSceneController
-{
-    public static readonly Dictionary<string, object> Opened = new Dictionary<string, object>();
-    public override void OnSet(object data) { Opened[gameObject.name] = data; }
-}
-
 public class HomeTests : IDisposable
 {
-    static readonly string[] Targets = { "LoginScene", "PersonScene", "SetScene", "AskScene", "LeaderBoardScene", "CategoryScene", "StoreScene", "ExtraScene", "WordScene", "FriendScene" };
-
     public HomeTests()
     {
         Harness.Boot();
         Harness.StartServer();
         StubServer.Server.Store = new StubServer.Store();
-        SceneProbe.Opened.Clear();
-        foreach (string name in Targets) UnityEngine.SceneManagement.SceneManager.Register(name, typeof(SceneProbe));
     }
 
     public void Dispose()
     {
         EkStoreManager.Instance.paid = false;
-        foreach (string name in Targets) UnityEngine.SceneManagement.SceneManager.Register(name);
     }
 
-    /// <summary>The program's start, from LaunchScene to MainScene; the home screen's pages set as its scene would.</summary>
+    /// <summary>The program's start, from LaunchScene to MainScene.</summary>
     static EkHomeSceneController Home()
     {
         ElroLin.SceneManager.Instance.ShowScene("LaunchScene", null, null);
         Assert.True(Harness.Wait(() => Harness.Find<EkHomeSceneController>() != null));
-        EkHomeSceneController home = Harness.Find<EkHomeSceneController>();
-        GameObject[] pages = new GameObject[5], menus = new GameObject[5];
-        for (int i = 0; i < 5; i++)
-        {
-            pages[i] = new GameObject("page" + i);
-            menus[i] = new GameObject("menu" + i, typeof(EkMenuItem));
-        }
-        pages[1].AddComponent<EkHomeStore>();
-        foreach (var f in new (string, object)[] { ("pageArray", pages), ("menuArray", menus), ("currentPage", pages[0]), ("currentMenu", menus[0]) })
-            typeof(EkHomeSceneController).GetField(f.Item1, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(home, f.Item2);
         Player.Run(0.2f);
-        return home;
+        return Harness.Find<EkHomeSceneController>();
     }
 
     static int UserId => int.Parse(Register.GetString("userid", "0"));
-    static Dictionary<string, object> Extras(string scene) => Util.GetListObject<Dictionary<string, object>>(SceneProbe.Opened[scene] as List<object>);
+    static bool Opened(string scene) => GameObject.Find(scene) != null;
     static string[] Rows(EkItemScrollView view) => view.content.Cast<Transform>().Select(r => r.Find("Text").GetComponent<Text>().text).ToArray();
     static EkDialogBox1 Dialog() => Harness.Dialogs().FirstOrDefault(d => Harness.Text(d, "messageText") != "");
 
@@ -113,16 +90,16 @@ public class HomeTests : IDisposable
         Assert.Equal(new[] { "登录/注册", "设置" }, Rows(view));
         Assert.Equal("home_person", view.content.GetChild(0).Find("Icon").GetComponent<Image>().sprite.name);
         view.content.GetChild(1).GetComponent<Button>().onClick.Invoke();
-        Assert.True(Harness.Wait(() => SceneProbe.Opened.ContainsKey("LoginScene"), 1));
+        Assert.True(Harness.Wait(() => Harness.Find<EkRegister>() != null, 1));
         Register.SetString("phone", "13800000000");
         Register.SetString("userpassword", "secret");
-        ((LoadingJobData)SceneProbe.Opened["LoginScene"]).finishedDelegate(null, null);
+        EkInitManager.Instance.inseartData_ek_users(new ek_users { Randomid = Register.GetString("randomid", "0"), Phone = "13800000000" });
+        Harness.Find<EkRegister>().RegisterDone();
         Assert.Equal("个人资料", Rows(view)[0]);
         view.content.GetChild(0).GetComponent<Button>().onClick.Invoke();
         view.content.GetChild(1).GetComponent<Button>().onClick.Invoke();
-        Assert.True(Harness.Wait(() => SceneProbe.Opened.ContainsKey("PersonScene") && SceneProbe.Opened.ContainsKey("SetScene"), 1));
-        Assert.IsType<LoadingJobData>(SceneProbe.Opened["PersonScene"]);
-        Assert.NotNull(Extras("SetScene"));
+        Assert.True(Harness.Wait(() => Harness.Find<EkPersonSceneController>() != null && Harness.Find<EkSetSceneController>() != null, 1));
+        Assert.Null(Harness.Find<EkLoginAndRegisterController>());
         Assert.Empty(Player.Errors);
     }
 
@@ -130,10 +107,14 @@ public class HomeTests : IDisposable
     public void WordAndFriendButtonsOpenTheirScenes()
     {
         EkHomeSceneController home = Home();
+        WordTests.TakeLesson7(UserId);
         home.showWord();
+        Assert.True(Harness.Wait(() => EkEnglishWordDataSourceMgr.Get?.currentModel != null, 5));
+        Assert.Equal("study", EkLessonManager.Instance.skilltype);
+        Assert.NotNull(EkEnglishWordDataSourceMgr.Get.currentModel.GetComponentInChildren<EkWordPopWordItem>());
         home.showFriendList();
-        Assert.True(Harness.Wait(() => SceneProbe.Opened.ContainsKey("WordScene") && SceneProbe.Opened.ContainsKey("FriendScene"), 2));
-        Assert.Equal("study", Extras("WordScene")["gametype"]);
+        Assert.True(Harness.Wait(() => Harness.Find<EkFriendMessageBox>() != null, 2));
+        Assert.Empty(Player.Errors);
     }
 
     [Fact]
@@ -142,12 +123,11 @@ public class HomeTests : IDisposable
         EkHomeSceneController home = Home();
         StubServer.Server.Store.Add("ek_system_lesson_ask", new Dictionary<string, object> { ["content"] = "why?", ["lessonid"] = 1000 });
         home.menuFriendButton();
-        Assert.True(Harness.Wait(() => SceneProbe.Opened.ContainsKey("AskScene"), 5));
-        ItemData data = (ItemData)Extras("AskScene")["lessondata"];
-        ek_system_lesson_ask ask = ((List<ek_system_lesson_ask>)data.mLessonAsk).Single();
+        Assert.True(Harness.Wait(() => EkAskListDataSourceMgr.Get != null && Harness.Dialogs().Length == 0, 5));
+        ek_system_lesson_ask ask = (ek_system_lesson_ask)EkAskListDataSourceMgr.Get.mItemDataList.Single().mData;
         Assert.Equal(("why?", 1), (ask.Content, ask.Systemid));
-        Assert.Equal(1000, ((List<ek_system_lesson>)data.mBookLessonList)[0].Lessonid);
-        Assert.Equal("1", Extras("AskScene")["asktype"]);
+        Assert.Equal(new[] { "why?" }, Rows(Harness.Find<EkAskListScrollView>()));
+        Assert.Empty(Player.Errors);
     }
 
     [Fact]
@@ -159,10 +139,9 @@ public class HomeTests : IDisposable
         activity.Push = 1;
         EkInitManager.Instance.updateData_ek_user_activity(activity);
         home.menuSnsButton();
-        Assert.True(Harness.Wait(() => SceneProbe.Opened.ContainsKey("LeaderBoardScene"), 5));
+        Assert.True(Harness.Wait(() => Opened("LeaderBoardScene"), 5));
         Assert.Equal(77, EkLessonManager.Instance.userActivityLeaderboardList.Single(a => a.Userid == UserId).Coin);
         Assert.Equal(0, EkInitManager.Instance.selectData_ek_user_activity("")[0].Push);
-        Assert.Equal(("leaderboard", "31"), (Extras("LeaderBoardScene")["type"], Extras("LeaderBoardScene")["leaderboardtype"]));
     }
 
     [Fact]
@@ -171,14 +150,24 @@ public class HomeTests : IDisposable
         EkHomeSceneController home = Home();
         File.Delete(Path.Combine(Application.persistentDataPath, "bookcategory.sqlite"));
         home.addBook();
-        Assert.True(Harness.Wait(() => SceneProbe.Opened.ContainsKey("CategoryScene"), 5));
-        Dictionary<string, object> extras = Extras("CategoryScene");
-        Assert.Equal("基础课程", ((ek_category_root[])extras["category_root"])[0].Title);
-        Assert.Equal(4, ((ek_category_second[])((Dictionary<string, object>)extras["category_second"])["基础课程"]).Length);
-        Assert.Equal("category", extras["type"]);
+        Assert.True(Harness.Wait(() => Harness.Find<EkCategorySceneController>() != null, 5));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "bookcategory.sqlite")));
         EkInitManager.Instance.inseartData_ek_user_lesson(new ek_user_lesson { Userid = UserId, Lessonid = 1000 });
-        ((EkCategorySceneController.FinishDelegate)((List<object>)extras["bookdelegate"])[0])();
+        Harness.Find<EkCategorySceneController>().closeButton.onClick.Invoke();
         Assert.Equal(new[] { "七彩课" }, Rows(Harness.Find<EkHomeScrollView1>()));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void TheTabsSwitchTheirPages()
+    {
+        EkHomeSceneController home = Home();
+        home.menuStoreButton();
+        GameObject store = Harness.Find<EkHomeStore>().gameObject;
+        home.menuHomeButton();
+        Assert.False(store.activeSelf);
+        home.menuStoreButton();
+        Assert.True(store.activeSelf);
         Assert.Empty(Player.Errors);
     }
 
@@ -188,7 +177,7 @@ public class HomeTests : IDisposable
         home.menuStoreButton();
         EkHomeStore store = Harness.Find<EkHomeStore>();
         store.bar.value = 1f;
-        store.boxButtonClick(new GameObject("plan_1"));
+        Harness.Click(store.content2.transform, "plan_1");
         Assert.True(Harness.Wait(() => Dialog() != null, 1));
         Harness.Click(Dialog(), "button1");
         Player.Run(1f);
@@ -224,6 +213,7 @@ public class HomeTests : IDisposable
     public void StoreDiscountIsTheRunningSaleElseThreeForAUserWithoutPlans()
     {
         EkHomeSceneController home = Home();
+        home.menuStoreButton();
         EkHomeStore store = Harness.Find<EkHomeStore>();
         Assert.Equal("30%", store.discountText.text);
         string today = DateTime.Now.ToString("yyyy-MM-dd");
@@ -231,24 +221,23 @@ public class HomeTests : IDisposable
         store.resetDiscount();
         Assert.Equal("50%", store.discountText.text);
         store.bar.value = 0f;
-        store.boxButtonClick(new GameObject("plan_2"));
+        Harness.Click(store.content2.transform, "plan_2");
         Assert.True(Harness.Wait(() => Dialog() != null, 1));
         Assert.Contains("需要支付￥180元！(5折优惠)", Harness.Text(Dialog(), "messageText"));
     }
 
     [Fact]
-    public void HeaderOpensStoreSceneAndMailSceneWhoseCallbackRecountsTheUnreadBadge()
+    public void HeaderOpensStoreSceneAndMailSceneAndTheUnreadBadgeCountsTheUsersUnreadMail()
     {
         EkHomeSceneController home = Home();
         EkHomeTopBox top = home.GetComponent<EkHomeTopBox>();
         Assert.False(top.mailIcon.activeSelf);
         top.diamondButton.onClick.Invoke();
         top.mailButton.onClick.Invoke();
-        Assert.True(Harness.Wait(() => SceneProbe.Opened.ContainsKey("StoreScene") && SceneProbe.Opened.ContainsKey("ExtraScene"), 2));
-        Assert.Equal(("diamond", "mail"), (Extras("StoreScene")["type"], Extras("ExtraScene")["type"]));
+        Assert.True(Harness.Wait(() => Opened("StoreScene") && Opened("ExtraScene"), 2));
         foreach (var (user, read) in new[] { (UserId, 0), (UserId, 0), (UserId, 1), (UserId + 1, 0) })
             EkInitManager.Instance.SystemQuery.INSERT(new ek_system_message { Userid = user, Isread = read });
-        ((EkDialogBox1.ButtonDelegate)((List<object>)Extras("ExtraScene")["delegate"])[0])(true);
+        top.refreshMail();
         Assert.True(top.mailIcon.activeSelf);
         Assert.Equal("2", top.mailText.text);
     }

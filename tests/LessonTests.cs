@@ -7,17 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The word scene's test model (its page of questions with their data source), scene content the placeholders lack.</summary>
-public class LessonTestContent : MonoBehaviour
-{
-    void Awake()
-    {
-        GameObject model = GetComponent<EkEnglishWordDataSourceMgr>().testmodel;
-        model.SetActive(false);
-        model.AddComponent<EkLessonTestContentBox>().scrollView.AddComponent<EkLessonTestDataSourceMgr>();
-    }
-}
-
 /// <summary>The lesson pages against the server stand-in, from the home screen, on the shipped sample lesson 1001.</summary>
 public class LessonTests : IDisposable
 {
@@ -37,7 +26,6 @@ public class LessonTests : IDisposable
         Harness.Boot();
         Harness.StartServer();
         StubServer.Server.Store = new StubServer.Store();
-        UnityEngine.SceneManagement.SceneManager.Register("WordScene", typeof(EkWordSceneController), typeof(EkEnglishWordDataSourceMgr), typeof(LessonTestContent));
         ElroLin.SceneManager.Instance.ShowScene("LaunchScene", null, null);
         Assert.True(Harness.Wait(() => Harness.Find<EkHomeSceneController>() != null));
         Player.Run(0.2f);
@@ -89,7 +77,6 @@ public class LessonTests : IDisposable
     static void Open(int type)
     {
         if (Harness.Find<EkCategorySceneController>() == null) Detail(new ItemData { mLesson = Sample });
-        Inner(Menu.topbox1).topbox1StarArray = Enumerable.Range(0, 5).Select(i => new GameObject("star").AddComponent<Image>()).ToArray();
         Harness.Find<EkCategorySceneController>().showLessonTest(type);
         Player.Run(0.1f);
     }
@@ -283,6 +270,7 @@ public class LessonTests : IDisposable
     {
         Take();
         Open(2);
+        Assert.Single(Inner(Menu.topbox1).topbox1StarArray, s => s.gameObject.activeSelf);
         EkLessonCategoryTestInnerBox exam = Inner(Menu.exambox2);
         Assert.False(exam.examboxbox1Button1.interactable);
         Assert.Equal("学完本课程开启考试", exam.examboxtimeText.text);

@@ -171,11 +171,10 @@ public class SetTests
     public void ReviewSendsTheStarsAndTheText()
     {
         EkSetItemBox item = Item(out EkSetReviewBox box, "reviewBox");
-        for (int i = 0; i < 5; i++) item.starList.Add(new GameObject("star" + i).AddComponent<Image>());
         box.showReviewBox();
         box.submitButtonClick();
         Assert.True(Shown("内容不能为空！"));
-        box.starButtonClick(3);
+        ClickEventListener.Get(item.starList[3].gameObject).OnPointerClick(null);
         Assert.Equal(EkLessonExtraConstant.REVIEW_RED_COLOR, item.starList[3].color);
         Assert.Equal(EkLessonExtraConstant.REVIEW_GRAY_COLOR, item.starList[4].color);
         item.contentInputField.text = "good app";

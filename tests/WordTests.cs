@@ -9,86 +9,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// The word scene's content a test needs beyond the blank placeholders: the prefabs' shared parts
-/// (a word card with its two targets, their masks, marks and answer cards) and the games' boxes of
-/// tiles. Added with the scene's root components, before OnSet.
-/// </summary>
-public class WordSceneContent : MonoBehaviour
-{
-    void Awake()
-    {
-        EkEnglishWordDataSourceMgr mgr = GetComponent<EkEnglishWordDataSourceMgr>();
-        GameObject card = Child(Prefab(mgr.wordmodel), "card");
-        EkWordPopWordItem pop = card.AddComponent<EkWordPopWordItem>();
-        card.AddComponent<Rigidbody2D>();
-        card.AddComponent<SpringJoint2D>();
-        card.AddComponent<BoxCollider2D>();
-        EkWordMainBox main = card.AddComponent<EkWordMainBox>();
-        main.yincang = Target(pop.yincang, true);
-        main.brain = Target(pop.brain, false);
-        Answer(Prefab(mgr.answermodel));
-        EkPlayModel0MainBox model0 = Prefab(mgr.playmodel0).AddComponent<EkPlayModel0MainBox>();
-        Tiles(model0.model0selectbox2, 4);
-        Tiles(model0.model0selectbox3, 6);
-        Tiles(model0.model0selectbox4, 8);
-        EkPlayModel2MainBox model2 = Prefab(mgr.playmodel2).AddComponent<EkPlayModel2MainBox>();
-        GameObject[] boxes = { model2.itembox3, model2.itembox4, model2.itembox5, model2.itembox6 };
-        for (int i = 0; i < boxes.Length; i++) Tiles(boxes[i], 6 + 2 * i);
-        EkPlayModel5MainBox model5 = Prefab(mgr.playmodel5).AddComponent<EkPlayModel5MainBox>();
-        Tiles(model5.currentSelectBox, 10);
-        Tiles(model5.bottomSelectBox, 27);
-        model5.bottomSelectBox.GetComponent<GEAnim>().m_MoveOut.Time = 0.2f;
-        EkWordTitleBox title = mgr.titlebox.GetComponent<EkWordTitleBox>();
-        for (int i = 0; i < 3; i++) title.lifeList.Add(Child(mgr.titlebox, "life"));
-    }
-
-    static GameObject Prefab(GameObject prefab)
-    {
-        prefab.SetActive(false);
-        return prefab;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
-    /// <summary>A card's target outside the card, with its mask, mark and answer card hidden.</summary>
-    static GameObject Target(GameObject target, bool top)
-    {
-        target.transform.SetParent(target.transform.parent.parent, false);
-        EkWordBrain brain = target.AddComponent<EkWordBrain>();
-        brain.isTop = top;
-        EkWordMask mask = brain.zhezhao.AddComponent<EkWordMask>();
-        brain.zhezhao.SetActive(false);
-        EkRightAndWrongBox mark = mask.rightorwrongzhezhaoObject.AddComponent<EkRightAndWrongBox>();
-        mask.rightorwrongzhezhaoObject.SetActive(false);
-        Answer(mark.answerbox);
-        return target;
-    }
-
-    static void Answer(GameObject answer)
-    {
-        answer.SetActive(false);
-        answer.AddComponent<EkWordAnswerBox>();
-        answer.AddComponent<EkWordAnswerItemBox1>();
-    }
-
-    static void Tiles(GameObject box, int count)
-    {
-        EkPlayModelSelectBox select = box.GetComponent<EkPlayModelSelectBox>();
-        for (int i = 0; i < count; i++)
-        {
-            GameObject tile = Child(box, "tile" + i);
-            foreach (Type t in new[] { typeof(EkPlayModelItem), typeof(Button), typeof(GEAnim), typeof(EkPlayModelRemoveItem) }) tile.AddComponent(t);
-            select.itemList.Add(tile);
-        }
-    }
-}
-
 public class WordTests
 {
     static readonly string[] Words = { "apple|苹果", "bike|自行车", "cat|猫", "desk|桌子", "egg|鸡蛋", "fish|鱼" };
@@ -99,20 +19,24 @@ public class WordTests
     ek_user_lesson_skill Skill { get { return EkInitManager.Instance.UserQuery.SELECT<ek_user_lesson_skill>("userid", 1)[0]; } }
 
     /// <summary>
-    /// User 1 with 100 coins and 10 gems studies lesson 7: its word database and its bundle of blank
-    /// pictures, 60 s left of the day's study time, the first two words met before when asked.
+    /// User 1 with 100 coins and 10 gems studies lesson 7, the first two words met before when asked.
     /// </summary>
     public WordTests()
     {
         Harness.Boot();
         Harness.StartServer();
-        UnityEngine.SceneManagement.SceneManager.Register("WordScene", typeof(EkWordSceneController), typeof(EkEnglishWordDataSourceMgr), typeof(WordSceneContent));
         Register.SetString("userid", "1");
+        EkInitManager.Instance.inseartData_ek_user_activity(new ek_user_activity { Userid = 1, Coin = 100, Diamond = 10 });
+        TakeLesson7(1);
+    }
+
+    /// <summary>The user's lesson 7: its word database and its bundle of blank pictures, 60 s left of the day's study time.</summary>
+    public static void TakeLesson7(int userid)
+    {
         EkInitManager init = EkInitManager.Instance;
-        init.inseartData_ek_user_activity(new ek_user_activity { Userid = 1, Coin = 100, Diamond = 10 });
         init.SystemQuery.INSERT(new ek_system_lesson { Lessonid = 7, Sqlite1 = "lesson7.sqlite", Assetbundle = "lesson7" });
-        init.inseartData_ek_user_lesson(new ek_user_lesson { Userid = 1, Lessonid = 7 });
-        init.inseartData_ek_user_lesson_skill(new ek_user_lesson_skill { Userid = 1, Lessonid = 7, Skillid = 1, Studydaytime = "60", Studydaydate = DateTime.Now.Ticks.ToString() });
+        init.inseartData_ek_user_lesson(new ek_user_lesson { Userid = userid, Lessonid = 7 });
+        init.inseartData_ek_user_lesson_skill(new ek_user_lesson_skill { Userid = userid, Lessonid = 7, Skillid = 1, Studydaytime = "60", Studydaydate = DateTime.Now.Ticks.ToString() });
         Query words = new Query("lesson7.sqlite", string.Empty);
         using (ZipArchive bundle = ZipFile.Open(Path.Combine(Application.persistentDataPath, "lesson7.unity3d"), ZipArchiveMode.Create))
         {

@@ -64,9 +64,11 @@ namespace UnityEngine
 
         internal void Activate()
         {
-            foreach (GameObject go in Subtree().Where(g => g.activeInHierarchy).ToArray())
+            foreach (GameObject go in Subtree().ToArray())
                 foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray())
                 {
+                    // An earlier Awake may have hidden this object (a scene's prefab stays asleep).
+                    if (!go.activeInHierarchy) break;
                     if (!b.awoken) b.DoAwake();
                     if (b.enabled && !b.destroyed) b.DoEnable();
                 }

@@ -46,7 +46,10 @@ namespace UnityEngine.SceneManagement
             loaded.RemoveAll(r => !r);
             GameObject go = new GameObject(sceneName);
             loaded.Add(go);
+            // As in Unity, the whole scene is in place before any of its Awake or OnEnable runs.
+            go.SetActive(false);
             if (registered.TryGetValue(sceneName, out Type[] types)) foreach (Type t in types) go.AddComponent(t);
+            go.SetActive(true);
             sceneLoaded?.Invoke(new Scene(sceneName), mode);
         }
 
