@@ -46,16 +46,22 @@ public class EkCategorySceneController : EkSceneController
 			}
 		}
 		showLessons(hotLessonView, hots.Distinct());
-		secondCategoryView.showItems(seconds, GetComponent<EkBookDetailScrollView>().itembox.GetComponent<EkBookDetailItemDetail>().itemButtonClick);
+		EkBookDetailItemDetail detail = GetComponent<EkBookDetailScrollView>().itembox.GetComponent<EkBookDetailItemDetail>();
+		secondCategoryView.showItems(seconds, item =>
+		{
+			GameObject row = secondCategoryView.content.GetChild(item.mIndex).gameObject;
+			row.GetComponent<EkItemBox>().dataObject = item.mData;
+			detail.itemButtonClick(row);
+		});
 	}
 
 	/// <summary>
 	/// The lessons of a sub-category entry ("thirdid=fourid=name"): those whose category path is its titles
 	/// from the root down, joined by "|".
 	/// </summary>
-	public void showCategoryLessons(GameObject sender)
+	public void showCategoryLessons(ItemData item)
 	{
-		string[] entry = ((string)sender.GetComponent<EkItemBox>().dataObject).Split('=');
+		string[] entry = ((string)item.mData).Split('=');
 		Query book = EkInitManager.Instance.BookQuery;
 		ek_category_third third = book.SELECT<ek_category_third>("id", int.Parse(entry[0]))[0];
 		ek_category_second second = book.SELECT<ek_category_second>("id", third.Parentid)[0];
@@ -76,7 +82,7 @@ public class EkCategorySceneController : EkSceneController
 			ek_system_lesson[] lessons = EkInitManager.Instance.SystemQuery.SELECT<ek_system_lesson>("lessonid", lessonid);
 			if (lessons != null) items.Add(new ItemData { mIndex = items.Count, mName = lessons[0].Title, mData = lessons[0] });
 		}
-		view.showItems(items, row => showBookDetail(new ItemData { mLesson = row.GetComponent<EkItemBox>().dataObject }));
+		view.showItems(items, item => showBookDetail(new ItemData { mLesson = item.mData }));
 	}
 
 	public void showBookDetail(ItemData bookdata)

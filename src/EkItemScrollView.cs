@@ -40,16 +40,15 @@ public class EkItemScrollView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The rows of the entries, each row's EkItemBox holding its entry's mData; a tap hands the row to click.
+	/// The rows, each handing its entry to open when tapped.
 	/// </summary>
-	public void showItems(List<ItemData> items, Action<GameObject> click)
+	public void showItems(List<ItemData> items, Action<ItemData> open)
 	{
 		showItems(items);
 		for (int i = 0; i < rows.Count; i++)
 		{
-			GameObject row = rows[i];
-			row.GetComponent<EkItemBox>().dataObject = items[i].mData;
-			row.GetComponent<Button>().onClick.AddListener(() => click(row));
+			ItemData item = items[i];
+			rows[i].GetComponent<Button>().onClick.AddListener(() => open(item));
 		}
 	}
 }
