@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -35,6 +34,6 @@ public class MainSceneContent : MonoBehaviour
         }
         EkHomeSceneController home = GetComponent<EkHomeSceneController>();
         foreach (var f in new (string, object)[] { ("pageArray", pages), ("menuArray", menus), ("currentPage", pages[0]), ("currentMenu", menus[0]) })
-            typeof(EkHomeSceneController).GetField(f.Item1, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(home, f.Item2);
+            SceneContent.SetField(home, f.Item1, f.Item2);
     }
 }

@@ -2,6 +2,7 @@
 // stand-in makes, built by one content component a scene (registered first with the scene's root
 // components, so it is in place before their Awake). These are its shared pieces.
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,5 +23,11 @@ public static class SceneContent
         GameObject box = scene.transform.Find("reviewBox").gameObject;
         EkSetItemBox item = box.GetComponent<EkSetItemBox>();
         for (int i = 0; i < 5; i++) item.starList.Add(Child(box, "star" + i, typeof(Image)).GetComponent<Image>());
+    }
+
+    /// <summary>Sets a script's serialized field, private or public, as the scene would.</summary>
+    public static void SetField(object owner, string name, object value)
+    {
+        owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
     }
 }
