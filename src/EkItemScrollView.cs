@@ -42,7 +42,7 @@ public class EkItemScrollView : MonoBehaviour
 	/// <summary>
 	/// The rows, each handing its entry to open when tapped.
 	/// </summary>
-	protected void showItems(List<ItemData> items, Action<ItemData> open)
+	public void showItems(List<ItemData> items, Action<ItemData> open)
 	{
 		showItems(items);
 		for (int i = 0; i < rows.Count; i++)

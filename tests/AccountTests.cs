@@ -31,7 +31,7 @@ public class AccountTests
         return (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
     }
 
-    static void Type(object owner, string field, string text) { Get<InputField>(owner, field).text = text; }
+    public static void Type(object owner, string field, string text) { Get<InputField>(owner, field).text = text; }
 
     static string Log(object owner) { return Get<Text>(owner, "logtext").text; }
 
