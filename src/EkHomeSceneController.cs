@@ -490,10 +490,38 @@ public class EkHomeSceneController : EkSceneController
 
     public void showWord()
     {
+        showWord("study");
+    }
+
+    /// <summary>
+    /// The word cards without the clock ("card"), or a game ("play") of subskilltype (as
+    /// EkEnglishWordDataSourceMgr.showPlayModel reads it) at a difficulty of 1 to 3.
+    /// </summary>
+    public void showPlay(string gametype, int subskilltype, int difficulty)
+    {
+        EkLessonManager.Instance.subskilltype = subskilltype;
+        EkLessonManager.Instance.subskilldifficultytype = difficulty;
+        showWord(gametype);
+    }
+
+    /// <summary>
+    /// WordScene in the mode on the lesson studied (EkLessonManager.processEnglishWord); a user with
+    /// no lesson is told so and stays here.
+    /// </summary>
+    public void showWord(string gametype)
+    {
+        EkInitManager.Instance.getUserStudyLesssons();
+        if (EkInitManager.Instance.userStudyLessons == null) {
+            LoadingJobData ldata = new LoadingJobData(string.Empty);
+            ldata.dialogType = DialogType.FadeInOrOut;
+            ldata.PutExtra("message", "还没有课程，请先添加课程！");
+            SceneManager.Instance.LoadingJob(ldata);
+            return;
+        }
         LoadingJobData loadingJobData = new LoadingJobData(string.Empty);
         loadingJobData.PutExtra("message", string.Empty);
         loadingJobData.finishedDelegate = delegate (List<System.Object> obj, LoadingJobController job) {
-            job.PutExtra("gametype", "study");
+            job.PutExtra("gametype", gametype);
             job.nextSceneName = "WordScene";
             job.LoadAssetBundle(null);
         };

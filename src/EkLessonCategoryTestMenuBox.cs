@@ -185,15 +185,18 @@ public class EkLessonCategoryTestMenuBox : MonoBehaviour
 			if(flag){
 				examInnerbox.examboxbox1.SetActive(true);
 
+				examInnerbox.examboxbox1Button1.onClick.RemoveAllListeners ();
 				examInnerbox.examboxbox1Button1.onClick.AddListener (() => {
 					onTestButtonClick(false);
 				});
 			}else{
 				examInnerbox.examboxbox2.SetActive(true);
 
+				examInnerbox.examboxbox2Button1.onClick.RemoveAllListeners ();
 				examInnerbox.examboxbox2Button1.onClick.AddListener (() => {
 					onTestButtonClick(true);
 				});
+				examInnerbox.examboxbox2Button2.onClick.RemoveAllListeners ();
 				examInnerbox.examboxbox2Button2.onClick.AddListener (() => {
 					onTestButtonClick(false);
 				});
@@ -404,10 +407,12 @@ public class EkLessonCategoryTestMenuBox : MonoBehaviour
 					}
 				}
 
+				examInnerbox.examboxbox1Button1.onClick.RemoveAllListeners ();
 				examInnerbox.examboxbox1Button1.onClick.AddListener (() => {
 					onExamButtonClick (false);
 				});
 
+				examInnerbox.examboxbox1Button2.onClick.RemoveAllListeners ();
 				examInnerbox.examboxbox1Button2.onClick.AddListener (() => {
 					onExamRestudyButtonClick ();
 				});
@@ -415,10 +420,12 @@ public class EkLessonCategoryTestMenuBox : MonoBehaviour
 				examInnerbox.examboxbox1.SetActive(true);
 			} else {
 				examInnerbox.examboxbox2.SetActive (true);
+				examInnerbox.examboxbox2Button1.onClick.RemoveAllListeners ();
 				examInnerbox.examboxbox2Button1.onClick.AddListener (() => {
 					onExamButtonClick (true);
 				});
 
+				examInnerbox.examboxbox2Button2.onClick.RemoveAllListeners ();
 				examInnerbox.examboxbox2Button2.onClick.AddListener (() => {
 					onExamRestudyButtonClick ();
 				});
@@ -617,6 +624,8 @@ public class EkLessonCategoryTestMenuBox : MonoBehaviour
 	}
 
 	public void onExamRestudyButtonClick () {
+		EkLessonManager.Instance.bookItemData = EkLessonManager.Instance.studyItemData (EkLessonManager.Instance.bookItemData.mUserLesson as EvroRo.ek_user_lesson);
+		EkHomeSceneController.Instance.showWord ();
 	}
 
 	public void processTest(EvroRo.ek_system_lesson lesson,LoadingJobController job){

@@ -128,12 +128,7 @@ public class EkLessonManager : MonoBehaviour
         if (bookItemData == null)
         {
             ek_user_lesson[] lessons = EkInitManager.Instance.UserQuery.SELECT<ek_user_lesson>("userid", userid);
-            ek_user_lesson userLesson = lessons[lessons.Length - 1];
-            ek_user_lesson_skill[] skills = EkInitManager.Instance.UserQuery.SELECT<ek_user_lesson_skill>("userid", userid);
-            bookItemData = new ItemData();
-            bookItemData.mUserLesson = userLesson;
-            bookItemData.mLesson = EkInitManager.Instance.SystemQuery.SELECT<ek_system_lesson>("lessonid", userLesson.Lessonid)[0];
-            bookItemData.mUserLessonSkill = Array.Find(skills ?? new ek_user_lesson_skill[0], s => s.Lessonid == userLesson.Lessonid);
+            bookItemData = studyItemData(lessons[lessons.Length - 1]);
         }
         ek_system_lesson lesson = bookItemData.mLesson as ek_system_lesson;
         Query query = new Query(lesson.Sqlite1, string.Empty);
@@ -162,6 +157,20 @@ public class EkLessonManager : MonoBehaviour
         }
         currentBookData = bookDataOldList.Count > 0 ? bookDataOldList[0] : bookDataNewList.Count > 0 ? bookDataNewList[0] : null;
         newcount = 0;
+    }
+
+    /// <summary>
+    /// A lesson of the user's as its study needs it: the lesson, the user's row and the user's first
+    /// skill of it.
+    /// </summary>
+    public ItemData studyItemData(ek_user_lesson userLesson)
+    {
+        ek_user_lesson_skill[] skills = EkInitManager.Instance.UserQuery.SELECT<ek_user_lesson_skill>("userid", userid());
+        ItemData item = new ItemData();
+        item.mUserLesson = userLesson;
+        item.mLesson = EkInitManager.Instance.SystemQuery.SELECT<ek_system_lesson>("lessonid", userLesson.Lessonid)[0];
+        item.mUserLessonSkill = Array.Find(skills ?? new ek_user_lesson_skill[0], s => s.Lessonid == userLesson.Lessonid);
+        return item;
     }
 
     /// <summary>

@@ -591,10 +591,31 @@ public class EkLessonTestResultBox : MonoBehaviour {
 
     }
 
+    /// <summary>
+    /// Reports the question on show (the page last reviewed) in FeedbackScene's wrong-item form,
+    /// with a screenshot of this page.
+    /// </summary>
     public void reportButtonClick(){
+        EkAndroidManager.Instance.reset();
+        EkAndroidManager.Instance.takeScreenshot("Lesson_" + ((ek_system_lesson)EkLessonManager.Instance.bookItemData.mLesson).Lessonid);
+        BookData subject = new BookData();
+        subject.mTestData = EkLessonTestDataSourceMgr.Get.mItemDataList[EkLessonTestDataSourceMgr.Get.pageIndex].mData;
+
+        LoadingJobData loadingJobData = new LoadingJobData(string.Empty);
+        loadingJobData.PutExtra("message", string.Empty);
+        loadingJobData.finishedDelegate = (List<System.Object> obj, LoadingJobController job) => {
+            job.PutExtra("type", "wrong");
+            job.PutExtra("subject", subject);
+            job.nextSceneName = "FeedbackScene";
+            job.LoadAssetBundle();
+        };
+        loadingJobData.nextScenePopUp = true;
+        SceneManager.Instance.LoadingJob(loadingJobData);
     }
 
     public void restudyButtonClick(){
+        EkLessonManager.Instance.bookItemData = EkLessonManager.Instance.studyItemData(EkLessonManager.Instance.bookItemData.mUserLesson as ek_user_lesson);
+        EkHomeSceneController.Instance.showWord();
 	}
 
     /// <summary>

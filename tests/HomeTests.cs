@@ -130,6 +130,7 @@ public class HomeTests : IDisposable
     public void WordAndFriendButtonsOpenTheirScenes()
     {
         EkHomeSceneController home = Home();
+        EkInitManager.Instance.inseartData_ek_user_lesson(new ek_user_lesson { Userid = UserId, Lessonid = 1001 });
         home.showWord();
         home.showFriendList();
         Assert.True(Harness.Wait(() => SceneProbe.Opened.ContainsKey("WordScene") && SceneProbe.Opened.ContainsKey("FriendScene"), 2));

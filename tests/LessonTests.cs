@@ -37,7 +37,7 @@ public class LessonTests : IDisposable
         Harness.Boot();
         Harness.StartServer();
         StubServer.Server.Store = new StubServer.Store();
-        UnityEngine.SceneManagement.SceneManager.Register("WordScene", typeof(EkWordSceneController), typeof(EkEnglishWordDataSourceMgr), typeof(LessonTestContent));
+        UnityEngine.SceneManagement.SceneManager.Register("WordScene", typeof(EkWordSceneController), typeof(EkEnglishWordDataSourceMgr), typeof(WordSceneContent), typeof(LessonTestContent));
         ElroLin.SceneManager.Instance.ShowScene("LaunchScene", null, null);
         Assert.True(Harness.Wait(() => Harness.Find<EkHomeSceneController>() != null));
         Player.Run(0.2f);
@@ -117,6 +117,27 @@ public class LessonTests : IDisposable
         mgr.titlebox.GetComponent<EkWordTitleBox>().submitButton.onClick.Invoke();
         Player.Run(0.1f);
         return mgr.currentTestCard.GetComponent<EkLessonTestResultBox>();
+    }
+
+    /// <summary>Lesson 1001 taken and its exam, opened to it, started.</summary>
+    static void StartExam()
+    {
+        Take();
+        ek_user_lesson lesson = Taken;
+        lesson.Isexam = 1;
+        Init.updateData_ek_user_lesson(lesson);
+        Open(2);
+        Start(Inner(Menu.exambox2).examboxbox1Button1);
+    }
+
+    /// <summary>The wrong-item report form on show, sent with a text till it thanks.</summary>
+    static void SendReport()
+    {
+        Assert.True(Harness.Wait(() => Harness.Find<EkLessonWrongFeedbackBox>() != null, 2));
+        EkLessonFeedbackItemBox form = Harness.Find<EkLessonWrongFeedbackBox>().content.GetComponent<EkLessonFeedbackItemBox>();
+        form.contentInputField.text = "答案错了";
+        form.submitButton.onClick.Invoke();
+        Assert.True(Harness.Wait(() => Message() != null && Message().StartsWith("感谢"), 5));
     }
 
     static ek_user_lesson_examlist_records Attempt => (ek_user_lesson_examlist_records)EkLessonManager.Instance.currentExamListRecord;
@@ -314,16 +335,11 @@ public class LessonTests : IDisposable
     [Fact]
     public void AFailedExamSetsItsRetryClockAndAPassAfterTheFreeRetakeAddsTheCredits()
     {
-        Take();
-        ek_user_lesson lesson = Taken;
-        lesson.Isexam = 1;
-        Init.updateData_ek_user_lesson(lesson);
-        Open(2);
-        Start(Inner(Menu.exambox2).examboxbox1Button1);
+        StartExam();
         Answer(4);
         Assert.Equal((2, 0, 1, "50"), (Taken.Examstatus, Taken.Isexam, Taken.Examcount, Attempt.Score));
         Assert.InRange(EkEnglishWordDataSourceMgr.Get.timeclock.lastTime(), 72 * 3600 - 5, 72 * 3600);
-        lesson = Taken;
+        ek_user_lesson lesson = Taken;
         lesson.Examseperatetime = DateTime.Now.AddDays(-4).Ticks.ToString();
         Init.updateData_ek_user_lesson(lesson);
         Open(2);
@@ -333,6 +349,97 @@ public class LessonTests : IDisposable
         Answer(5);
         Assert.Equal((5, "10", "10"), (Taken.Examstatus, Taken.Studyscore, Init.UserActivity.Studyscore));
         Assert.StartsWith("2|8|8|5|3|62.5|", Taken.Examinfo);
+        Assert.Empty(Player.Errors);
+    }
+
+    /// <summary>Waits for a new word scene in the mode, the lesson's words in.</summary>
+    static EkEnglishWordDataSourceMgr Word(EkEnglishWordDataSourceMgr before, string mode)
+    {
+        Assert.True(Harness.Wait(() => EkEnglishWordDataSourceMgr.Get != before && EkEnglishWordDataSourceMgr.Get.currentModel != null, 5));
+        Player.Run(0.5f);
+        Assert.Equal((mode, 1001), (EkLessonManager.Instance.skilltype, ((ek_system_lesson)EkLessonManager.Instance.bookItemData.mLesson).Lessonid));
+        return EkEnglishWordDataSourceMgr.Get;
+    }
+
+    [Fact]
+    public void TheHomeOpenerOpensEachGameAndTheCardsWithoutTheClockOnTheLessonTaken()
+    {
+        Take();
+        var games = new (string mode, int game, Type box)[]
+        {
+            ("play", 2, typeof(EkPlayModel0MainBox)), ("play", 4, typeof(EkPlayModel2MainBox)), ("play", 5, typeof(EkPlayModel3MainBox)),
+            ("play", 7, typeof(EkPlayModel4MainBox)), ("play", 12, typeof(EkPlayModel5MainBox)), ("card", 1, typeof(EkWordPopWordItem)),
+        };
+        foreach (var g in games)
+        {
+            EkHomeSceneController.Instance.showPlay(g.mode, g.game, 2);
+            EkEnglishWordDataSourceMgr word = Word(EkEnglishWordDataSourceMgr.Get, g.mode);
+            Assert.True(word.currentModel.GetComponentInChildren(g.box) != null, g.box.Name);
+            Assert.Equal((g.game, 2), (EkLessonManager.Instance.subskilltype, EkLessonManager.Instance.subskilldifficultytype));
+        }
+        Assert.False(EkEnglishWordDataSourceMgr.Get.titlebox.GetComponent<EkWordTitleBox>().timebox.activeSelf);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void TheWordButtonOfAUserWithNoLessonSaysSoAndStaysHome()
+    {
+        EkHomeSceneController.Instance.showWord();
+        Assert.True(Harness.Shown("还没有课程，请先添加课程！"));
+        Assert.Null(Harness.Find<EkWordSceneController>());
+        Assert.True(Harness.Find<EkHomeSceneController>().isActiveAndEnabled);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void TheTestMenuOpenedTwiceStartsOneAttemptAPress()
+    {
+        Take();
+        Open(1);
+        Open(1);
+        Menu.scopeboxDropdown.value = 1;
+        Start(Inner(Menu.exambox1).examboxbox1Button1);
+        Assert.Single(Init.UserQuery.SELECT<ek_user_lesson_examlist_records>("lessonid", 1001));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void TheExamMenusRestudyOpensTheStudyWhoseLastNewWordOpensTheExam()
+    {
+        Take();
+        Open(2);
+        Inner(Menu.exambox2).examboxbox1Button2.onClick.Invoke();
+        EkEnglishWordDataSourceMgr word = Word(null, "study");
+        for (int i = 0; i < 8; i++)
+        {
+            Assert.Equal(0, Taken.Isexam);
+            BookData shown = EkLessonManager.Instance.currentBookData;
+            word.currentModel.GetComponentInChildren<EkWordPopWordItem>().yincangbtn.GetComponent<Button>().onClick.Invoke();
+            Assert.True(Harness.Wait(() => EkLessonManager.Instance.currentBookData != shown || Taken.Isexam == 1, 10));
+            Player.Run(1f);
+        }
+        Assert.Equal(1, Taken.Isexam);
+        EkHomeSceneController.Instance.showBookDetail(new ItemData { mLesson = Sample });
+        Assert.True(Harness.Wait(() => Harness.Find<EkCategorySceneController>() != null && EkBookDetailDataSourceMgr.Get.bookItemData.mDownloadStatus != BookDownloadStatus.NONE));
+        Open(2);
+        Assert.True(Inner(Menu.exambox2).examboxbox1Button1.interactable);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void TheResultPageReportsTheQuestionOnShowAndItsRestudyOpensTheStudy()
+    {
+        StartExam();
+        EkLessonTestResultItem item = Answer(4).contentDetail.GetComponent<EkLessonTestResultItem>();
+        var question = (ek_user_lesson_examcontent_records)EkLessonTestDataSourceMgr.Get.mItemDataList[EkLessonTestDataSourceMgr.Get.pageIndex].mData;
+        item.reportButton.onClick.Invoke();
+        SendReport();
+        var row = StubServer.Server.Store.Table("ek_lesson_wrong_feedback").Single();
+        Assert.Equal((question.Title, question.Examid, "Lesson_1001.png"), (StubServer.Store.S(row, "title"), StubServer.Store.I(row, "subjectid"), StubServer.Store.S(row, "screenshot")));
+        Harness.Click(Harness.Dialogs().Last(), "button1");
+        item.restudyButton.onClick.Invoke();
+        Word(EkEnglishWordDataSourceMgr.Get, "study");
+        Assert.Equal(1001, ((ek_user_lesson_skill)EkLessonManager.Instance.bookItemData.mUserLessonSkill).Skillid);
         Assert.Empty(Player.Errors);
     }
 
@@ -383,9 +490,7 @@ public class LessonTests : IDisposable
         form.submitButton.onClick.Invoke();
         Assert.True(Harness.Wait(() => Message() == "内容不能为空！", 2));
         Harness.Click(Harness.Dialogs().Last(), "button1");
-        form.contentInputField.text = "答案错了";
-        form.submitButton.onClick.Invoke();
-        Assert.True(Harness.Wait(() => Message() != null && Message().StartsWith("感谢"), 5));
+        SendReport();
         Assert.True(File.Exists(Path.Combine(StubServer.Server.DataFolder, "feedback", "wrong1.png")));
         var row = StubServer.Server.Store.Table("ek_lesson_wrong_feedback").Single();
         Assert.Equal(("wrong1.png", "apple", "1|3|A|B", "答案错了"), (StubServer.Store.S(row, "screenshot"), StubServer.Store.S(row, "title"), StubServer.Store.S(row, "info"), StubServer.Store.S(row, "content")));
