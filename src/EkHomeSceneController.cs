@@ -89,6 +89,7 @@ public class EkHomeSceneController : EkSceneController
 		// processStore runs first so BookStoreDictionary is filled before anything else in the
 		// home screen reads it.
 		processStore();
+		processAssignment();
         Debug.Log("EkHomeSceneController Start refresh");
 		processCloudDB();
 		
@@ -490,10 +491,38 @@ public class EkHomeSceneController : EkSceneController
 
     public void showWord()
     {
+        showWord("study");
+    }
+
+    /// <summary>
+    /// The word cards without the clock ("card"), or a game ("play") of subskilltype (as
+    /// EkEnglishWordDataSourceMgr.showPlayModel reads it) at a difficulty of 1 to 3.
+    /// </summary>
+    public void showPlay(string gametype, int subskilltype, int difficulty)
+    {
+        EkLessonManager.Instance.subskilltype = subskilltype;
+        EkLessonManager.Instance.subskilldifficultytype = difficulty;
+        showWord(gametype);
+    }
+
+    /// <summary>
+    /// WordScene in the mode on the lesson studied (EkLessonManager.processEnglishWord); a user with
+    /// no lesson is told so and stays here.
+    /// </summary>
+    public void showWord(string gametype)
+    {
+        EkInitManager.Instance.getUserStudyLesssons();
+        if (EkInitManager.Instance.userStudyLessons == null) {
+            LoadingJobData ldata = new LoadingJobData(string.Empty);
+            ldata.dialogType = DialogType.FadeInOrOut;
+            ldata.PutExtra("message", "还没有课程，请先添加课程！");
+            SceneManager.Instance.LoadingJob(ldata);
+            return;
+        }
         LoadingJobData loadingJobData = new LoadingJobData(string.Empty);
         loadingJobData.PutExtra("message", string.Empty);
         loadingJobData.finishedDelegate = delegate (List<System.Object> obj, LoadingJobController job) {
-            job.PutExtra("gametype", "study");
+            job.PutExtra("gametype", gametype);
             job.nextSceneName = "WordScene";
             job.LoadAssetBundle(null);
         };
@@ -784,6 +813,7 @@ public class EkHomeSceneController : EkSceneController
 						EkInitManager.Instance.UserCloudLog.Dbname=EkInitManager.Instance.UserActivity.Clouddb;
 						EkInitManager.Instance.UserCloudLog.Updatedb=0;
 						EkInitManager.Instance.updateData_ek_cloud_log(EkInitManager.Instance.UserCloudLog);
+						refreshStudyLessons();
 					}else{
 						message = "云同步失败！";
 					}
@@ -806,6 +836,16 @@ public class EkHomeSceneController : EkSceneController
 		// Cleared right away, before any download dialog finishes. The home tab therefore re-syncs
 		// only once per login or register.
 		EkInitManager.Instance.isLoginOrRegister = false;
+		refreshStudyLessons();
+	}
+
+	/// <summary>
+	/// Reads the stored user's lessons again into the home list.
+	/// </summary>
+	private void refreshStudyLessons(){
+		EkInitManager.Instance.getUserStudyLesssons();
+		EkHomeDataSourceMgr1.Get.DoRefreshDataSource();
+		EkHomeDataSourceMgr1.Get.gameObject.GetComponent<EkHomeScrollView1>().refreshListView();
 	}
 	
 	/// <summary>

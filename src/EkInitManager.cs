@@ -161,13 +161,14 @@ public class EkInitManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the user database again, as after its file was replaced.
+    /// Opens the user database again, as after its file was replaced or a login, and joins its channels.
     /// </summary>
     public void resetCloudDB()
     {
         UserQuery.CloseDB();
         UserQuery = new Query("clouddb.sqlite", string.Empty);
         resetUser();
+        joinUserChannels();
     }
     #endregion
 
@@ -181,15 +182,15 @@ public class EkInitManager : MonoBehaviour
 
     /// <summary>
     /// Records a finished task of the given mission type in ek_user_assignment, once (a daily task
-    /// once a day).
+    /// once a day): the home screen's open row of the task is marked done, else a done row is added.
     /// </summary>
     public void processAssignment(int missiontype, string date, string assignmentid)
     {
         int userid = int.Parse(Register.GetString("userid", "0"));
         ek_user_assignment[] rows = UserQuery.SELECT<ek_user_assignment>("userid", userid) ?? new ek_user_assignment[0];
         rows = Array.FindAll(rows, r => r.Assignmentid == int.Parse(assignmentid) && (missiontype != 0 || r.Setdate == date));
-        if (rows.Length > 0) return;
-        ek_user_assignment row = new ek_user_assignment();
+        if (Array.Exists(rows, r => r.Status != 0)) return;
+        ek_user_assignment row = rows.Length > 0 ? rows[0] : new ek_user_assignment();
         row.Userid = userid;
         row.Assignmentid = int.Parse(assignmentid);
         row.Missiontype = missiontype;
@@ -207,7 +208,8 @@ public class EkInitManager : MonoBehaviour
             row.Content1 = tasks[0].Content1;
             row.Content2 = tasks[0].Content2;
         }
-        UserQuery.INSERT(row);
+        if (rows.Length > 0) updateData_ek_user_assignment(row);
+        else UserQuery.INSERT(row);
     }
 
     /// <summary>
@@ -275,15 +277,27 @@ public class EkInitManager : MonoBehaviour
         new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<ek_users>>();
 
     /// <summary>
-    /// Joins the channel on the chat server, named by its id, and makes it the channel the chat box
-    /// sends to.
+    /// Joins the channel on the chat server, named by its id, so its texts arrive. The chat box sends
+    /// to the channel of the open chat.
     /// </summary>
     public void joinNewChannel(ek_user_channels channel)
     {
         string name = channel.Channelid.ToString();
-        EKMasterServer.Msf.Client.Chat.SetDefaultChannel(name, (bool ok, string error) => {
+        EKMasterServer.Msf.Client.Chat.JoinChannel(name, (bool ok, string error) => {
             if (!ok) Debug.Log("join channel " + name + ": " + error);
         });
+    }
+
+    /// <summary>
+    /// Joins the user's channels that are neither blocked (enable 1) nor taken off the list (visible 1),
+    /// as when the app starts or the user logs in.
+    /// </summary>
+    public void joinUserChannels()
+    {
+        ek_user_channels[] rows = UserQuery.SELECT<ek_user_channels>("WHERE userid = $p0 AND enable = 0 AND visible = 0",
+            new object[] { int.Parse(Register.GetString("userid", "0")) });
+        if (rows == null) return;
+        foreach (ek_user_channels row in rows) joinNewChannel(row);
     }
 
     /// <summary>
