@@ -35,6 +35,7 @@ public class EkFriendGroupUserListDataSourceMgr : MonoBehaviour
         ItemDataList.Clear();
         List<ek_users> users;
         EkInitManager.Instance.mGroupChannelUserDic.TryGetValue(currentChannel.Channelid.ToString(), out users);
+        ek_role_level role = EkInitManager.Instance.SystemQuery.SELECT<ek_role_level>("id", 0)[0];
         for (int i = 0; users != null && i < users.Count; i++)
         {
             ek_user_friends[] friends = EkInitManager.Instance.UserQuery.SELECT<ek_user_friends>("friendid", users[i].Id);
@@ -44,7 +45,7 @@ public class EkFriendGroupUserListDataSourceMgr : MonoBehaviour
             item.mUser = users[i];
             item.mFriend = friends != null ? friends[0] : null;
             item.mData = currentChannel;
-            item.mRole = EkInitManager.Instance.SystemQuery.SELECT<ek_role_level>("id", 0)[0];
+            item.mRole = role;
             ItemDataList.Add(item);
         }
         GetComponent<EkFriendGroupUserListScrollView>().refreshListView();
