@@ -19,9 +19,11 @@ public class WordSceneContent : MonoBehaviour
         main.brain = Target(pop.brain, false);
         Answer(Prefab(mgr.answermodel));
         EkPlayModel0MainBox model0 = Prefab(mgr.playmodel0).AddComponent<EkPlayModel0MainBox>();
-        Tiles(model0.model0selectbox2, 4);
-        Tiles(model0.model0selectbox3, 6);
-        Tiles(model0.model0selectbox4, 8);
+        // At the choice game's speed 4 its tiles move out in 0.3 s, done 0.5 s after a tap: after a right
+        // answer's coins are saved (0.4 s), so the last word's are saved before the game is over.
+        GameObject[] choices = { model0.model0selectbox2, model0.model0selectbox3, model0.model0selectbox4 };
+        for (int i = 0; i < choices.Length; i++)
+            foreach (GameObject tile in Tiles(choices[i], 4 + 2 * i)) tile.GetComponent<GEAnim>().m_MoveOut.Time = 1.2f;
         EkPlayModel2MainBox model2 = Prefab(mgr.playmodel2).AddComponent<EkPlayModel2MainBox>();
         GameObject[] boxes = { model2.itembox3, model2.itembox4, model2.itembox5, model2.itembox6 };
         for (int i = 0; i < boxes.Length; i++) Tiles(boxes[i], 6 + 2 * i);
@@ -63,10 +65,11 @@ public class WordSceneContent : MonoBehaviour
         answer.AddComponent<EkWordAnswerItemBox1>();
     }
 
-    static void Tiles(GameObject box, int count)
+    static System.Collections.Generic.List<GameObject> Tiles(GameObject box, int count)
     {
         EkPlayModelSelectBox select = box.GetComponent<EkPlayModelSelectBox>();
         for (int i = 0; i < count; i++)
             select.itemList.Add(SceneContent.Child(box, "tile" + i, typeof(EkPlayModelItem), typeof(Button), typeof(GEAnim), typeof(EkPlayModelRemoveItem)));
+        return select.itemList;
     }
 }

@@ -943,8 +943,10 @@ public class EkFriendMessageBox : MonoBehaviour
     public void showMessageBox()
     {
         Debug.Log("EkFriendMessageBox");
-        // The open chat's channel is the one HandleLocalMessage sends to.
+        // The open chat's channel is the one HandleLocalMessage sends to. A blocked chat's (Enable 1)
+        // is left again at once, so nothing of it arrives and nothing typed there is sent anywhere.
         Msf.Client.Chat.SetDefaultChannel(userchannel.Channelid.ToString(), null);
+        if (userchannel.Enable == 1) Msf.Client.Chat.LeaveChannel(userchannel.Channelid.ToString(), null);
         reset();
         StartCoroutine(MoveIn(messageBox, 0f));
     }

@@ -146,9 +146,22 @@ public class FriendTests
         Assert.Equal(1, EkInitManager.Instance.UserQuery.SELECT<ek_user_channels>("channelid", 7)[0].Enable);
         Assert.Equal(1, Store.I(Server.Store.Find("ek_user_channels", "userid", 1, "channelid", 7), "enable"));
         Assert.DoesNotContain("7", MyChannels());
+        ChatClient tom = new ChatClient("10tom");
+        tom.SetDefaultChannel("7", null);
+        List<string> got = new List<string>();
+        tom.MessageReceived += p => got.Add(p.Message);
+        OpenChat(EkFriendListDataSourceMgr.Get.mItemDataList[1]).UserChannel = null;
+        EkFriendMessageBox box = OpenChat(data);
+        Assert.DoesNotContain("7", MyChannels());
+        box.InputField.text = "to nobody";
+        box.OnSendClick();
+        tom.SendToDefaultChannel(new ChatMessagePacket { Type = 4, MessageType = 10, Head = "7|c|4|Tom|0|1|0||", Message = "blocked" }, null);
         card.blackSlider.value = 0;
         Assert.True(Harness.Wait(() => channel.Enable == 0));
         Assert.Contains("7", MyChannels());
+        tom.SendToDefaultChannel(new ChatMessagePacket { Type = 4, MessageType = 10, Head = "7|c|4|Tom|0|1|0||", Message = "back" }, null);
+        Assert.Empty(got);
+        Assert.Equal(new[] { "to nobody", "back" }, Shown().Select(m => m.mSrtMsg));
     }
 
     [Fact]

@@ -64,7 +64,7 @@ public class WordTests
         job.PutExtra("gametype", gametype);
         ElroLin.SceneManager.Instance.LoadingJob(job);
         Assert.True(Harness.Wait(() => Mgr != null && Mgr != before && Mgr.currentModel != null));
-        Harness.Wait(() => false, 0.1f);
+        Harness.Wait(() => false, 1);
     }
 
     ek_user_words Record(string word)
@@ -193,13 +193,14 @@ public class WordTests
             {
                 Assert.False(Mgr.gameover.activeSelf);
                 BookData shown = Lesson.currentBookData;
-                Tap(Choice(model, right));
+                Tap(Choice(model, right && i != 1));
                 Assert.True(Harness.Wait(() => Lesson.currentBookData != shown || Mgr.gameover.activeSelf, 5));
                 Harness.Wait(() => false, 1);
             }
             Assert.True(Mgr.gameover.activeSelf);
             Assert.Equal(right, Mgr.issucess);
             Assert.StartsWith(right ? "挑战成功" : "挑战失败", Mgr.gameover.GetComponent<EkPlayModelGameOver>().resultText.text);
+            if (right) Assert.Contains("金币 +" + (Activity.Coin - 100), Mgr.gameover.GetComponent<EkPlayModelGameOver>().resultText.text);
         }
         Assert.Empty(Player.Errors);
     }
