@@ -159,7 +159,7 @@ public class EkForgetPassword : MonoBehaviour
                                 DateTime serverClientDate = new DateTime(long.Parse(activity_new["clientdate"].ToString()));
                                 TimeSpan ts = DateTime.Now - localClientDate;
                                 TimeSpan ts_new = DateTime.Now - serverClientDate;
-                                if (ts.Days <= ts_new.Days)
+                                if (ts.Days >= ts_new.Days)
                                 {
                                     EkInitManager.Instance.deleteData_ek_user_activity(activity);
                                     ek_user_activity result = JsonUtil.FromJson<ek_user_activity>(activity_new);
@@ -173,7 +173,7 @@ public class EkForgetPassword : MonoBehaviour
                     if (Register.GetString("userid", "0") == "0")
                     {
                         //重试
-                        checkUserId();
+                        Invoke("checkUserId", 3f);
                     }
                 };
 

@@ -150,7 +150,7 @@ public class EkLogin : MonoBehaviour
                                         DateTime dtNetDate = new DateTime(long.Parse(userData["clientdate"].ToString()));
                                         TimeSpan spend1 = DateTime.Now - dtLocalDate;
                                         TimeSpan spend2 = DateTime.Now - dtNetDate;
-                                        if (spend1.Days <= spend2.Days)
+                                        if (spend1.Days >= spend2.Days)
                                         {
                                             // Net one new more.Delete local data and insert new one
                                             EkInitManager.Instance.deleteData_ek_user_activity(user_activity);
@@ -163,10 +163,10 @@ public class EkLogin : MonoBehaviour
                                     EkInitManager.Instance.initCloudDB();
                                 }
                             }
-                            // 若userid依然为0，则递归直到获得userid
+                            // 若userid依然为0，则稍后重试直到获得userid
                             if (ElroLin.Register.GetString("userid", "0") == "0")
                             {
-                                checkUserId();
+                                Invoke("checkUserId", 3f);
                             }
                         }
                     }
@@ -277,7 +277,7 @@ public class EkLogin : MonoBehaviour
                                         DateTime dtNetDate = new DateTime(long.Parse(userData["clientdate"].ToString()));
                                         TimeSpan spend1 = DateTime.Now - dtLocalDate;
                                         TimeSpan spend2 = DateTime.Now - dtNetDate;
-                                        if (spend1.Days <= spend2.Days)
+                                        if (spend1.Days >= spend2.Days)
                                         {
                                             // Net one new more.Delete local data and insert new one
                                             EkInitManager.Instance.deleteData_ek_user_activity(user_activity);

@@ -162,7 +162,7 @@ public class EkRegister : MonoBehaviour {
 								
 								TimeSpan ts1 = DateTime.Now - t1;								
 								TimeSpan ts2 = DateTime.Now - t2;								
-								if(ts1.Days <= ts2.Days){									
+								if(ts1.Days >= ts2.Days){									
 									EkInitManager.Instance.deleteData_ek_user_activity(u);
 									EvroRo.ek_user_activity ux = JsonUtil.FromJson<EvroRo.ek_user_activity>(hx);										
 									ux.Systemid = ux.Id;
@@ -176,7 +176,7 @@ public class EkRegister : MonoBehaviour {
 					}			
 					
 					if(Register.GetString("userid","0")=="0") {							
-						checkUserId();
+						Invoke("checkUserId", 3f);
 					}	
 					
 				};
@@ -279,7 +279,7 @@ public class EkRegister : MonoBehaviour {
 								
 								TimeSpan ts1 = DateTime.Now - t1;								
 								TimeSpan ts2 = DateTime.Now - t2;								
-								if(ts1.Days <= ts2.Days){									
+								if(ts1.Days >= ts2.Days){									
 									EkInitManager.Instance.deleteData_ek_user_activity(u);
 									EvroRo.ek_user_activity ux = JsonUtil.FromJson<EvroRo.ek_user_activity>(hx);										
 									ux.Systemid = ux.Id;

@@ -164,7 +164,7 @@ public class EkSetEmailBox : MonoBehaviour {
 									TimeSpan z_lastdate_dateTime = DateTime.Now-lastdate_dateTime;
 									TimeSpan z_newdate_dateTime = DateTime.Now-newdate_dateTime;
 
-									if (z_lastdate_dateTime.Days <= z_newdate_dateTime.Days) {
+									if (z_lastdate_dateTime.Days >= z_newdate_dateTime.Days) {
 										//删除老的
 										EkInitManager.Instance.deleteData_ek_user_activity (server_ekua);
 
@@ -182,7 +182,7 @@ public class EkSetEmailBox : MonoBehaviour {
 						} 
 						if (Register.GetString ("userid", "0") == "0") 
 						{
-							this.checkUserId ();
+							this.Invoke ("checkUserId", 3f);
 						}
 					}
 				};
@@ -217,6 +217,7 @@ public class EkSetEmailBox : MonoBehaviour {
 		if (Register.GetString ("userid", "0") == "0") 
 		{
 			this.checkUserId ();
+			return;
 		}
 
 

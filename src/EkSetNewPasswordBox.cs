@@ -138,7 +138,7 @@ public class EkSetNewPasswordBox : MonoBehaviour
 																DateTime dict_date = new DateTime (long.Parse (dict2 ["clientdate"].ToString ()));
 																TimeSpan db_span = DateTime.Now - db_date;
 																TimeSpan dict_span = DateTime.Now - dict_date;
-																if (db_span.Days <= dict_span.Days) {
+																if (db_span.Days >= dict_span.Days) {
 																		EkInitManager.Instance.deleteData_ek_user_activity (db);
 																		ek_user_activity user_activity = JsonUtil.FromJson<ek_user_activity> (dict2);
 																		user_activity.Systemid = user_activity.Id;
@@ -151,7 +151,7 @@ public class EkSetNewPasswordBox : MonoBehaviour
 												}
 										}
 										if (Register.GetString ("userid", "0") == "0") {
-												checkUserId ();
+												Invoke ("checkUserId", 3f);
 										}
 								};
 								HttpManager.Instance.Post (httpData1);
@@ -178,6 +178,7 @@ public class EkSetNewPasswordBox : MonoBehaviour
 		
 				if (Register.GetString ("userid", "0") == "0") {
 						checkUserId ();
+						return;
 				}
 
 				Action SubmitAction = delegate() {

@@ -176,7 +176,7 @@ public class EkSetPasswordBox : MonoBehaviour
 									TimeSpan dd = DateTime.Now - tt;
 
 									//以用户使用时间最短合并同一份档案，比较消耗用户的时间，避免测试过程当前时间被手动的修改
-									if (d.Days <= dd.Days) {
+									if (d.Days >= dd.Days) {
 
 										EkInitManager.Instance.deleteData_ek_user_activity (uActOpt);
 
@@ -196,7 +196,7 @@ public class EkSetPasswordBox : MonoBehaviour
 
 						if (Register.GetString ("userid", "0") == "0") {
 
-							checkUserId ();
+							Invoke ("checkUserId", 3f);
 
 						}
 
@@ -235,6 +235,7 @@ public class EkSetPasswordBox : MonoBehaviour
 		if (Register.GetString ("userid", "0") == "0") {
 
 			checkUserId ();
+			return;
 
 		}
 

@@ -72,6 +72,42 @@ public class AccountTests
     }
 
     [Fact]
+    public void CheckUserIdRefusedAsksAgainOnlyAfterAWait()
+    {
+        int asked = 0;
+        // A server that answers every request with success false.
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        System.Net.HttpListener refusing = new System.Net.HttpListener();
+        refusing.Prefixes.Add(url + "/");
+        refusing.Start();
+        new System.Threading.Thread(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    var c = refusing.GetContext();
+                    System.Threading.Interlocked.Increment(ref asked);
+                    byte[] reply = System.Text.Encoding.UTF8.GetBytes("{\"success\":false}");
+                    c.Response.OutputStream.Write(reply, 0, reply.Length);
+                    c.Response.Close();
+                }
+            }
+            catch (Exception) { }
+        }) { IsBackground = true }.Start();
+        Environment.SetEnvironmentVariable("EK_SERVER_URL", url);
+        Harness.Find<EkRegister>().checkUserId();
+        Harness.Wait(() => false, 2.5f);
+        Assert.Equal(1, asked);
+        Assert.True(Harness.Wait(() => asked == 2, 1));
+        refusing.Close();
+        Assert.Equal("0", Register.GetString("userid", "0"));
+    }
+
+    [Fact]
     public void SendCodeStoresTheServersCodeAndCountsDownOnTheButton()
     {
         EkRegister register = Harness.Find<EkRegister>();
@@ -166,6 +202,39 @@ public class AccountTests
         Assert.Equal("Lin", Register.GetString("username", ""));
         Assert.Equal(Phone, EkInitManager.Instance.User.Phone);
         Assert.NotNull(EkInitManager.Instance.UserActivity);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void SubmitLoginKeepsTheNewerOfTheDevicesAndTheServersActivityRow()
+    {
+        AnonymousId();
+        var user = Account(Phone, "secret1");
+        int id = Convert.ToInt32(user["id"]);
+        Dictionary<string, object> server;
+        lock (Server.Store.Lock)
+            server = Server.Store.Add("ek_user_activity", Store.New("ek_user_activity", "userid", id, "coin", 50,
+                "clientdate", DateTime.Now.AddDays(-5).Ticks.ToString()));
+        EkInitManager.Instance.inseartData_ek_user_activity(new ek_user_activity { Userid = id, Coin = 7, Clientdate = DateTime.Now.Ticks.ToString() });
+        Func<int> coin = () => EkInitManager.Instance.selectData_ek_user_activity("WHERE userid = " + id).Single().Coin;
+        for (int i = 0; i < 2; i++)
+        {
+            if (i == 1)
+            {
+                // Now the server's row is the newer one.
+                lock (Server.Store.Lock) server["clientdate"] = DateTime.Now.Ticks.ToString();
+                LoadingJobData job = new LoadingJobData("LoginScene");
+                job.nextScenePopUp = true;
+                SceneManager.Instance.LoadingJob(job);
+                Assert.True(Harness.Wait(() => Harness.Find<EkLogin>() != null));
+            }
+            EkLogin login = Harness.Find<EkLogin>();
+            Type(login, "phone", Phone);
+            Type(login, "password", "secret1");
+            login.SubmitLogin();
+            Assert.True(Harness.Wait(LoginClosed));
+            Assert.Equal(i == 0 ? 7 : 50, coin());
+        }
         Assert.Empty(Player.Errors);
     }
 
