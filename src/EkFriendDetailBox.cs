@@ -101,6 +101,8 @@ public class EkFriendDetailBox : MonoBehaviour {
     // Enable already equals the new state, so no request is sent.
     if (userchanel.Enable == 1) {
       item.blackSlider.value = 1;
+    } else {
+      item.blackSlider.value = 0;
     }
 
     item.banner.SetActive (false);
@@ -295,12 +297,14 @@ public class EkFriendDetailBox : MonoBehaviour {
         List<string> URLs = new List<string> ();
         URLs.Add (EkInitManager.Instance.BaseServerUrl);
         URLs.Add ("chat");
-        URLs.Add ("addfriendmessage");
+        URLs.Add ("updateuserchannel");
 
         Dictionary<string, string> datas = new Dictionary<string, string> ();
-        datas.Add ("userid", Register.GetString ("userid", "0"));
-        // Keyed by the profile user's Id; no channel or mark data is sent.
-        datas.Add ("friendid", "" + user.Id);
+        // The profile user's row of the channel is taken off (visible 1), as a member quitting does.
+        datas.Add ("userid", "" + user.Id);
+        datas.Add ("channelid", "" + userchanel.Channelid);
+        datas.Add ("rowname", "visible");
+        datas.Add ("value", "1");
 
         Dictionary<string, string> headers = new Dictionary<string, string> ();
         headers.Add ("Content-Type", "application/json");
@@ -333,12 +337,12 @@ public class EkFriendDetailBox : MonoBehaviour {
           if (bool.Parse (dic ["success"].ToString ())) {
             LoadingJobData loadingData2 = new LoadingJobData (string.Empty);
             loadingData2.dialogType = DialogType.FadeInOrOut;
-            loadingData2.PutExtra ("message", "已发送好友申请！");
+            loadingData2.PutExtra ("message", "已移出群！");
             SceneManager.Instance.LoadingJob (loadingData2);
           } else {
             LoadingJobData loadingData2 = new LoadingJobData (string.Empty);
             loadingData2.dialogType = DialogType.FadeInOrOut;
-            loadingData2.PutExtra ("message", "申请好友失败！");
+            loadingData2.PutExtra ("message", "移出群失败！");
             SceneManager.Instance.LoadingJob (loadingData2);
           }
         };

@@ -93,14 +93,19 @@ public class EkFriendGroupBox : MonoBehaviour {
     }
 
     /// <summary>
-    /// Removes the slider listeners added in OnEnable, so each enable leaves exactly one listener
-    /// per slider.
+    /// Removes the slider and button listeners added in OnEnable, so each enable leaves exactly one
+    /// listener per slider and button.
     /// </summary>
     private void OnDisable()
     {
         EkFriendGroupItemDetail groupDetailBoxItem = groupDetailBox.GetComponent<EkFriendGroupItemDetail>();
         groupDetailBoxItem.ismodifySlider.onValueChanged.RemoveAllListeners();
         groupDetailBoxItem.statusSlider.onValueChanged.RemoveAllListeners();
+        modifyButton.onClick.RemoveAllListeners();
+        groupDetailBoxItem.infoButton.onClick.RemoveAllListeners();
+        groupDetailBoxItem.nameButton.onClick.RemoveAllListeners();
+        groupDetailBoxItem.regionButton.onClick.RemoveAllListeners();
+        groupDetailBoxItem.faceButton.onClick.RemoveAllListeners();
     }
 
     /// <summary>
@@ -203,9 +208,10 @@ public class EkFriendGroupBox : MonoBehaviour {
                 }
                 else
                 {
-                    // Non-owners get no toggle box, so the panel is 290 shorter, and they see the
-                    // remove button instead.
+                    // Non-owners get no edit button and no toggle box, so the panel is 290 shorter,
+                    // and they see the remove button instead.
                     groupH -= 290;
+                    modifyButton.gameObject.SetActive(false);
                     groupDetailBoxItem.addbox.SetActive(true);
                     groupDetailBoxItem.removeButton.gameObject.SetActive(true);
                 }

@@ -61,10 +61,11 @@ public class EkFriendGroupInfoBox : MonoBehaviour {
 
         // Character count against 200. For example, 35 characters shows "35/200字".
         promptText.text = groupInfoInputField.text.Length.ToString() + "/200字";
-        // Done starts disabled and dimmed to half-alpha green. It becomes usable only after the
-        // field gets text.
+        // Done starts disabled and dimmed to half-alpha green. It becomes usable only when the
+        // field has text, which reset may have put there already.
         doneButton.enabled = false;
         doneText.color = EkInitManager.Instance.GreenColor(0.5f);
+        groupInfoOnValueChanged(groupInfoInputField.text);
 
         doneButton.onClick.AddListener(() =>
         {

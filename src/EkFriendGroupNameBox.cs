@@ -57,10 +57,11 @@ public class EkFriendGroupNameBox : MonoBehaviour {
         Debug.Log("EkFriendGroupNameBox Start");
         groupNameBox.SetActive(true);
 
-        // Done starts disabled and dimmed to half-alpha green. It becomes usable only after the
-        // field gets text.
+        // Done starts disabled and dimmed to half-alpha green. It becomes usable only when the
+        // field has text, which reset may have put there already.
         doneButton.enabled = false;
         doneText.color = EkInitManager.Instance.GreenColor(0.5f);
+        groupNameOnValueChanged(groupNameInputField.text);
 
         doneButton.onClick.AddListener(() =>
         {

@@ -108,6 +108,8 @@ public class EkFriendGroupRegionBox : MonoBehaviour
 
         doneText.color = EkInitManager.Instance.GreenColor(0.5f);
 
+        groupRegionOnValueChanged(groupRegionInputField.text);
+
 
 
         doneButton.onClick.AddListener(() => {

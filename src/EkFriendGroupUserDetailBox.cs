@@ -10,9 +10,9 @@ using ElroLin;
 
 
 /// <summary>
-/// Card for one group member: profile, remark, the block slider for the member's channel, and
+/// Card for one group member: profile, remark, the block slider for the card's channel (mData), and
 /// actions chosen by resetBox. friendData must hold mUser as ek_users, mData as ek_user_channels
-/// and mRole as ek_role_level. mFriend may be null for display, but blackFriend reads it.
+/// and mRole as ek_role_level. mFriend is null for a member who is no friend.
 /// </summary>
 public class EkFriendGroupUserDetailBox : MonoBehaviour
 
@@ -225,12 +225,17 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
 
 
-        // With the card enabled, setting 1 fires blackOnValueChanged. isblack then equals Enable,
-        // so no request is sent.
+        // With the card enabled, setting the value fires blackOnValueChanged. isblack then equals
+        // Enable, so no request is sent.
         if (userchannel.Enable == 1)
         {
 
             ek.blackSlider.value = 1;
+        }
+        else
+        {
+
+            ek.blackSlider.value = 0;
         }
 
 
@@ -457,7 +462,7 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
     /// <summary>
     /// Shows a wait dialog, then posts chat/updateuserchannel, setting column enable to value on
-    /// the friend's channel. friend must be non-null, since Channelid is read inside the callback.
+    /// the card's channel (friendData.mData), the one updated and left or joined below.
     /// </summary>
     void blackFriend(int value)
 
@@ -496,7 +501,7 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
                 // Falls back to "0" when no userid is stored.
                 datas.Add("userid", ElroLin.Register.GetString("userid", "0"));
 
-                datas.Add("channelid", "" + friend.Channelid);
+                datas.Add("channelid", "" + channel.Channelid);
 
                 datas.Add("rowname", "enable");
 
@@ -646,8 +651,8 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
 
     /// <summary>
-    /// Posts chat/addfriendmessage with the shown member's id and reports the outcome with the
-    /// friend-request messages.
+    /// Posts chat/updateuserchannel setting visible 1 on the shown member's row of the group's
+    /// channel, which takes the member out of the group, and reports the outcome.
     /// </summary>
     void removeGroupFriend()
 
@@ -675,15 +680,21 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
                 fullPath.Add("chat");
 
-                fullPath.Add("addfriendmessage");
+                fullPath.Add("updateuserchannel");
 
 
 
                 Dictionary<string, string> datas = new Dictionary<string, string>();
 
-                datas.Add("userid", ElroLin.Register.GetString("userid", "0"));
+                // The member's row of the group's channel is taken off (visible 1), as a member
+                // quitting does.
+                datas.Add("userid", "" + user.Id);
 
-                datas.Add("friendid", "" + user.Id);
+                datas.Add("channelid", "" + channel.Channelid);
+
+                datas.Add("rowname", "visible");
+
+                datas.Add("value", "1");
 
 
 
@@ -768,7 +779,7 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
                         job1.dialogType = DialogType.FadeInOrOut;
 
-                        job1.PutExtra("message", "已发送好友申请！");
+                        job1.PutExtra("message", "已移出群！");
 
                         ElroLin.SceneManager.Instance.LoadingJob(job1);
 
@@ -782,7 +793,7 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
                         job1.dialogType = DialogType.FadeInOrOut;
 
-                        job1.PutExtra("message", "申请好友失败！");
+                        job1.PutExtra("message", "移出群失败！");
 
                         ElroLin.SceneManager.Instance.LoadingJob(job1);
 

@@ -918,8 +918,8 @@ public class EkFriendMessageBox : MonoBehaviour
     }
 
     /// <summary>
-    /// Collapses both pop panels and the emoji state only while isShow is set. MoveOut also calls
-    /// it so the box closes clean.
+    /// Collapses both pop panels and the emoji and extra states only while isShow is set. MoveOut
+    /// also calls it so the box closes clean.
     /// </summary>
     public void OnMessageBoxClicked()
     {
@@ -931,6 +931,7 @@ public class EkFriendMessageBox : MonoBehaviour
             emojiObject.FindChildObject("Image1").SetActive(true);
             emojiObject.FindChildObject("Image2").SetActive(false);
             contenbox.isEmoji = false;
+            contenbox.isAdd = false;
             InputField.DeactivateInputField();
             messageBox.FindChildObject("popbox1").SetActive(false);
             messageBox.FindChildObject("popbox2").SetActive(false);

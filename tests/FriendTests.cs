@@ -463,4 +463,71 @@ public class FriendTests
         Assert.Contains("31", MyChannels());
         Assert.DoesNotContain("32", MyChannels());
     }
+
+    [Fact]
+    public void RemovingAMemberFromAGroupTakesTheMembersRowOff()
+    {
+        EkFriendMessageBox box = root.GetComponent<EkFriendMessageBox>();
+        box.UserChannel = Group();
+        box.showGroupBox();
+        Assert.True(Harness.Wait(() => EkFriendGroupUserListDataSourceMgr.Get.ItemDataList.Count == 2 && Harness.Dialogs().Length == 0));
+        Tap(root.GetComponent<EkFriendGroupUserListScrollView>(), 1);
+        root.GetComponent<EkFriendGroupUserDetailBox>().contentDetailBox.GetComponent<EkFriendItem>().removeButton.onClick.Invoke();
+        Assert.Equal("已移出群！", Toast());
+        Assert.Equal(1, Store.I(Server.Store.Find("ek_user_channels", "userid", 2, "channelid", 2), "visible"));
+        Harness.Wait(() => Harness.Dialogs().Length == 0, 3);
+
+        detail.friendData = Friend(5);
+        card.removeButton.onClick.Invoke();
+        Assert.Equal("已移出群！", Toast());
+        Assert.Equal(1, Store.I(Server.Store.Find("ek_user_channels", "userid", 4, "channelid", 5), "visible"));
+        Assert.Empty(Server.Store.Table("ek_user_add_message"));
+    }
+
+    [Fact]
+    public void AReusedCardShowsTheBlockOfItsChannelAndAMemberOfNoFriendIsBlockedOnIt()
+    {
+        ItemData blocked = Friend(5);
+        ((ek_user_channels)blocked.mData).Enable = 1;
+        detail.friendData = blocked;
+        detail.resetBox(1);
+        detail.friendData = Friend(6);
+        detail.resetBox(1);
+        Assert.Equal(0, card.blackSlider.value);
+
+        EkFriendGroupUserDetailBox member = root.GetComponent<EkFriendGroupUserDetailBox>();
+        Slider slider = member.contentDetailBox.GetComponent<EkFriendItem>().blackSlider;
+        member.friendData = blocked;
+        member.resetBox(2);
+        ItemData stranger = Friend(7);
+        stranger.mFriend = null;
+        member.friendData = stranger;
+        member.resetBox(2);
+        Assert.Equal(0, slider.value);
+        slider.value = 1;
+        ek_user_channels channel = (ek_user_channels)stranger.mData;
+        Assert.True(Harness.Wait(() => channel.Enable == 1 && Harness.Dialogs().Length == 0, 10));
+        Assert.Equal(1, Store.I(Server.Store.Find("ek_user_channels", "userid", 1, "channelid", 7), "enable"));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void TheGroupsEditButtonTogglesOnceAfterThePanelIsShownAgainAndIsTheOwnersOnly()
+    {
+        ek_user_channels channel = Group();
+        ShowGroup(channel);
+        EkFriendGroupBox groupBox = root.GetComponent<EkFriendGroupBox>();
+        Button edit = F<Button>(groupBox, "modifyButton");
+        root.SetActive(false);
+        root.SetActive(true);
+        edit.onClick.Invoke();
+        Assert.Equal("取消", F<Text>(groupBox, "modifyText").text);
+        edit.onClick.Invoke();
+        Assert.Equal("编辑", F<Text>(groupBox, "modifyText").text);
+
+        channel.Cadminid = 2;
+        root.GetComponent<EkFriendMessageBox>().showGroupBox();
+        Harness.Wait(() => false, 1);
+        Assert.False(edit.gameObject.activeSelf);
+    }
 }
