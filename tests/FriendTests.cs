@@ -358,7 +358,7 @@ public class FriendTests
     }
 
     [Fact]
-    public void AMembersRowOpensTheMembersCard()
+    public void AMembersRowOpensTheMembersCardWhoseRemoveTakesTheMemberOut()
     {
         EkFriendMessageBox box = root.GetComponent<EkFriendMessageBox>();
         box.UserChannel = Group();
@@ -370,6 +370,9 @@ public class FriendTests
         Assert.True(memberCard.banner.activeSelf);
         Harness.Wait(() => false, 1);
         Assert.Empty(Player.Errors);
+        memberCard.removeButton.onClick.Invoke();
+        Assert.Equal("已移出群！", Toast());
+        Assert.Equal(1, Store.I(Server.Store.Find("ek_user_channels", "userid", 2, "channelid", 2), "visible"));
     }
 
     [Fact]
@@ -465,18 +468,8 @@ public class FriendTests
     }
 
     [Fact]
-    public void RemovingAMemberFromAGroupTakesTheMembersRowOff()
+    public void RemoveOnAFriendsCardTakesTheFriendsRowOffTheChannel()
     {
-        EkFriendMessageBox box = root.GetComponent<EkFriendMessageBox>();
-        box.UserChannel = Group();
-        box.showGroupBox();
-        Assert.True(Harness.Wait(() => EkFriendGroupUserListDataSourceMgr.Get.ItemDataList.Count == 2 && Harness.Dialogs().Length == 0));
-        Tap(root.GetComponent<EkFriendGroupUserListScrollView>(), 1);
-        root.GetComponent<EkFriendGroupUserDetailBox>().contentDetailBox.GetComponent<EkFriendItem>().removeButton.onClick.Invoke();
-        Assert.Equal("已移出群！", Toast());
-        Assert.Equal(1, Store.I(Server.Store.Find("ek_user_channels", "userid", 2, "channelid", 2), "visible"));
-        Harness.Wait(() => Harness.Dialogs().Length == 0, 3);
-
         detail.friendData = Friend(5);
         card.removeButton.onClick.Invoke();
         Assert.Equal("已移出群！", Toast());
