@@ -656,7 +656,8 @@ public class EkHomeSceneController : EkSceneController
 
 	/// <summary>
 	/// Unpacks the fetched archives one at a time. Only DecompressOver advances zipIndex and starts
-	/// the next one. When zipIndex reaches the count, the category scene opens.
+	/// the next one; DecompressError closes the wait. When zipIndex reaches the count, the category
+	/// scene opens.
 	/// </summary>
 	private void processFileNext(){
 		Debug.Log("processFileNext:"+index+"="+fileList.Count);
@@ -687,6 +688,12 @@ public class EkHomeSceneController : EkSceneController
 			Debug.Log("DecompressStart");
 		}else if (initStatus==FileSaveZipStatus.DecompressError){
 			Debug.Log("DecompressError");
+			// The wait closes and the user stays home; the next addBook fetches the archive again.
+			SceneManager.Instance.Close(null);
+			LoadingJobData ldata=new LoadingJobData(string.Empty);
+			ldata.dialogType=DialogType.FadeInOrOut;
+			ldata.PutExtra("message", "数据解压失败！");
+			SceneManager.Instance.LoadingJob(ldata);
 		}else if (initStatus==FileSaveZipStatus.DecompressOver){
 			zipIndex++;
 			processFileNext();

@@ -14,6 +14,9 @@ public class EkHomeScrollText : MonoBehaviour
     // 是否正在滚动
     public bool isScroll = false;
 
+    // 是否正在等待滚动
+    public bool isWait = false;
+
     // 当前正在滚动的消息
     public GameObject scrollObject;
 
@@ -27,6 +30,12 @@ public class EkHomeScrollText : MonoBehaviour
     private void Start()
     {
 
+    }
+
+    private void OnDisable()
+    {
+        // A deactivated object's coroutines stop, so a resetScroll cut short starts again on enable.
+        isWait = false;
     }
 
     private void Update()
@@ -48,7 +57,8 @@ public class EkHomeScrollText : MonoBehaviour
         }
         else
         {
-            if (EkInitManager.Instance.mScrollList.Count > 0)
+            // One resetScroll at a time; it also starts a built message still waiting in scrollList.
+            if (!isWait && (EkInitManager.Instance.mScrollList.Count > 0 || scrollList.Count > 0))
             {
                 StartCoroutine(resetScroll());
             }
@@ -81,6 +91,7 @@ public class EkHomeScrollText : MonoBehaviour
 
     IEnumerator resetScroll()
     {
+        isWait = true;
         scrollObject = null;
 
         if (EkInitManager.Instance.mScrollList.Count > 0)
@@ -94,6 +105,7 @@ public class EkHomeScrollText : MonoBehaviour
         }
 
         yield return new WaitForSeconds(0.5f);
+        isWait = false;
 
         if (scrollList.Count > 0)
         {

@@ -128,7 +128,7 @@ public class EkHomeWheel : MonoBehaviour {
 		{
 			// 购买显示
 			buy.SetActive(true);
-			if (EkInitManager.Instance.UserActivity.Diamond <= 10)
+			if (EkInitManager.Instance.UserActivity.Diamond < 10)
 			{
 				wheelButton.interactable = false;
 			}

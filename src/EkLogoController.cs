@@ -13,6 +13,11 @@ public class EkLogoController : EkSceneController
 		Fader.Instance.FadeFinish += fadeFinish;
 	}
 
+	void OnDestroy(){
+		// The fader outlives this scene; a later fade must not start the loading job again.
+		Fader.Instance.FadeFinish -= fadeFinish;
+	}
+
 	public override void OnSet (object data)
 	{
 		base.OnSet (data);

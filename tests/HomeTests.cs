@@ -318,13 +318,13 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
-    public void ASpinBeforeTheFreeTimeCostsTenGemsAndNeedsMoreThanTen()
+    public void ASpinBeforeTheFreeTimeCostsTenGemsAndNeedsTen()
     {
         EkHomeSceneController home = Home();
         EkHomeWheel wheel = home.GetComponent<EkMask>().promptWheel;
         string due = DateTime.Now.AddHours(3).Ticks.ToString();
         Register.SetString("dayaward", "1|" + due);
-        EkInitManager.Instance.UserActivity.Diamond = 10;
+        EkInitManager.Instance.UserActivity.Diamond = 9;
         wheel.resetShow();
         Assert.True(wheel.buy.activeSelf && !wheel.wheelButton.interactable);
         EkInitManager.Instance.UserActivity.Diamond = 20;
@@ -355,5 +355,55 @@ public class HomeTests : IDisposable
         Assert.True(Harness.Wait(() => !item, 60));
         Assert.Empty(ticker.scrollList);
         Assert.Empty(EkInitManager.Instance.mScrollList);
+    }
+
+    [Fact]
+    public void TickerMessagesQueuedTogetherScrollOneAfterAnother()
+    {
+        Home();
+        EkHomeScrollText ticker = Harness.Find<EkHomeScrollText>();
+        Assert.True(Harness.Wait(() => ticker.isScroll, 2));
+        string[] messages = { "one", "two", "three" };
+        foreach (string message in messages) EkInitManager.Instance.processGlobalMessage(message);
+        foreach (string message in messages)
+        {
+            Assert.True(Harness.Wait(() => ticker.isScroll && ticker.scrollObject.GetComponentInChildren<Text>().text == message, 60));
+            Assert.Single(ticker.scrollList);
+        }
+        Assert.True(Harness.Wait(() => ticker.scrollList.Count == 0, 60));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void AnArchiveThatFailsToUnpackClosesTheWaitAndSaysSoThenAddBookWorksAgain()
+    {
+        EkHomeSceneController home = Home();
+        File.Delete(Path.Combine(Application.persistentDataPath, "bookcategory.sqlite"));
+        string bundle = Path.Combine(Application.persistentDataPath, "qicaishibook.unity3d");
+        using (System.IO.Compression.ZipArchive zip = System.IO.Compression.ZipFile.Open(bundle, System.IO.Compression.ZipArchiveMode.Create))
+        using (StreamWriter entry = new StreamWriter(zip.CreateEntry("bookcategory").Open()))
+            entry.Write("not an archive");
+        try
+        {
+            ReloadBundles();
+            home.addBook();
+            Assert.True(Harness.Shown("数据解压失败！"));
+            Assert.True(Harness.Wait(() => Harness.Dialogs().All(d => Harness.Text(d, "messageText") == "数据解压失败！"), 1));
+            Assert.Null(Harness.Find<EkCategorySceneController>());
+        }
+        finally
+        {
+            File.Delete(bundle);
+            ReloadBundles();
+        }
+        home.addBook();
+        Assert.True(Harness.Wait(() => Harness.Find<EkCategorySceneController>() != null, 5));
+        Assert.Empty(Player.Errors);
+    }
+
+    /// <summary>Bundles are read again from their files (the loader keeps each open once read).</summary>
+    static void ReloadBundles()
+    {
+        typeof(CydeLin.AssetBundleManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     }
 }
