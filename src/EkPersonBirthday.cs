@@ -68,8 +68,8 @@ public class EkPersonBirthday : MonoBehaviour {
 	}
 
     void Start () {
-        // When User is null the field stays blank. OnDoneButton and the change handler read
-        // User.Birthday without a check, so they require User to be set.
+        // When User is null the field stays blank. OnDoneButton and the change handler then take
+        // any text as changed.
         if(EkInitManager.Instance.User != null)
         {
             // The listener is already attached in OnEnable, so this assignment fires
@@ -85,7 +85,7 @@ public class EkPersonBirthday : MonoBehaviour {
 		{
             // If the value is unchanged, nothing is sent and no message appears. Done can still be
             // enabled here after the user edits and then retypes the original value.
-            if (textField.text.CompareTo(EkInitManager.Instance.User.Birthday) != 0)
+            if (EkInitManager.Instance.User == null || textField.text.CompareTo(EkInitManager.Instance.User.Birthday) != 0)
             {
                 LoadingJobData aData = new LoadingJobData(string.Empty);
                 aData.PutExtra("message", "请稍等...");
@@ -254,7 +254,7 @@ public class EkPersonBirthday : MonoBehaviour {
 				clear.SetActive(true);
 			}
 
-            if (textField.text.CompareTo(EkInitManager.Instance.User.Birthday) != 0)
+            if (EkInitManager.Instance.User == null || textField.text.CompareTo(EkInitManager.Instance.User.Birthday) != 0)
             {
                 if (!doneButton.enabled)
                 {

@@ -56,7 +56,7 @@ public class EkPersonRegion : MonoBehaviour
         var selection = "WHERE randomid = '" + (Register.GetString("randomid", "0") ?? string.Empty).Replace("'", "''") + "'";
         var users = EkInitManager.Instance.selectData_ek_users(selection);
         // user stays null when no row matches. Start then leaves the field empty, and the
-        // text-change and Done handlers read user without a check.
+        // text-change and Done handlers take any text as changed.
         if (users != null) user = users[0];
 
         doneButton.enabled = false;
@@ -81,7 +81,7 @@ public class EkPersonRegion : MonoBehaviour
         if (!string.IsNullOrEmpty(textField.text))
         {
             // Empty input shows a fading message. Text equal to user.Region sends nothing.
-            if (textField.text.CompareTo(user.Region) != 0)
+            if (user == null || textField.text.CompareTo(user.Region) != 0)
             {
                 var job = new LoadingJobData(string.Empty);
                 job.PutExtra("message", "请稍等...");
@@ -242,7 +242,7 @@ public class EkPersonRegion : MonoBehaviour
         {
             if (!clear.activeSelf) clear.SetActive(true);
             // Once Done is enabled, only an empty field disables it again.
-            if (textField.text.CompareTo(user.Region) != 0)
+            if (user == null || textField.text.CompareTo(user.Region) != 0)
             {
                 if (doneButton.enabled) return;
                 doneButton.enabled = true;

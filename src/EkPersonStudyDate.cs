@@ -111,7 +111,7 @@ public class EkPersonStudyDate : MonoBehaviour
         // An empty field shows a message. A value equal to the stored start date does nothing.
         if (!string.IsNullOrEmpty(textField.text))
         {
-            if (textField.text.CompareTo( EkInitManager.Instance.User.Startlearndate) != 0)
+            if (EkInitManager.Instance.User == null || textField.text.CompareTo( EkInitManager.Instance.User.Startlearndate) != 0)
             {
                 LoadingJobData  jobData = new LoadingJobData(string.Empty);
                 jobData.PutExtra("message", "请稍等...");
@@ -315,7 +315,7 @@ public class EkPersonStudyDate : MonoBehaviour
             {
                 clear.SetActive(true);
             }
-            if (textField.text.CompareTo( EkInitManager.Instance.User.Startlearndate) != 0)
+            if (EkInitManager.Instance.User == null || textField.text.CompareTo( EkInitManager.Instance.User.Startlearndate) != 0)
             {
                 if (!doneButton.enabled)
                 {

@@ -61,6 +61,17 @@ public class PersonTests : IDisposable
         Environment.SetEnvironmentVariable("EK_PICK_PHOTO", photo);
     }
 
+    /// <summary>Opens the editor, types "new" (which enables Done) and presses Done.</summary>
+    static void SaveNew(Type type, string show)
+    {
+        Component editor = Open<Transform>().GetComponent(type);
+        type.GetMethod(show).Invoke(editor, null);
+        Field<InputField>(editor, "textField").text = "new";
+        Button done = Field<Button>(editor, "doneButton");
+        Assert.True(done.enabled);
+        done.onClick.Invoke();
+    }
+
     [Theory]
     [InlineData(typeof(EkPersonInfo), "showInfoBox", "info")]
     [InlineData(typeof(EkPersonJob), "showJobBox", "job")]
@@ -70,18 +81,27 @@ public class PersonTests : IDisposable
     [InlineData(typeof(EkPersonStudyDate), "showStudyDateBox", "startlearndate")]
     public void EachEditorSavesItsOwnColumnAndTakesTheRowFromTheReply(Type type, string show, string column)
     {
-        Component editor = Open<Transform>().GetComponent(type);
-        type.GetMethod(show).Invoke(editor, null);
-        Field<InputField>(editor, "textField").text = "new";
-        Button done = Field<Button>(editor, "doneButton");
-        Assert.True(done.enabled);
-        done.onClick.Invoke();
+        SaveNew(type, show);
         Assert.True(Harness.Wait(() => Column(column) == "new", 10));
         for (int i = 0; i < Profile.Length; i += 2)
             if ((string)Profile[i] != column) Assert.Equal(Profile[i + 1], Column((string)Profile[i]));
         Assert.Equal("new", Store.S(serverUser, column));
         Assert.Equal(column == "job" ? "new" : "", ElroLin.Register.GetString("userjob", ""));
         Assert.Empty(Player.Errors);
+    }
+
+    [Theory]
+    [InlineData(typeof(EkPersonRegion), "showRegionBox", "region")]
+    [InlineData(typeof(EkPersonBirthday), "showBirthdayBox", "birthday")]
+    [InlineData(typeof(EkPersonStudyDate), "showStudyDateBox", "startlearndate")]
+    public void WithNoLocalRowAnEditorSavesAndTakesTheRowFromTheReply(Type type, string show, string column)
+    {
+        EkInitManager.Instance.deleteData_ek_users(EkInitManager.Instance.User);
+        EkInitManager.Instance.User = null;
+        SaveNew(type, show);
+        Assert.True(Harness.Wait(() => EkInitManager.Instance.User != null && Column(column) == "new", 10));
+        Assert.Equal("new", Store.S(serverUser, column));
+        Assert.DoesNotContain(Player.Errors, e => e.StackTrace.Contains(type.Name + "."));
     }
 
     [Fact]
