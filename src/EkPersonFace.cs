@@ -29,8 +29,8 @@ public class EkPersonFace : MonoBehaviour {
 	}
 
 	void Start () {
-        // This requires User to be set; it is dereferenced without a check.
-        if (!string.IsNullOrEmpty(EkInitManager.Instance.User.Photo))
+        // With no user row there is no face to show.
+        if (EkInitManager.Instance.User != null && !string.IsNullOrEmpty(EkInitManager.Instance.User.Photo))
         {
             Debug.Log("face here 10");
 

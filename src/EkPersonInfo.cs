@@ -83,7 +83,7 @@ public class EkPersonInfo : MonoBehaviour
         {
             // The loaded User is read here without a null check, so it must be set before Done can
             // be pressed.
-            if (textField.text.CompareTo(EkInitManager.Instance.User.Info) != 0) 
+            if (EkInitManager.Instance.User == null || textField.text.CompareTo(EkInitManager.Instance.User.Info) != 0) 
             {
                 var job = new LoadingJobData(string.Empty);
                 job.PutExtra("message", "请稍等...");
@@ -250,7 +250,7 @@ public class EkPersonInfo : MonoBehaviour
             }
         } else
         {
-            if(textField.text.CompareTo(EkInitManager.Instance.User.Info) != 0)
+            if(EkInitManager.Instance.User == null || textField.text.CompareTo(EkInitManager.Instance.User.Info) != 0)
             {
                 if (doneButton.enabled) return;
                 doneButton.enabled = true;

@@ -83,7 +83,7 @@ public class EkPersonJob : MonoBehaviour
         if (!string.IsNullOrEmpty(textField.text))
         {
             // The loaded User must be set here, because Job is read without a null check.
-            if (textField.text.CompareTo(EkInitManager.Instance.User.Job) != 0)
+            if (EkInitManager.Instance.User == null || textField.text.CompareTo(EkInitManager.Instance.User.Job) != 0)
             {
                 var job = new LoadingJobData(string.Empty);
                 job.PutExtra("message", "请稍等...");
@@ -247,7 +247,7 @@ public class EkPersonJob : MonoBehaviour
         else
         {
             if (!clear.activeSelf) clear.SetActive(true);
-            if (textField.text.CompareTo(EkInitManager.Instance.User.Job) != 0)
+            if (EkInitManager.Instance.User == null || textField.text.CompareTo(EkInitManager.Instance.User.Job) != 0)
             {
                 // Done is never disabled here for text that matches the stored Job again. Only an
                 // empty field disables it.

@@ -119,7 +119,7 @@ public class EkPersonSchool : MonoBehaviour
         // An empty field shows a message. A value equal to the current school does nothing at all.
         if (!string.IsNullOrEmpty(textField.text))
         {
-            if (textField.text.CompareTo( EkInitManager.Instance.User.School) != 0)
+            if (EkInitManager.Instance.User == null || textField.text.CompareTo( EkInitManager.Instance.User.School) != 0)
             {
                 // The request is sent from the wait dialog's finished callback, so the dialog is
                 // up before the network call starts.
@@ -329,7 +329,7 @@ public class EkPersonSchool : MonoBehaviour
             {
                 clear.SetActive(true);
             }
-            if (textField.text.CompareTo( EkInitManager.Instance.User.School) != 0)
+            if (EkInitManager.Instance.User == null || textField.text.CompareTo( EkInitManager.Instance.User.School) != 0)
             {
                 if (!doneButton.enabled)
                 {

@@ -139,7 +139,7 @@ public class EkPersonUserName : MonoBehaviour
           if (!string.IsNullOrEmpty(textField.text))
         {
             // A name equal to the current one does nothing.
-            if (textField.text.CompareTo( EkInitManager.Instance.User.Username) != 0)
+            if (EkInitManager.Instance.User == null || textField.text.CompareTo( EkInitManager.Instance.User.Username) != 0)
             {
                 LoadingJobData  jobData = new LoadingJobData(string.Empty);
                 jobData.PutExtra("message", "请稍等...");
@@ -353,7 +353,7 @@ public class EkPersonUserName : MonoBehaviour
             {
                 clear.SetActive(true);
             }
-            if (textField.text.CompareTo( EkInitManager.Instance.User.Username) != 0)
+            if (EkInitManager.Instance.User == null || textField.text.CompareTo( EkInitManager.Instance.User.Username) != 0)
             {
                 if (!doneButton.enabled)
                 {

@@ -91,9 +91,13 @@ public class PersonTests : IDisposable
     }
 
     [Theory]
+    [InlineData(typeof(EkPersonInfo), "showInfoBox", "info")]
+    [InlineData(typeof(EkPersonJob), "showJobBox", "job")]
     [InlineData(typeof(EkPersonRegion), "showRegionBox", "region")]
     [InlineData(typeof(EkPersonBirthday), "showBirthdayBox", "birthday")]
+    [InlineData(typeof(EkPersonSchool), "showSchoolBox", "school")]
     [InlineData(typeof(EkPersonStudyDate), "showStudyDateBox", "startlearndate")]
+    [InlineData(typeof(EkPersonUserName), "showUserNameBox", "username")]
     public void WithNoLocalRowAnEditorSavesAndTakesTheRowFromTheReply(Type type, string show, string column)
     {
         EkInitManager.Instance.deleteData_ek_users(EkInitManager.Instance.User);
@@ -101,7 +105,7 @@ public class PersonTests : IDisposable
         SaveNew(type, show);
         Assert.True(Harness.Wait(() => EkInitManager.Instance.User != null && Column(column) == "new", 10));
         Assert.Equal("new", Store.S(serverUser, column));
-        Assert.DoesNotContain(Player.Errors, e => e.StackTrace.Contains(type.Name + "."));
+        Assert.Empty(Player.Errors);
     }
 
     [Fact]
