@@ -44,12 +44,13 @@ public class WordSceneContent : MonoBehaviour
         return prefab;
     }
 
-    /// <summary>A card's target outside the card, with its mask, mark and answer card hidden.</summary>
+    /// <summary>A card's target outside the card, with nothing in it yet and its mask, mark and answer card hidden.</summary>
     static GameObject Target(GameObject target, bool top)
     {
         target.transform.SetParent(target.transform.parent.parent, false);
         EkWordBrain brain = target.AddComponent<EkWordBrain>();
         brain.isTop = top;
+        brain.otherObject = null;
         EkWordMask mask = brain.zhezhao.AddComponent<EkWordMask>();
         brain.zhezhao.SetActive(false);
         EkRightAndWrongBox mark = mask.rightorwrongzhezhaoObject.AddComponent<EkRightAndWrongBox>();

@@ -316,7 +316,7 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 			{
 				AssetBundleData abd = new AssetBundleData (temLesson.Assetbundle);
 				abd.objName = bookdata.mMP3Name;
-				abd.type = typeof(Sprite);
+				abd.type = typeof(AudioClip);
 				AssetBundleManager.Instance.LoadAssetBundle(abd, delegate(System.Object obj) {
 					if(obj != null)
 					{
@@ -596,7 +596,7 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 					{
 						AssetBundleData abd = new AssetBundleData (temLesson.Assetbundle);
 						abd.objName = bookdata.mMP3Name;
-						abd.type = typeof(Sprite);
+						abd.type = typeof(AudioClip);
 						AssetBundleManager.Instance.LoadAssetBundle(abd, delegate(System.Object obj) {
 							if(obj != null)
 							{

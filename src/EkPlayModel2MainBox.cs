@@ -527,7 +527,7 @@ public class EkPlayModel2MainBox : MonoBehaviour
             {
                 AssetBundleData _abData = new AssetBundleData(lessonData.Assetbundle);
                 _abData.objName = bookdata.mMP3Name;
-                _abData.type = typeof(Sprite);
+                _abData.type = typeof(AudioClip);
                 AssetBundleManager.Instance.LoadAssetBundle(_abData, (AssetBundleClient.FinishedDelegate)(obj =>
                 {
                     if (obj != null)
@@ -747,6 +747,7 @@ public class EkPlayModel2MainBox : MonoBehaviour
         removecount = 0;
         promptcount = 0;
         rightcount = 0;
+        selectList.Clear();
 
         m_RemainingTimeSeconds = time;
         alltime = time;
@@ -1046,6 +1047,12 @@ public class EkPlayModel2MainBox : MonoBehaviour
                             EkInitManager.Instance.UserActivity.Push = 1;
                             EkInitManager.Instance.updateData_ek_user_activity(EkInitManager.Instance.UserActivity);
                             selectList.Clear();
+                            // The bought pair may have been the last one: the round then ends as
+                            // after a last match.
+                            if (rightcount + removecount == rowCount)
+                            {
+                                StartCoroutine(changeContent(0.2f,()=> { StartCoroutine(reShowContent()); }));
+                            }
                             break;
                         }
                     }
@@ -1310,7 +1317,7 @@ public class EkPlayModel2MainBox : MonoBehaviour
                     {
                         var bl = false;
 
-                        if (EkLessonManager.Instance.bookDataNewList.Count == 0)
+                        if (EkLessonManager.Instance.bookDataNewList.Count == 0 && m_RemainingTimeSeconds > 0)
                         {
                             bl = true;
                         }

@@ -273,7 +273,7 @@ public class EkPlayModel3MainBox : MonoBehaviour {
 			if (!string.IsNullOrEmpty (bookdata.mMP3Name)) {
 				AssetBundleData data = new AssetBundleData (system.Assetbundle);
 				data.objName = bookdata.mMP3Name;
-				data.type = typeof(Sprite);
+				data.type = typeof(AudioClip);
 				// The loaded clip is cached in mENSound so later plays skip the load; a failed
 				// load falls back to the web.
 				AssetBundleManager.Instance.LoadAssetBundle (data, new AssetBundleClient.FinishedDelegate ((System.Object obj) => {

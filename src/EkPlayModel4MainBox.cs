@@ -387,7 +387,7 @@ public class EkPlayModel4MainBox : MonoBehaviour
             {
                 CydeLin.AssetBundleData data = new CydeLin.AssetBundleData(lesson.Assetbundle);
                 data.objName = bookdata.mMP3Name;
-                data.type = typeof(Sprite);
+                data.type = typeof(AudioClip);
                 CydeLin.AssetBundleManager.Instance.LoadAssetBundle(data, delegate (object obj)
                 {
                     if (obj != null)

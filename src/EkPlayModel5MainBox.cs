@@ -68,7 +68,7 @@ public class EkPlayModel5MainBox : MonoBehaviour
 
     void OnEnable()
     {
-        // OnDisable clears this button's listeners so a later OnEnable does not stack a second
+        // OnDisable clears the listeners added here so a later OnEnable does not stack a second
         // handler.
         Button mp3 = mainMP3.gameObject.GetComponent<Button>();
         mp3.onClick.AddListener(delegate ()
@@ -102,9 +102,11 @@ public class EkPlayModel5MainBox : MonoBehaviour
     void OnDisable()
     {
         Button mp3 = mainMP3.gameObject.GetComponent<Button>();
-        // RemoveAllListeners clears only listeners added from script, such as the one OnEnable
+        // RemoveAllListeners clears only listeners added from script, such as the ones OnEnable
         // adds.
         mp3.onClick.RemoveAllListeners();
+        foreach (GameObject itemTmp in currentSelectBox.GetComponent<EkPlayModelSelectBox>().itemList) itemTmp.GetComponent<Button>().onClick.RemoveAllListeners();
+        foreach (GameObject itemTmp in bottomSelectBox.GetComponent<EkPlayModelSelectBox>().itemList) itemTmp.GetComponent<Button>().onClick.RemoveAllListeners();
     }
 
     public void processScreen()
@@ -446,7 +448,7 @@ public class EkPlayModel5MainBox : MonoBehaviour
             {
                 AssetBundleData assetBundleSound = new AssetBundleData(mLesson.Assetbundle);
                 assetBundleSound.objName = book_data.mMP3Name;
-                assetBundleSound.type = typeof(Sprite);
+                assetBundleSound.type = typeof(AudioClip);
                 AssetBundleManager.Instance.LoadAssetBundle(assetBundleSound, obj =>
                 {
                     if (obj != null)
@@ -989,7 +991,7 @@ public class EkPlayModel5MainBox : MonoBehaviour
                     {
                         AssetBundleData assetBundleSound = new AssetBundleData(mLesson.Assetbundle);
                         assetBundleSound.objName = book_data.mMP3Name;
-                        assetBundleSound.type = typeof(Sprite);
+                        assetBundleSound.type = typeof(AudioClip);
                         AssetBundleManager.Instance.LoadAssetBundle(assetBundleSound, obj =>
                         {
                             if (obj != null)

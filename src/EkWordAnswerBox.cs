@@ -41,7 +41,7 @@ public class EkWordAnswerBox : MonoBehaviour
             {
                 CydeLin.AssetBundleData abd = new CydeLin.AssetBundleData(lessondata.Assetbundle);
                 abd.objName = bookdata.mMP3Name;
-                abd.type = typeof(Sprite);
+                abd.type = typeof(AudioClip);
                 CydeLin.AssetBundleManager.Instance.LoadAssetBundle(abd, (obj) =>
                 {
                     if (obj != null)

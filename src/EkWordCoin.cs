@@ -37,7 +37,7 @@ public class EkWordCoin : MonoBehaviour
             {
                 currentCoin = newCoin;
             }
-            coinText.text = string.Format("{0:n0}", currentCoin);
+            coinText.text = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:n0}", currentCoin);
         }
         else if (currentCoin > newCoin)
         {

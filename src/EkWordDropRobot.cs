@@ -82,7 +82,8 @@ public class EkWordDropRobot : MonoBehaviour
 			dropwater.transform.localPosition = Vector3.MoveTowards(dropwater.transform.localPosition, Vector3.zero, 800 * Time.deltaTime);
 		}
 		
-		if (imagecount == 7)
+		// count is 1 only on the first frame of image 7, so the sound starts once.
+		if (imagecount == 7 && count == 1)
 		{
 			AudioSource audioSource = this.gameObject.GetComponent<AudioSource>(); 
             audioSource.PlayOneShot(audioSource.clip);

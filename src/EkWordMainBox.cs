@@ -99,6 +99,8 @@ public class EkWordMainBox : MonoBehaviour
 			Debug.Log("EkWordMainBox OnDragStart");
 		}
 		drag = true;
+		// A card grabbed while still springing back stops moving back.
+		isRelease = false;
 		
 		// The spring joint is off during the drag so it does not pull against the touch, and it is
 		// re-enabled on release.

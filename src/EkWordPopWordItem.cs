@@ -128,7 +128,7 @@ public class EkWordPopWordItem : MonoBehaviour {
             if (!string.IsNullOrEmpty(data.mMP3Name)) {
                 AssetBundleData abd = new AssetBundleData(lesson.Assetbundle);
                 abd.objName = data.mMP3Name;
-                abd.type = typeof(Sprite);
+                abd.type = typeof(AudioClip);
                 // On success the sound is cached on the BookData and played. On a null result it
                 // is played from the web by mp3 name instead.
                 AssetBundleManager.Instance.LoadAssetBundle(abd, delegate (System.Object obj) {

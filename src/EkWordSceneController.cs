@@ -203,7 +203,7 @@ public class EkWordSceneController : EkSceneController {
                     System.Collections.IDictionary Dic = ElroLin.JsonUtil.FromJson(www.downloadHandler.text);
                     // Push returns to 0 only on reported success. On an error or failure it stays
                     // 1, so a later call sends the record again.
-                    if (Boolean.Parse(Dic["success"].ToString())) {
+                    if (Dic["success"] != null && Boolean.Parse(Dic["success"].ToString())) {
                         UnityEngine.Debug.Log("EkWordSceneController processUserLessonSkill ");
                         userlessonskill.Push = 0;
                         EkInitManager.Instance.updateData_ek_user_lesson_skill(userlessonskill);

@@ -92,6 +92,15 @@ public class DataTests
     }
 
     [Fact]
+    public void AStringsLengthCountsEachLetterOnceAndEachChineseCharacterTwice()
+    {
+        Assert.Equal(3, EkLessonExtraConstant.getStringLength("cat"));
+        Assert.Equal(4, EkLessonExtraConstant.getStringLength("苹果"));
+        Assert.Equal(5, EkLessonExtraConstant.getStringLength("a苹果"));
+        Assert.Equal(9, EkLessonExtraConstant.getStringLength("3 apples"));
+    }
+
+    [Fact]
     public void RegisterValuesSurviveAReload()
     {
         Register.SetString("userid", "42");

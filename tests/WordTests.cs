@@ -30,7 +30,7 @@ public class WordTests
         TakeLesson7(1);
     }
 
-    /// <summary>The user's lesson 7: its word database and its bundle of blank pictures, 60 s left of the day's study time.</summary>
+    /// <summary>The user's lesson 7: its word database and its bundle of blank pictures and sounds, 60 s left of the day's study time.</summary>
     public static void TakeLesson7(int userid)
     {
         EkInitManager init = EkInitManager.Instance;
@@ -45,6 +45,7 @@ public class WordTests
                 string[] w = Words[i].Split('|');
                 words.INSERT(new ek_book_word { Wordid = i + 1, Word = w[0], Mean = w[1], Photo = w[0] + ".png", Mp3 = w[0] + ".mp3" });
                 using (Stream s = bundle.CreateEntry(w[0] + ".png").Open()) s.WriteByte(1);
+                using (Stream s = bundle.CreateEntry(w[0] + ".mp3").Open()) s.WriteByte(1);
             }
         }
         words.CloseDB();
@@ -122,6 +123,52 @@ public class WordTests
         Assert.Equal(new[] { "apple", "bike", "cat" }, shown);
         Assert.NotNull(Mgr.currentModel.GetComponentInChildren<EkWordPopWordItem>());
         Assert.Equal(new[] { "apple", "bike" }, Lesson.bookDataOldList.Select(b => b.mWord));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void ACardGrabbedAgainWhileSpringingBackShrinksUnderTheTouchAndEnlargesTheTargets()
+    {
+        Open("study");
+        EkWordMainBox main = Mgr.currentModel.GetComponentInChildren<EkWordMainBox>();
+        EKTouch.EasyTouch.current = new EKTouch.Gesture { position = main.transform.position };
+        for (int grab = 0; grab < 2; grab++)
+        {
+            float target = main.brain.transform.localScale.x, card = main.transform.localScale.x;
+            main.OnDragStart();
+            for (int i = 0; i < 5; i++)
+            {
+                main.OnDrag();
+                Player.Frame();
+            }
+            Assert.True(main.brain.transform.localScale.x > target);
+            Assert.True(main.transform.localScale.x < card);
+            main.OnDragEnd();
+            Player.Frame();
+        }
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void TheWordsSoundIsPlayedFromTheLessonBundle()
+    {
+        // The new word's card, the old word's answer card, the spelling game's sound button, the listening spelling round.
+        AudioSource.Played.Clear();
+        Open("study");
+        Assert.Contains("apple", AudioSource.Played);
+        Assert.IsType<AudioClip>(Lesson.currentBookData.mENSound);
+        Met(1);
+        AudioSource.Played.Clear();
+        Open("study");
+        Assert.NotNull(Mgr.currentModel.GetComponentInChildren<EkWordAnswerBox>());
+        Assert.Contains("apple", AudioSource.Played);
+        Open("play", 11, 3);
+        AudioSource.Played.Clear();
+        Tap(Mgr.currentModel.GetComponent<EkPlayModel5MainBox>().mainMP3.gameObject);
+        Assert.Contains(Lesson.currentBookData.mWord, AudioSource.Played);
+        AudioSource.Played.Clear();
+        Open("play", 12, 3);
+        Assert.True(Harness.Wait(() => AudioSource.Played.Contains(Lesson.currentBookData.mWord), 5));
         Assert.Empty(Player.Errors);
     }
 
@@ -255,6 +302,71 @@ public class WordTests
         Tap(tiles.First(t => t.bookdata.mRemoveOrder == "1" && t.bookdata.mWordId == word.bookdata.mWordId).gameObject);
         Assert.Equal(1, model.rightcount);
         Assert.True(Harness.Wait(() => Activity.Coin == 105, 2));
+        Assert.Empty(Player.Errors);
+    }
+
+    EkPlayModelItem Tile(EkPlayModel2MainBox model, Func<EkPlayModelItem, bool> which)
+    {
+        return model.currentSelectBox.GetComponent<EkPlayModelSelectBox>().itemList.Select(t => t.GetComponent<EkPlayModelItem>()).First(which);
+    }
+
+    /// <summary>Pairs the matching round's words with their meanings until `left` pairs are left.</summary>
+    void MatchPairs(EkPlayModel2MainBox model, int left)
+    {
+        for (int pairs = model.rowCount - model.rightcount; pairs > left; pairs--)
+        {
+            EkPlayModelItem word = Tile(model, t => t.bookdata.mRemoveOrder == "0" && t.GetComponent<EkPlayModelRemoveItem>().box.activeSelf);
+            Tap(word.gameObject);
+            Tap(Tile(model, t => t.bookdata.mRemoveOrder == "1" && t.bookdata.mWordId == word.bookdata.mWordId && t.GetComponent<EkPlayModelRemoveItem>().box.activeSelf).gameObject);
+        }
+    }
+
+    [Fact]
+    public void MatchingGameEndsWonWhenItsLastPairIsBoughtAwayAndLostWhenTheClockRunsOutInItsLastRound()
+    {
+        foreach (bool bought in new[] { true, false })
+        {
+            Open("play", 4);
+            EkPlayModel2MainBox model = Mgr.currentModel.GetComponent<EkPlayModel2MainBox>();
+            if (Lesson.bookDataNewList.Count > 0)
+            {
+                MatchPairs(model, 0);
+                Assert.True(Harness.Wait(() => Lesson.bookDataNewList.Count == 0, 10));
+                Harness.Wait(() => false, 1);
+            }
+            if (bought)
+            {
+                MatchPairs(model, 1);
+                Harness.Wait(() => false, 1);
+                int coins = Activity.Coin;
+                Tap(Tile(model, t => t.GetComponent<EkPlayModelRemoveItem>().box.activeSelf).gameObject);
+                Tap(model.menu.GetComponent<EkPlayModelItem>().removeButton.gameObject);
+                Tap(Mgr.promptNotice.GetComponent<EkPlayModelItem>().promptBuyButton.gameObject);
+                Assert.True(Harness.Wait(() => Mgr.gameover.activeSelf, 10));
+                Assert.Equal(coins - 50, Activity.Coin);
+            }
+            Assert.True(Harness.Wait(() => Mgr.gameover.activeSelf, 100));
+            Assert.Equal(bought, Mgr.issucess);
+        }
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void MatchingRoundSkippedWithATileSelectedStartsWithNoneSelected()
+    {
+        for (int i = 0; i < 10 && (i == 0 || Lesson.bookDataNewList.Count == 0); i++) Open("play", 4);
+        EkPlayModel2MainBox model = Mgr.currentModel.GetComponent<EkPlayModel2MainBox>();
+        EkPlayModelItem selected = Tile(model, t => true);
+        Tap(selected.gameObject);
+        Tap(model.menu.GetComponent<EkPlayModelItem>().nextButton.gameObject);
+        Tap(Mgr.promptNotice.GetComponent<EkPlayModelItem>().promptBuyButton.gameObject);
+        Assert.True(Harness.Wait(() => Lesson.bookDataNewList.Count == 0, 10));
+        Harness.Wait(() => false, 1);
+        EkPlayModelItem word = Tile(model, t => t != selected && t.bookdata.mRemoveOrder == "0" && t.bookdata.mWordId != selected.bookdata.mWordId);
+        Tap(word.gameObject);
+        Tap(Tile(model, t => t.bookdata.mRemoveOrder == "1" && t.bookdata.mWordId == word.bookdata.mWordId).gameObject);
+        Assert.Equal(0, Mgr.studyWrong);
+        Assert.Equal(1, model.rightcount);
         Assert.Empty(Player.Errors);
     }
 

@@ -173,6 +173,10 @@ namespace  ElroLin{
 			// rendering.
 			result.Apply();//应用修改
 			
+			// The target is let go and its GPU memory freed, so each call leaves none behind.
+			RenderTexture.active = null;
+			rt.Release();
+			
 			return result;
 		}
 
@@ -263,6 +267,7 @@ namespace  ElroLin{
 			// 如果长度大于标识符，那么就有可能是中英文结合或者全汉字
 			// extra用来统计需要额外增加的长度
 			if (strlength > eff) {
+				length = strlength;
 				extra1 = strlength - eff;
 			}
 
