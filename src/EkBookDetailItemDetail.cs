@@ -1056,6 +1056,12 @@ public class EkBookDetailItemDetail : MonoBehaviour {
         if (initStatus == FileSaveZipStatus.DecompressError)
         {
             Debug.Log("DecompressError");
+            fileSaveAndZiper = null;
+            ElroLin.SceneManager.Instance.Close();
+            LoadingJobData loadingJobData3=new LoadingJobData(string.Empty);
+            loadingJobData3.dialogType = DialogType.FadeInOrOut;
+            loadingJobData3.PutExtra("message", "解压缩资源失败！");
+            ElroLin.SceneManager.Instance.LoadingJob(loadingJobData3);
         }
         if (initStatus == FileSaveZipStatus.DecompressOver)
         {

@@ -64,6 +64,7 @@ public class EkLessonCategoryTestMenuBox : MonoBehaviour
 	void OnDisable ()
 	{
 		timeclock.OnRecoveryTimeChanged.RemoveAllListeners ();
+		historyButton.onClick.RemoveAllListeners ();
 	}
 
 	// Use this for initialization
@@ -184,12 +185,14 @@ public class EkLessonCategoryTestMenuBox : MonoBehaviour
 
 			if(flag){
 				examInnerbox.examboxbox1.SetActive(true);
+				examInnerbox.examboxbox2.SetActive(false);
 
 				examInnerbox.examboxbox1Button1.onClick.RemoveAllListeners ();
 				examInnerbox.examboxbox1Button1.onClick.AddListener (() => {
 					onTestButtonClick(false);
 				});
 			}else{
+				examInnerbox.examboxbox1.SetActive(false);
 				examInnerbox.examboxbox2.SetActive(true);
 
 				examInnerbox.examboxbox2Button1.onClick.RemoveAllListeners ();
@@ -302,6 +305,12 @@ public class EkLessonCategoryTestMenuBox : MonoBehaviour
 			Debug.Log ("resetDetailBox:"+userlesson.Status+"="+userlesson.Isexam+"="+userlesson.Examstatus);
 			if (flag) {
 				examTimeText = examInnerbox.examboxtimeText;
+				// A locked exam shown before detaches the clock; it is attached again for this one.
+				isTimeStop = false;
+				timeclock.OnRecoveryTimeChanged.RemoveAllListeners ();
+				timeclock.OnRecoveryTimeChanged.AddListener (() => {
+					OnRecoveryTimeChanged ();
+				});
 
 				// Examstatus 1 or lower is the first exam and stays disabled until Isexam is 1.
 				// Examstatus 2 is a free retake after three days. Examstatus 3 is a retake that
@@ -418,7 +427,9 @@ public class EkLessonCategoryTestMenuBox : MonoBehaviour
 				});
 				
 				examInnerbox.examboxbox1.SetActive(true);
+				examInnerbox.examboxbox2.SetActive (false);
 			} else {
+				examInnerbox.examboxbox1.SetActive (false);
 				examInnerbox.examboxbox2.SetActive (true);
 				examInnerbox.examboxbox2Button1.onClick.RemoveAllListeners ();
 				examInnerbox.examboxbox2Button1.onClick.AddListener (() => {

@@ -60,8 +60,8 @@ public class EkLessonTestResultBox : MonoBehaviour {
     List<GameObject> seriesList = new List<GameObject>();
 
     /// <summary>
-    /// Adds the back-button listener each time the object is enabled. OnDisable removes it, so only
-    /// one is attached at a time.
+    /// Adds the back-button and result item button listeners each time the object is enabled.
+    /// OnDisable removes them, so only one of each is attached at a time.
     /// </summary>
     private void OnEnable(){
         Button buttonBack = back.GetComponent<Button>();
@@ -87,6 +87,12 @@ public class EkLessonTestResultBox : MonoBehaviour {
     private void OnDisable () {
         Button buttonBack = back.GetComponent<Button>();
         buttonBack.onClick.RemoveAllListeners();
+
+        EkLessonTestResultItem item = contentDetail.GetComponent<EkLessonTestResultItem>();
+        item.examButton.onClick.RemoveAllListeners();
+        item.wrongButton.onClick.RemoveAllListeners();
+        item.reportButton.onClick.RemoveAllListeners();
+        item.restudyButton.onClick.RemoveAllListeners();
     }
 
     void Start () {
@@ -229,10 +235,9 @@ public class EkLessonTestResultBox : MonoBehaviour {
         graph.xAxis.LabelType = WMG_Axis.labelTypes.ticks;
         graph.xAxis.MaxAutoShrink = true;
         graph.yAxis.MaxAutoShrink = true;
-        // Y maximum is 100 unless Examscore is both at least 100 and greater than Examtime. For
-        // example, score 150 with time "30" gives 150, and score 150 with time "200" gives 100.
-        // int.Parse throws on a non-integer Examtime.
-        graph.yAxis.AxisMaxValue = (lessonSkill.Examscore <= int.Parse(lessonSkill.Examtime) || lessonSkill.Examscore < 100) ? 100 : lessonSkill.Examscore;
+        // Y maximum is 100 unless Examscore is above 100, so a full score always fits. For
+        // example, score 150 gives 150, and score 80 gives 100.
+        graph.yAxis.AxisMaxValue = (lessonSkill.Examscore < 100) ? 100 : lessonSkill.Examscore;
         // Integer division: 7 attempts give 3 ticks, and a single attempt gives 0.
         graph.yAxis.AxisNumTicks = Mathf.FloorToInt(labelList.Count / 2);
         graph.resizeEnabled = true;

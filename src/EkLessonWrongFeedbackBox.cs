@@ -434,14 +434,21 @@ public class EkLessonWrongFeedbackBox : MonoBehaviour
     }
 
     /// <summary>
-    /// Only UploadOver continues to processFinish. Every other status, UploadError included, is
-    /// ignored here.
+    /// Only UploadOver continues to processFinish. UploadError closes the "please wait" job and
+    /// says so, leaving the form to be sent again. Every other status is ignored here.
     /// </summary>
     private void CallbackUploadAndDownloader(UploadAndDownloadStatus initStatus) {
 		if(initStatus == UploadAndDownloadStatus.DownloadStart){
 		}else if(initStatus == UploadAndDownloadStatus.UploadStart){
 		}else if(initStatus == UploadAndDownloadStatus.DownloadError){
 		}else if(initStatus == UploadAndDownloadStatus.UploadError){
+
+			SceneManager.Instance.Close(null);
+			LoadingJobData loadingJobData = new LoadingJobData(string.Empty);
+			loadingJobData.dialogType = DialogType.FadeInOrOut;
+			loadingJobData.PutExtra("message", "连接服务器失败！");
+			SceneManager.Instance.LoadingJob(loadingJobData, null, null);
+
 		}else if(initStatus == UploadAndDownloadStatus.Downloading){
 		}else if(initStatus == UploadAndDownloadStatus.Uploading){
 		}else if(initStatus == UploadAndDownloadStatus.DownloadOver){

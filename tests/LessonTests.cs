@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using ElroLin;
 using EvroRo;
@@ -508,6 +509,94 @@ public class LessonTests : IDisposable
         Assert.Equal(1, Init.UserQuery.SELECT<ek_user_assignment>("assignmentid", 1005).Single().Status);
         Harness.Click(Harness.Dialogs().Last(), "button1");
         Assert.True(Harness.Wait(() => Harness.Find<EkFeedbackSceneController>() == null, 3));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void TheResultPageShownAgainOpensOneReportAPressAndAFailedScreenshotUploadSaysSo()
+    {
+        StartExam();
+        EkLessonTestResultBox result = Answer(4);
+        result.gameObject.SetActive(false);
+        result.gameObject.SetActive(true);
+        result.contentDetail.GetComponent<EkLessonTestResultItem>().reportButton.onClick.Invoke();
+        Assert.True(Harness.Wait(() => Harness.Find<EkLessonWrongFeedbackBox>() != null, 2));
+        Player.Run(0.5f);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<EkLessonWrongFeedbackBox>());
+        StubServer.Server.Stop();
+        EkLessonFeedbackItemBox form = Harness.Find<EkLessonWrongFeedbackBox>().content.GetComponent<EkLessonFeedbackItemBox>();
+        form.contentInputField.text = "答案错了";
+        form.submitButton.onClick.Invoke();
+        Assert.True(Harness.Shown("连接服务器失败！"));
+        Assert.True(Harness.Wait(() => Harness.Dialogs().Length == 0, 10));
+        Program.StartServer();
+        SendReport();
+        Assert.Single(StubServer.Server.Store.Table("ek_lesson_wrong_feedback"));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void ALessonDatabaseThatFailsToUnpackSaysSoAndClosesTheWait()
+    {
+        string data = Path.Combine(Path.GetTempPath(), "ek-tests", Guid.NewGuid().ToString("N"));
+        foreach (string file in Directory.GetFiles(StubServer.Server.DataFolder, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(data, Path.GetRelativePath(StubServer.Server.DataFolder, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        using (ZipArchive bundle = ZipFile.Open(Directory.GetFiles(data, "lesson1001.unity3d", SearchOption.AllDirectories).Single(), ZipArchiveMode.Update))
+        {
+            bundle.GetEntry("lesson1001.bytes").Delete();
+            using (StreamWriter w = new StreamWriter(bundle.CreateEntry("lesson1001.bytes").Open())) w.Write("not a zip");
+        }
+        StubServer.Server.Stop();
+        StubServer.Server.Start(new Uri(Environment.GetEnvironmentVariable("EK_SERVER_URL")).Port, data);
+        Detail(new ItemData { mLesson = Sample });
+        Row(0).detailBottomBox.GetComponent<Button>().onClick.Invoke();
+        Assert.True(Harness.Shown("解压缩资源失败！"));
+        Assert.True(Harness.Wait(() => Harness.Dialogs().Length == 0, 10));
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "lesson1001.sqlite")));
+    }
+
+    [Fact]
+    public void TheExamMenuShownAgainCountsDownAFailedExamsWaitAfterALockedExam()
+    {
+        Take();
+        Open(2);
+        Assert.Equal("学完本课程开启考试", Inner(Menu.exambox2).examboxtimeText.text);
+        ek_user_lesson lesson = Taken;
+        lesson.Examstatus = 2;
+        lesson.Examseperatetime = DateTime.Now.AddDays(-1).Ticks.ToString();
+        Init.updateData_ek_user_lesson(lesson);
+        Open(2);
+        Player.Run(1.5f);
+        Assert.Matches("^4[78]:[0-9]{2}:[0-9]{2}开启考试$", Inner(Menu.exambox2).examboxtimeText.text);
+        Assert.Empty(Player.Errors);
+    }
+
+    /// <summary>The menu's start and resume panels on show for the attempt just started, then once it is handed in.</summary>
+    static ((bool, bool) unfinished, (bool, bool) done) Panels(int type)
+    {
+        ek_user_lesson_examlist_records attempt = Attempt;
+        Open(type);
+        EkLessonCategoryTestInnerBox box = Inner(type == 1 ? Menu.exambox1 : Menu.exambox2);
+        (bool, bool) unfinished = (box.examboxbox1.activeSelf, box.examboxbox2.activeSelf);
+        attempt.Status = 3;
+        Init.updateData_ek_user_lesson_examlist_records(attempt);
+        Open(type);
+        return (unfinished, (box.examboxbox1.activeSelf, box.examboxbox2.activeSelf));
+    }
+
+    [Fact]
+    public void TheTestMenuShowsResumeOnlyWhileTheLastAttemptIsUnfinishedAndStartOnlyOnceItIsDone()
+    {
+        StartExam();
+        Assert.Equal(((false, true), (true, false)), Panels(2));
+        Open(1);
+        Menu.scopeboxDropdown.value = 1;
+        Start(Inner(Menu.exambox1).examboxbox1Button1);
+        Assert.Equal(((false, true), (true, false)), Panels(1));
         Assert.Empty(Player.Errors);
     }
 }

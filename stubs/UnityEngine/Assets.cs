@@ -170,7 +170,7 @@ namespace UnityEngine
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { AssetBundleCreateRequest r = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) }; r.Complete(); return r; }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { AssetBundleCreateRequest r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; r.Complete(); return r; }
 
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { loaded.Clear(); }
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (AssetBundle b in loaded) b.destroyed = true; loaded.Clear(); }
 
         public string[] GetAllAssetNames() { return entries.Keys.ToArray(); }
 

@@ -115,6 +115,7 @@ namespace UnityEngine
             behaviours.Clear();
             timers.Clear();
             while (posted.TryDequeue(out _)) { }
+            AssetBundle.UnloadAllAssetBundles(true);
             Errors.Clear();
         }
     }
