@@ -404,6 +404,6 @@ public class HomeTests : IDisposable
     /// <summary>Bundles are read again from their files (the loader keeps each open once read).</summary>
     static void ReloadBundles()
     {
-        typeof(CydeLin.AssetBundleManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        AssetBundle.UnloadAllAssetBundles(true);
     }
 }
