@@ -898,14 +898,14 @@ public class EkBookDetailItemDetail : MonoBehaviour {
 
     private void CallbackLessonDownloader(AssetBundleInitalStatus initStatus){
         this.aStatus = initStatus;
-        if (initStatus == AssetBundleInitalStatus.HttpError)
+        if (initStatus == AssetBundleInitalStatus.HttpError || initStatus == AssetBundleInitalStatus.HttpTimeover)
         {
-
-        }
-
-        if (initStatus == AssetBundleInitalStatus.HttpTimeover)
-        {
-
+            lessonDownloader = null;
+            ElroLin.SceneManager.Instance.Close();
+            LoadingJobData loadingJobData3 = new LoadingJobData(string.Empty);
+            loadingJobData3.dialogType = DialogType.FadeInOrOut;
+            loadingJobData3.PutExtra("message", initStatus == AssetBundleInitalStatus.HttpError ? "下载资源失败！" : "连接服务器超时！");
+            ElroLin.SceneManager.Instance.LoadingJob(loadingJobData3);
         }
 
         if (initStatus == AssetBundleInitalStatus.Start)

@@ -536,7 +536,7 @@ public class LessonTests : IDisposable
     }
 
     [Fact]
-    public void ALessonDatabaseThatFailsToUnpackSaysSoAndClosesTheWait()
+    public void ALessonBundleThatFailsToDownloadOrUnpackSaysSoAndClosesTheWait()
     {
         string data = Path.Combine(Path.GetTempPath(), "ek-tests", Guid.NewGuid().ToString("N"));
         foreach (string file in Directory.GetFiles(StubServer.Server.DataFolder, "*", SearchOption.AllDirectories))
@@ -545,14 +545,20 @@ public class LessonTests : IDisposable
             Directory.CreateDirectory(Path.GetDirectoryName(copy));
             File.Copy(file, copy);
         }
-        using (ZipArchive bundle = ZipFile.Open(Directory.GetFiles(data, "lesson1001.unity3d", SearchOption.AllDirectories).Single(), ZipArchiveMode.Update))
+        string path = Directory.GetFiles(data, "lesson1001.unity3d", SearchOption.AllDirectories).Single();
+        File.Move(path, path + ".away");
+        StubServer.Server.Stop();
+        StubServer.Server.Start(new Uri(Environment.GetEnvironmentVariable("EK_SERVER_URL")).Port, data);
+        Detail(new ItemData { mLesson = Sample });
+        Row(0).detailBottomBox.GetComponent<Button>().onClick.Invoke();
+        Assert.True(Harness.Shown("下载资源失败！"));
+        Assert.True(Harness.Wait(() => Harness.Dialogs().Length == 0, 10));
+        File.Move(path + ".away", path);
+        using (ZipArchive bundle = ZipFile.Open(path, ZipArchiveMode.Update))
         {
             bundle.GetEntry("lesson1001.bytes").Delete();
             using (StreamWriter w = new StreamWriter(bundle.CreateEntry("lesson1001.bytes").Open())) w.Write("not a zip");
         }
-        StubServer.Server.Stop();
-        StubServer.Server.Start(new Uri(Environment.GetEnvironmentVariable("EK_SERVER_URL")).Port, data);
-        Detail(new ItemData { mLesson = Sample });
         Row(0).detailBottomBox.GetComponent<Button>().onClick.Invoke();
         Assert.True(Harness.Shown("解压缩资源失败！"));
         Assert.True(Harness.Wait(() => Harness.Dialogs().Length == 0, 10));
