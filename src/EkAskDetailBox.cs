@@ -57,7 +57,9 @@ public class EkAskDetailBox : MonoBehaviour
 
   void OnDisable()
   {
-    
+    // The listeners OnEnable adds go, so enabling again adds each once.
+    gifButton.onClick.RemoveAllListeners();
+    editButton.onClick.RemoveAllListeners();
   }
 
   /// <summary>
@@ -99,14 +101,16 @@ public class EkAskDetailBox : MonoBehaviour
   {
     ItemData tempData = EkAskDetailDataSourceMgr.Get.currentData;
     ek_system_lesson_ask ekAsk = tempData.mData as ek_system_lesson_ask;
-    // Status 1 is set on the shared question object before the request is made. reset() treats
-    // Status 1 as settled and then hides both buttons.
+    // Status 1 is sent; the shared question object keeps it only once the server has taken the
+    // reward, as reset() treats Status 1 as settled and then hides both buttons.
+    int status = ekAsk.Status;
     ekAsk.Status = 1;
       
     // The question and the answer are each sent as a one-item list.
     List<ek_system_lesson_ask> tempAskList = new List<ek_system_lesson_ask>();
     tempAskList.Add(ekAsk);
     string pushask = JsonUtil.ToJson<ek_system_lesson_ask>(tempAskList);
+    ekAsk.Status = status;
       
     List<ek_system_lesson_answer> tempLessonList = new List<ek_system_lesson_answer>();
     tempLessonList.Add(EkAskDetailDataSourceMgr.Get.selectAnswer);
@@ -166,6 +170,7 @@ public class EkAskDetailBox : MonoBehaviour
         {
           // After a successful reward, no further reward or edit is offered, and both views
           // reload.
+          ekAsk.Status = 1;
           gifButton.gameObject.SetActive(false);
           editButton.gameObject.SetActive(false);
         

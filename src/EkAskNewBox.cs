@@ -90,6 +90,15 @@ public class EkAskNewBox : MonoBehaviour
 
     void OnDisable()
     {
+        // Every listener OnEnable adds goes, so enabling again adds each once.
+        for (int i = 0; i < photoList.Count; i++)
+        {
+            photoList[i].GetComponent<Button>().onClick.RemoveAllListeners();
+            photoList[i].GetComponent<RectTransform>().GetChild(0).GetComponent<Button>().onClick.RemoveAllListeners();
+        }
+        submitButton.onClick.RemoveAllListeners();
+        gifButton.onClick.RemoveAllListeners();
+        addImageButton.onClick.RemoveAllListeners();
         newInputField.onValueChanged.RemoveAllListeners();
     }
 
@@ -103,13 +112,13 @@ public class EkAskNewBox : MonoBehaviour
         this.addImageButton.gameObject.SetActive(true);
         EkAndroidManager.Instance.reset();
 
-        // type 1 creates a new question with a default reward of 5 gems. Any other type opens an
-        // existing question read-only, where only extra reward can be added, so gifcount starts at
-        // 0.
+        // type 1 creates a new question with a default reward of 5 gems, or none when the balance
+        // is below 5. Any other type opens an existing question read-only, where only extra reward
+        // can be added, so gifcount starts at 0.
         if (this.type == 1)
         {
             TitleText.text = "新建问题";
-            gifcount = 5;
+            gifcount = EkInitManager.Instance.UserActivity.Diamond < 5 ? 0 : 5;
 
             for (int i = 0; i < photoList.Count; i++)
             {
@@ -289,6 +298,8 @@ public class EkAskNewBox : MonoBehaviour
         // straight away.
         uploadIndex = -1;
         uploadcount = 1;
+        // A submit sent again after a failure names its uploads afresh.
+        EkAndroidManager.Instance.filePhotoList.Clear();
         if (EkAndroidManager.Instance.minPhotoList.Count > 0)
         {
             uploadIndex = -1;
@@ -305,16 +316,15 @@ public class EkAskNewBox : MonoBehaviour
     {
         uploadIndex++;
         // Uploads run in two passes over the same indexes. uploadcount 1 sends the small photos
-        // and uploadcount 2 sends the full-size ones. When the small pass runs out, minPhotoList
-        // is pointed at maxPhotoList and the index restarts at 0. Only the end of the second pass
-        // calls processFinish.
+        // from minPhotoList and uploadcount 2 the full-size ones from maxPhotoList. When the small
+        // pass runs out, the index restarts at 0. Only the end of the second pass calls
+        // processFinish.
         if (uploadIndex >= EkAndroidManager.Instance.minPhotoList.Count)
         {
             if (uploadcount == 1)
             {
                 uploadIndex = 0;
                 uploadcount = 2;
-                EkAndroidManager.Instance.minPhotoList = EkAndroidManager.Instance.maxPhotoList;
             }
             else
             {
@@ -326,7 +336,7 @@ public class EkAskNewBox : MonoBehaviour
         LoadingJobData job = new LoadingJobData(string.Empty);
         job.PutExtra("message", "请稍等...");
         SceneManager.Instance.LoadingJob(job, null);
-        Texture2D photo = EkAndroidManager.Instance.minPhotoList[uploadIndex];
+        Texture2D photo = (uploadcount == 1 ? EkAndroidManager.Instance.minPhotoList : EkAndroidManager.Instance.maxPhotoList)[uploadIndex];
         string path = EkAndroidManager.Instance.pathPhotoList[uploadIndex];
         byte[] bytes = photo.EncodeToPNG();
 
@@ -396,8 +406,8 @@ public class EkAskNewBox : MonoBehaviour
         {
             messagestr = "更新问答成功！";
             ask = itemData.mData as ek_system_lesson_ask;
-            // When editing, the extra reward is added to the stored amount and Isadd is set. With
-            // no extra reward, the question is sent unchanged.
+            // When editing, the extra reward is sent added to the stored amount and Isadd is set.
+            // With no extra reward, the question is sent unchanged.
             if (this.gifcount > 0)
             {
                 ask.Gif1 += this.gifcount;
@@ -408,6 +418,13 @@ public class EkAskNewBox : MonoBehaviour
         List<ek_system_lesson_ask> asks = new List<ek_system_lesson_ask>();
         asks.Add(ask);
         string pushok = JsonUtil.ToJson(asks);
+        // The stored amount keeps an edit's extra reward only once the server has taken it, so a
+        // submit sent again after a failure adds it once.
+        int sentGif1 = ask.Gif1;
+        if (this.type != 1 && this.gifcount > 0)
+        {
+            ask.Gif1 -= this.gifcount;
+        }
         Debug.Log("processFinish:"+ pushok);
         LoadingJobData job1 = new LoadingJobData(string.Empty);
         job1.PutExtra("message", "请稍等...");
@@ -464,6 +481,7 @@ public class EkAskNewBox : MonoBehaviour
                         EkInitManager.Instance.processAssignment(0, EkLessonExtraConstant.formatDate2(), "1006");
                         //扣除宝石   
                         EkInitManager.Instance.UserActivity.Diamond -= this.gifcount;
+                        ask.Gif1 = sentGif1;
                         //更新
                         EkInitManager.Instance.UserActivity.Push = 1;
 
@@ -663,9 +681,16 @@ public class EkAskNewBox : MonoBehaviour
         }
         else
         {
-            // In edit mode no minimum applies. The label shows the stored reward plus the extra
-            // amount, for example 10 + 3 shows "x13".
+            // In edit mode no minimum applies, and an extra amount above the balance is put back to
+            // none. The label shows the stored reward plus the extra amount, for example 10 + 3
+            // shows "x13".
             ek_system_lesson_ask ask = itemData.mData as ek_system_lesson_ask;
+            if ((EkInitManager.Instance.UserActivity.Diamond - gifcount) < 0)
+            {
+                gifcount = 0;
+                modelItem.coinInputField.text = gifcount.ToString();
+                modelItem.coinSlider.value = gifcount;
+            }
             this.diamondText.text = "x"+(gifcount +ask.Gif1);
         }
         promtCloseButtonClick(sender);
@@ -701,6 +726,13 @@ public class EkAskNewBox : MonoBehaviour
         }
         else if (initStatus == UploadAndDownloadStatus.DownloadError || initStatus == UploadAndDownloadStatus.UploadError)
         {
+            // The upload's loading dialog closes and the question is not sent; it can be submitted
+            // again.
+            SceneManager.Instance.Close(null);
+            LoadingJobData job = new LoadingJobData(string.Empty);
+            job.dialogType = DialogType.FadeInOrOut;
+            job.PutExtra("message", "提交失败！");
+            SceneManager.Instance.LoadingJob(job, null);
         }
 
         else if (initStatus == UploadAndDownloadStatus.Downloading)

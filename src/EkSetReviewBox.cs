@@ -64,6 +64,7 @@ public class EkSetReviewBox : MonoBehaviour
 	{
 		EkSetItemBox component = reviewBox.GetComponent<EkSetItemBox>();
 		mStarCount = 1;
+		SetStarCount(mStarCount);
 		component.contentInputField.text = string.Empty;
 	}
 

@@ -82,6 +82,7 @@ public class EkSystemReviewFeedbackBox : MonoBehaviour
         var setItemBox = reviewBox.GetComponent<EkSetItemBox>();
         
         mStarCount = 0;
+        SetStarCount(mStarCount);
 
         setItemBox.contentInputField.text = string.Empty;
 

@@ -479,21 +479,23 @@ public class EkToolMenuBox : MonoBehaviour {
         EkPlayModelItem item = promptDownload.GetComponent<EkPlayModelItem>();
         item.promptTitleText.text = "正在解压缩资源...";
         item.promptDownload.SetActive(false);
-        processDB();
+        // The entry now has the newest resources, and their databases replace any older copy.
+        currentSelectObject.GetComponent<EkSetItemBox>().isUpdate = false;
+        processDB(true);
     }
     
     /// <summary>
-    /// Collects databases missing on disk and either opens the tool at once or loads them as
-    /// TextAssets, then saves and unpacks each before opening.
+    /// Collects databases missing on disk (all of them right after a download) and either opens
+    /// the tool at once or loads them as TextAssets, then saves and unpacks each before opening.
     /// </summary>
-    public void processDB()
+    public void processDB(bool downloaded = false)
     {
         Debug.Log("data4");
         EkSetItemBox item = currentSelectObject.GetComponent<EkSetItemBox>();
         ek_system_lesson lesson = item.mLesson as ek_system_lesson;
         assetBundles.Clear();
         fileList.Clear();
-        checkSqlite();
+        checkSqlite(downloaded);
         if (assetBundles.Count > 0)
         {
             
@@ -545,7 +547,7 @@ public class EkToolMenuBox : MonoBehaviour {
     /// Covers the lesson and, when non-zero, its base and relative lessons. For Lessonid 2000001
     /// with both others 0 the condition is "where lessonid in (2000001)".
     /// </summary>
-    void checkSqlite()
+    void checkSqlite(bool downloaded)
     {
         EkSetItemBox item = currentSelectObject.GetComponent<EkSetItemBox>();
         ek_system_lesson lesson = item.mLesson as ek_system_lesson;
@@ -568,12 +570,12 @@ public class EkToolMenuBox : MonoBehaviour {
                 string sqlitedbpath = Application.persistentDataPath + "/" + sqliteName + ".sqlite";
                 string zippath = Application.persistentDataPath + "/" + sqliteName + ".zip";
                 // A leftover zip is deleted either way; an existing database file means its bundle
-                // is not fetched again.
+                // is not fetched again, unless a download has just brought a newer one.
                 if (System.IO.File.Exists(zippath))
                 {
                     System.IO.File.Delete(zippath);
                 }
-                if (System.IO.File.Exists (sqlitedbpath)) {
+                if (System.IO.File.Exists (sqlitedbpath) && !downloaded) {
                     continue;
                 }
                 // The bundle's TextAsset is looked up by the database name without the ".sqlite"
@@ -644,10 +646,20 @@ public class EkToolMenuBox : MonoBehaviour {
         else if (initStatus == FileSaveZipStatus.DecompressError)
         {
             Debug.Log("DecompressError");
+            // The loading job and the prompt close; the tool stays shut.
+            fileSaveAndZiper = null;
+            SceneManager.Instance.Close(null);
+            promptDownload.GetComponent<EkPlayModelItem>().promptTitleText.text = "解压缩资源失败";
+            GAui gAunim = promptDownload.GetComponent<GAui>();
+            gAunim.AnimDone = delegate () {
+                Image maskImage = mask.GetComponent<Image>();
+                maskImage.enabled = false;
+            };
+            gAunim.MoveOut();
         }
         else if (initStatus == FileSaveZipStatus.DecompressOver)
         {
-            // index advances only here; the other stages just log.
+            // index advances only here; an error stops the unpacking.
             index += 1;
             processFileNext();
         }
@@ -719,6 +731,11 @@ public class EkToolMenuBox : MonoBehaviour {
                     });
                     return;
                 }
+                // Closed before the reply is read, so a reply that can't be read still lets the
+                // menu slide out.
+                SceneManager.Instance.Close(() => {
+                    StartCoroutine(MoveOut(menuBox));
+                });
                 if (! www.isError)
                 {
                     Debug.Log(www.downloadHandler.text);
@@ -737,9 +754,6 @@ public class EkToolMenuBox : MonoBehaviour {
                         }
                     }
                 }
-                SceneManager.Instance.Close(() => {
-                    StartCoroutine(MoveOut(menuBox));
-                });
             };
 
             HttpManager.Instance.Post (aData, null);

@@ -78,6 +78,19 @@ public class AskTests : IDisposable
         Assert.True(Harness.Wait(() => newBox.photoList[0].activeSelf && Harness.Dialogs().Length == 0));
     }
 
+    /// <summary>The own question "mine" (its photo on the server) opened for editing.</summary>
+    void EditMine()
+    {
+        File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(Server.DataFolder, "ask")).FullName, "p_300.png"), new Texture2D(4, 3).EncodeToPNG());
+        list.ownButton.onClick.Invoke();
+        EkAskOwnListScrollView own = list.GetComponent<EkAskOwnListScrollView>();
+        Assert.Equal(new[] { "mine" }, Rows(own));
+        EkAskDetailBox detail = Detail(own, "mine");
+        Assert.Equal("编辑问答", detail.editText.text);
+        detail.editButton.onClick.Invoke();
+        Assert.True(Harness.Wait(() => newBox.photoList[0].GetComponent<Image>().sprite != null));
+    }
+
     void Reward(int gems)
     {
         newBox.gifButton.onClick.Invoke();
@@ -127,6 +140,7 @@ public class AskTests : IDisposable
     {
         EkInitManager.Instance.UserActivity.Diamond = 2;
         list.newButton.onClick.Invoke();
+        Assert.Equal("0", newBox.diamondText.text);
         newBox.gifButton.onClick.Invoke();
         EkPlayModelItem prompt = list.promptCoin.GetComponent<EkPlayModelItem>();
         prompt.coinInputField.text = "10";
@@ -155,14 +169,7 @@ public class AskTests : IDisposable
     [Fact]
     public void EditingOwnQuestionFromTheOwnListAddsToItsReward()
     {
-        File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(Server.DataFolder, "ask")).FullName, "p_300.png"), new Texture2D(4, 3).EncodeToPNG());
-        list.ownButton.onClick.Invoke();
-        EkAskOwnListScrollView own = list.GetComponent<EkAskOwnListScrollView>();
-        Assert.Equal(new[] { "mine" }, Rows(own));
-        EkAskDetailBox detail = Detail(own, "mine");
-        Assert.Equal("编辑问答", detail.editText.text);
-        detail.editButton.onClick.Invoke();
-        Assert.True(Harness.Wait(() => newBox.photoList[0].GetComponent<Image>().sprite != null));
+        EditMine();
         Reward(3);
         Assert.Equal("x8", newBox.diamondText.text);
         newBox.submitButton.onClick.Invoke();
@@ -211,5 +218,87 @@ public class AskTests : IDisposable
         Assert.Equal("打赏", detail.gifText.text);
         Assert.False(EkAskDetailDataSourceMgr.Get.isDashang);
         Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void AFailedUploadOrSendKeepsThePhotosAndTheNextSubmitSendsEachOnce()
+    {
+        NewWithPhoto();
+        newBox.addImageButton.onClick.Invoke();
+        Assert.True(Harness.Wait(() => newBox.photoList[1].activeSelf && Harness.Dialogs().Length == 0));
+        newBox.newInputField.text = "how?";
+        Server.Stop();
+        newBox.submitButton.onClick.Invoke();
+        Assert.True(Harness.Shown("提交失败！"));
+        Assert.True(Harness.Wait(() => Harness.Dialogs().Length == 0, 5));
+        Program.StartServer();
+        // The photos are taken, the question is not.
+        Store store = Server.Store;
+        Server.Store = null;
+        newBox.submitButton.onClick.Invoke();
+        Assert.True(Harness.Shown("连接服务器失败！"));
+        Server.Store = store;
+        newBox.photoList[1].transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        Assert.Equal((true, false), (newBox.photoList[0].activeSelf, newBox.photoList[1].activeSelf));
+        newBox.submitButton.onClick.Invoke();
+        Assert.True(Harness.Shown("发布问答成功！"));
+        string small = Store.S(ServerRow("ek_system_lesson_ask", 3), "images");
+        Assert.DoesNotContain("|", small);
+        Assert.Equal((300, 600), (Width(small), Width(small.Replace("_300", ""))));
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void AnEditsRewardAboveTheBalanceIsNotKeptAndAResentEditAddsItOnce()
+    {
+        EditMine();
+        newBox.gifButton.onClick.Invoke();
+        EkPlayModelItem prompt = list.promptCoin.GetComponent<EkPlayModelItem>();
+        prompt.coinInputField.text = "30";
+        prompt.coinBuyButton.onClick.Invoke();
+        Assert.Equal("x5", newBox.diamondText.text);
+        Reward(3);
+        Server.Stop();
+        newBox.submitButton.onClick.Invoke();
+        Assert.True(Harness.Shown("连接服务器失败！"));
+        Program.StartServer();
+        newBox.submitButton.onClick.Invoke();
+        Assert.True(Harness.Shown("更新问答成功！"));
+        Assert.Equal(8, Store.I(ServerRow("ek_system_lesson_ask", 1), "gif1"));
+        Assert.Equal(17, EkInitManager.Instance.UserActivity.Diamond);
+        Assert.True(Harness.Wait(() => Harness.Dialogs().Length == 0));
+        list.GetComponent<EkAskDetailBox>().editButton.onClick.Invoke();
+        Assert.Equal("8", newBox.diamondText.text);
+    }
+
+    [Fact]
+    public void ARewardTheServerDidNotTakeIsOfferedAgain()
+    {
+        EkAskDetailBox detail = Detail(list.GetComponent<EkAskListScrollView>(), "mine");
+        detail.gifButton.onClick.Invoke();
+        list.GetComponent<EkAskDetailScrollView>().content.GetChild(1).GetComponent<Button>().onClick.Invoke();
+        Server.Stop();
+        detail.gifButton.onClick.Invoke();
+        Assert.True(Harness.Shown("连接服务器失败！"));
+        Program.StartServer();
+        Detail(list.GetComponent<EkAskListScrollView>(), "mine");
+        Assert.True(detail.gifButton.gameObject.activeSelf && detail.editButton.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AfterTheScreenIsDisabledAndEnabledAClickActsOnce()
+    {
+        EkAskDetailBox detail = list.GetComponent<EkAskDetailBox>();
+        newBox.enabled = detail.enabled = false;
+        newBox.enabled = detail.enabled = true;
+        Detail(list.GetComponent<EkAskListScrollView>(), "mine");
+        detail.gifButton.onClick.Invoke();
+        Assert.Equal("提交", detail.gifText.text);
+        list.newButton.onClick.Invoke();
+        newBox.newInputField.text = "how?";
+        newBox.submitButton.onClick.Invoke();
+        Assert.True(Harness.Shown("发布问答成功！"));
+        Player.Run(1f);
+        lock (Server.Store.Lock) Assert.Equal(3, Server.Store.Table("ek_system_lesson_ask").Count);
     }
 }

@@ -48,13 +48,19 @@ public class FeedbackTests
         Assert.Empty(Player.Errors);
     }
 
+    /// <summary>The review the dislike opens, and the item box of its panel.</summary>
+    EkSetItemBox Dislike(out EkSystemReviewFeedbackBox review)
+    {
+        like.unlikeButton.onClick.Invoke();
+        review = like.GetComponent<EkSystemReviewFeedbackBox>();
+        GameObject panel = (GameObject)typeof(EkSystemReviewFeedbackBox).GetField("reviewBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(review);
+        return panel.GetComponent<EkSetItemBox>();
+    }
+
     [Fact]
     public void DislikingOpensTheReviewWhichRefusesAnEmptyTextAndSendsTheStars()
     {
-        like.unlikeButton.onClick.Invoke();
-        EkSystemReviewFeedbackBox review = like.GetComponent<EkSystemReviewFeedbackBox>();
-        GameObject panel = (GameObject)typeof(EkSystemReviewFeedbackBox).GetField("reviewBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(review);
-        EkSetItemBox item = panel.GetComponent<EkSetItemBox>();
+        EkSetItemBox item = Dislike(out EkSystemReviewFeedbackBox review);
         review.submitButtonClick();
         Assert.True(Harness.Shown("内容不能为空！"));
         ClickEventListener.Get(item.starList[2].gameObject).OnPointerClick(null);
@@ -67,5 +73,16 @@ public class FeedbackTests
             Assert.Equal(("3", "too hard", "1"), (Store.S(row, "star"), Store.S(row, "review"), Store.S(row, "userid")));
         }
         Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void TheReviewShownAgainLightsNoStarAsItHoldsNone()
+    {
+        EkSetItemBox item = Dislike(out EkSystemReviewFeedbackBox review);
+        ClickEventListener.Get(item.starList[3].gameObject).OnPointerClick(null);
+        review.hiddenReviewBox();
+        Player.Run(1f);
+        review.showReviewBox();
+        Assert.All(item.starList, star => Assert.Equal(EkLessonExtraConstant.REVIEW_GRAY_COLOR, star.color));
     }
 }

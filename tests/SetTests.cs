@@ -189,6 +189,19 @@ public class SetTests
         }
     }
 
+    [Fact]
+    public void AReviewShownAgainLightsTheOneStarItHolds()
+    {
+        EkSetItemBox item = Item(out EkSetReviewBox box, "reviewBox");
+        box.showReviewBox();
+        ClickEventListener.Get(item.starList[3].gameObject).OnPointerClick(null);
+        box.hiddenReviewBox();
+        Player.Run(1f);
+        box.showReviewBox();
+        Assert.Equal(new[] { EkLessonExtraConstant.REVIEW_RED_COLOR }.Concat(Enumerable.Repeat(EkLessonExtraConstant.REVIEW_GRAY_COLOR, 4)), item.starList.Select(s => s.color));
+        Assert.Equal(1, box.mStarCount);
+    }
+
     static EkSetItemBox Cloud(out EkSetCloudBox box) { return Item(out box, "cloudBox"); }
 
     static EkPlayModelItem Prompt(EkSetCloudBox box) { return box.promptDownload.GetComponent<EkPlayModelItem>(); }

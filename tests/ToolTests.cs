@@ -1,4 +1,5 @@
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using ElroLin;
 using EvroRo;
@@ -132,5 +133,35 @@ public class ToolTests
         }
         Assert.Equal(0, Init.SystemQuery.SELECT<ek_system_search>("word", "apple").Single().Push);
         Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void AnUpdateOverAnOlderDictionaryIsUnpackedAndTheEntryIsCurrent()
+    {
+        Init.SystemQuery.INSERT(new ek_system_resource_version { Lessonid = 2000001, Resourcemajor = "1", Resourceminor = "0", Bundleversion = "1" });
+        Init.UserQuery.INSERT(new ek_user_resource_version { Lessonid = 2000001, Resourcemajor = "1", Resourceminor = "0", Bundleversion = "0" });
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "tool2000001.sqlite"), "old");
+        ShowMenu();
+        Entry.GetComponent<Button>().onClick.Invoke();
+        Assert.True(Harness.Wait(() => Message() != null && Message().Contains("工具资源已更新"), 2));
+        Harness.Click(Harness.Dialogs().Last(), "button1");
+        Assert.True(Harness.Wait(() => EkToolSearchDataSourceMgr.Get.currentQuery != null && Harness.Dialogs().Length == 0, 10));
+        Assert.False(Entry.isUpdate);
+        Search("apple", 0);
+        Assert.Equal("apple", Card(0).wordTextMesh.text);
+        Assert.Empty(Player.Errors);
+    }
+
+    [Fact]
+    public void ADatabaseArchiveThatFailsToUnpackClosesTheWaitAndLeavesTheToolShut()
+    {
+        Init.SystemQuery.ExecuteNonQuery("UPDATE ek_system_lesson SET assetbundle = 'brokentool', sqlite1 = 'brokentool.sqlite' WHERE lessonid = 2000001");
+        Init.UserQuery.INSERT(new ek_user_resource_version { Lessonid = 2000001, Resourcemajor = "1", Resourceminor = "0", Bundleversion = "1" });
+        using (ZipArchive bundle = ZipFile.Open(Path.Combine(Application.persistentDataPath, "brokentool.unity3d"), ZipArchiveMode.Create))
+        using (StreamWriter entry = new StreamWriter(bundle.CreateEntry("brokentool.bytes").Open())) entry.Write("not an archive");
+        ShowMenu();
+        Entry.GetComponent<Button>().onClick.Invoke();
+        Assert.True(Harness.Wait(() => Harness.Dialogs().Length == 0 && !Menu.mask.GetComponent<Image>().enabled, 5));
+        Assert.Null(EkToolSearchDataSourceMgr.Get.currentQuery);
     }
 }
