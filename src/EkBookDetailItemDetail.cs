@@ -1156,7 +1156,8 @@ public class EkBookDetailItemDetail : MonoBehaviour {
                 {
                     File.Delete(zipstr);
                 }
-                if (File.Exists(path))
+                // An existing database is kept unless a download has just brought a newer one.
+                if (File.Exists(path) && EkInitManager.Instance.bookUpdateList.Count == 0)
                 {
                     continue;
                 }

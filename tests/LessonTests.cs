@@ -191,6 +191,21 @@ public class LessonTests : IDisposable
     }
 
     [Fact]
+    public void AnUpdateOfATakenLessonUnpacksItsDatabaseOverTheOlderOne()
+    {
+        Take();
+        string db = Path.Combine(Application.persistentDataPath, "lesson1001.sqlite");
+        byte[] fresh = File.ReadAllBytes(db);
+        File.WriteAllText(db, "old");
+        Init.UserQuery.ExecuteNonQuery("UPDATE ek_user_resource_version SET bundleversion = '0' WHERE lessonid = 1001");
+        Detail(new ItemData { mLesson = Sample }, true);
+        Assert.Equal(BookDownloadStatus.Update, EkBookDetailDataSourceMgr.Get.bookItemData.mDownloadStatus);
+        Row(0).detailBottomBox.GetComponent<Button>().onClick.Invoke();
+        Unpacked();
+        Assert.Equal(fresh, File.ReadAllBytes(db));
+    }
+
+    [Fact]
     public void ALessonBoughtWithGemsSavesThePurchaseTheLessonAndItsBillOnceThenDownloads()
     {
         Init.UserActivity.Diamond = 50;
