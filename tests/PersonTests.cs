@@ -72,13 +72,14 @@ public class PersonTests : IDisposable
         done.onClick.Invoke();
     }
 
+    /// <summary>The text editors: type, opener, column.</summary>
+    public static readonly object[][] Editors = {
+        new object[] { typeof(EkPersonInfo), "showInfoBox", "info" }, new object[] { typeof(EkPersonJob), "showJobBox", "job" },
+        new object[] { typeof(EkPersonRegion), "showRegionBox", "region" }, new object[] { typeof(EkPersonBirthday), "showBirthdayBox", "birthday" },
+        new object[] { typeof(EkPersonSchool), "showSchoolBox", "school" }, new object[] { typeof(EkPersonStudyDate), "showStudyDateBox", "startlearndate" } };
+
     [Theory]
-    [InlineData(typeof(EkPersonInfo), "showInfoBox", "info")]
-    [InlineData(typeof(EkPersonJob), "showJobBox", "job")]
-    [InlineData(typeof(EkPersonRegion), "showRegionBox", "region")]
-    [InlineData(typeof(EkPersonBirthday), "showBirthdayBox", "birthday")]
-    [InlineData(typeof(EkPersonSchool), "showSchoolBox", "school")]
-    [InlineData(typeof(EkPersonStudyDate), "showStudyDateBox", "startlearndate")]
+    [MemberData(nameof(Editors))]
     public void EachEditorSavesItsOwnColumnAndTakesTheRowFromTheReply(Type type, string show, string column)
     {
         SaveNew(type, show);
@@ -91,12 +92,7 @@ public class PersonTests : IDisposable
     }
 
     [Theory]
-    [InlineData(typeof(EkPersonInfo), "showInfoBox", "info")]
-    [InlineData(typeof(EkPersonJob), "showJobBox", "job")]
-    [InlineData(typeof(EkPersonRegion), "showRegionBox", "region")]
-    [InlineData(typeof(EkPersonBirthday), "showBirthdayBox", "birthday")]
-    [InlineData(typeof(EkPersonSchool), "showSchoolBox", "school")]
-    [InlineData(typeof(EkPersonStudyDate), "showStudyDateBox", "startlearndate")]
+    [MemberData(nameof(Editors))]
     [InlineData(typeof(EkPersonUserName), "showUserNameBox", "username")]
     public void WithNoLocalRowAnEditorSavesAndTakesTheRowFromTheReply(Type type, string show, string column)
     {
