@@ -729,10 +729,7 @@ public class EkAskNewBox : MonoBehaviour
             // The upload's loading dialog closes and the question is not sent; it can be submitted
             // again.
             SceneManager.Instance.Close(null);
-            LoadingJobData job = new LoadingJobData(string.Empty);
-            job.dialogType = DialogType.FadeInOrOut;
-            job.PutExtra("message", "提交失败！");
-            SceneManager.Instance.LoadingJob(job, null);
+            EkDialogManager.Instance.showDialogPromptBox("提交失败！");
         }
 
         else if (initStatus == UploadAndDownloadStatus.Downloading)

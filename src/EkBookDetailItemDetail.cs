@@ -902,10 +902,7 @@ public class EkBookDetailItemDetail : MonoBehaviour {
         {
             lessonDownloader = null;
             ElroLin.SceneManager.Instance.Close();
-            LoadingJobData loadingJobData3 = new LoadingJobData(string.Empty);
-            loadingJobData3.dialogType = DialogType.FadeInOrOut;
-            loadingJobData3.PutExtra("message", initStatus == AssetBundleInitalStatus.HttpError ? "下载资源失败！" : "连接服务器超时！");
-            ElroLin.SceneManager.Instance.LoadingJob(loadingJobData3);
+            EkDialogManager.Instance.showDialogPromptBox(initStatus == AssetBundleInitalStatus.HttpError ? "下载资源失败！" : "连接服务器超时！");
         }
 
         if (initStatus == AssetBundleInitalStatus.Start)
@@ -1058,10 +1055,7 @@ public class EkBookDetailItemDetail : MonoBehaviour {
             Debug.Log("DecompressError");
             fileSaveAndZiper = null;
             ElroLin.SceneManager.Instance.Close();
-            LoadingJobData loadingJobData3=new LoadingJobData(string.Empty);
-            loadingJobData3.dialogType = DialogType.FadeInOrOut;
-            loadingJobData3.PutExtra("message", "解压缩资源失败！");
-            ElroLin.SceneManager.Instance.LoadingJob(loadingJobData3);
+            EkDialogManager.Instance.showDialogPromptBox("解压缩资源失败！");
         }
         if (initStatus == FileSaveZipStatus.DecompressOver)
         {

@@ -690,10 +690,7 @@ public class EkHomeSceneController : EkSceneController
 			Debug.Log("DecompressError");
 			// The wait closes and the user stays home; the next addBook fetches the archive again.
 			SceneManager.Instance.Close(null);
-			LoadingJobData ldata=new LoadingJobData(string.Empty);
-			ldata.dialogType=DialogType.FadeInOrOut;
-			ldata.PutExtra("message", "数据解压失败！");
-			SceneManager.Instance.LoadingJob(ldata);
+			EkDialogManager.Instance.showDialogPromptBox("数据解压失败！");
 		}else if (initStatus==FileSaveZipStatus.DecompressOver){
 			zipIndex++;
 			processFileNext();

@@ -444,10 +444,7 @@ public class EkLessonWrongFeedbackBox : MonoBehaviour
 		}else if(initStatus == UploadAndDownloadStatus.UploadError){
 
 			SceneManager.Instance.Close(null);
-			LoadingJobData loadingJobData = new LoadingJobData(string.Empty);
-			loadingJobData.dialogType = DialogType.FadeInOrOut;
-			loadingJobData.PutExtra("message", "连接服务器失败！");
-			SceneManager.Instance.LoadingJob(loadingJobData, null, null);
+			EkDialogManager.Instance.showDialogPromptBox("连接服务器失败！");
 
 		}else if(initStatus == UploadAndDownloadStatus.Downloading){
 		}else if(initStatus == UploadAndDownloadStatus.Uploading){
