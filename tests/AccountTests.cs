@@ -76,10 +76,7 @@ public class AccountTests
     {
         int asked = 0;
         // A server that answers every request with success false.
-        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        probe.Start();
-        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        string url = Harness.FreeUrl();
         System.Net.HttpListener refusing = new System.Net.HttpListener();
         refusing.Prefixes.Add(url + "/");
         refusing.Start();

@@ -21,12 +21,18 @@ public static class Harness
     /// <summary>The server stand-in on a free port, which the EK_SERVER_URL setting then names.</summary>
     public static void StartServer()
     {
+        Environment.SetEnvironmentVariable("EK_SERVER_URL", FreeUrl());
+        Program.StartServer();
+    }
+
+    /// <summary>The address of a free port on this machine.</summary>
+    public static string FreeUrl()
+    {
         System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         probe.Start();
         int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        Environment.SetEnvironmentVariable("EK_SERVER_URL", "http://127.0.0.1:" + port);
-        Program.StartServer();
+        return "http://127.0.0.1:" + port;
     }
 
     public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
