@@ -40,7 +40,7 @@ public class buildperson : MonoBehaviour {
 		query.ExecuteQuery (cmd);
 	}
 
-	private void createTable_ek_user_records()
+	private void createTable_ek_user_words()
 	{
 		// This helper drops and recreates ek_user_words.
 		string cmd = "DROP TABLE IF EXISTS \"ek_user_words\"";
