@@ -155,8 +155,7 @@ public class EkRegister : MonoBehaviour {
 								EvroRo.ek_user_activity u = results[0];
 								
 								IDictionary hx = ht["udata"] as IDictionary;																
-								string obj1 = u.Clientdate;
-								DateTime t1 = new DateTime(long.Parse(obj1));
+								DateTime t1 = new DateTime(long.Parse(u.Clientdate));
 								DateTime t2 = new DateTime(long.Parse(hx["clientdate"].ToString()));
 								
 								
@@ -272,8 +271,7 @@ public class EkRegister : MonoBehaviour {
 								EvroRo.ek_user_activity u = results[0];
 								
 								IDictionary hx = ht["data"] as IDictionary;																
-								string obj1 = u.Clientdate;
-								DateTime t1 = new DateTime(long.Parse(obj1));
+								DateTime t1 = new DateTime(long.Parse(u.Clientdate));
 								DateTime t2 = new DateTime(long.Parse(hx["clientdate"].ToString()));
 								
 								
