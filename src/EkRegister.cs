@@ -91,16 +91,14 @@ public class EkRegister : MonoBehaviour {
 	
 	private string createRandomString(int length) {
 		string data = System.Guid.NewGuid().ToString().Substring(0,length);
-		string a = "10"+data;
-		return a;
+		return "10"+data;
     }
 	
 	public void checkUserId() {
 		Action action = ()=>{
 			if(Application.internetReachability != NetworkReachability.NotReachable){
 				string regclientdate;
-				long t = DateTime.Now.Ticks;
-				regclientdate = t.ToString();
+				regclientdate = DateTime.Now.Ticks.ToString();
 				//设置 post
 				List<string> list = new List<string>();
 				list.Add(EkInitManager.Instance.BaseServerUrl);
@@ -206,8 +204,7 @@ public class EkRegister : MonoBehaviour {
 			data.PutExtra("message","请稍等...");
 			data.finishedDelegate = (a,b)=>{	
 				string regclientdate;
-				long t = DateTime.Now.Ticks;
-				regclientdate = t.ToString();				
+				regclientdate = DateTime.Now.Ticks.ToString();				
 				
 				//设置 post
 				List<string> list = new List<string>();
