@@ -130,7 +130,7 @@ public class EkRegister : MonoBehaviour {
 					}							
 					
 					Debug.Log(www.downloadHandler.text);
-					IDictionary ht = (IDictionary)JsonUtil.FromJson(www.downloadHandler.text);
+					IDictionary ht = JsonUtil.FromJson(www.downloadHandler.text);
 					bool success = bool.Parse(ht["success"].ToString());
 					if (success){			
 						if(int.Parse(ht["userid"].ToString())!=0){
@@ -241,7 +241,7 @@ public class EkRegister : MonoBehaviour {
 					
 					
 					Debug.Log(www.downloadHandler.text);
-					IDictionary ht = (IDictionary)JsonUtil.FromJson(www.downloadHandler.text);
+					IDictionary ht = JsonUtil.FromJson(www.downloadHandler.text);
 					bool success = bool.Parse(ht["success"].ToString());
 					if (success){						
 						
@@ -483,7 +483,7 @@ public class EkRegister : MonoBehaviour {
                         return;
                     }
 	                Debug.Log(www.downloadHandler.text);
-					IDictionary ht = (IDictionary)JsonUtil.FromJson(www.downloadHandler.text);
+					IDictionary ht = JsonUtil.FromJson(www.downloadHandler.text);
 					bool success = bool.Parse(ht["success"].ToString());
 					if (success){
 						if(!string.IsNullOrEmpty(ht["code"].ToString())){														
