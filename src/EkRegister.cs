@@ -422,7 +422,7 @@ public class EkRegister : MonoBehaviour {
 						EkInitManager.Instance.resetCloudDB();					
 						EkInitManager.Instance.isLoginOrRegister = true;
 						
-						EkInitManager.Instance.processAssignment(2,EkLessonExtraConstant.formatDate2(),"1501");
+						EkInitManager.Instance.processAssignment((int)Assignment.user,EkLessonExtraConstant.formatDate2(),"1501");
 						
 						resetSet();
 						hiddenRegisterBox(mRegisterDone);
