@@ -129,7 +129,7 @@ public class EkLikeFeedbackBox : MonoBehaviour
                 {
                     Debug.Log(www.downloadHandler.text);
 
-                    IDictionary jsn = (IDictionary) JsonUtil.FromJson(www.downloadHandler.text);
+                    IDictionary jsn = JsonUtil.FromJson(www.downloadHandler.text);
                     // The reply must hold a "success" value that bool.Parse accepts, or the
                     // handler throws.
                     if(bool.Parse(jsn["success"].ToString())){

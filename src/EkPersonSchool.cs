@@ -172,7 +172,7 @@ public class EkPersonSchool : MonoBehaviour
                             {
 
                                 Debug.Log(www.downloadHandler.text);
-                                IDictionary wwwDic = (IDictionary)JsonUtil.FromJson(www.downloadHandler.text);
+                                IDictionary wwwDic = JsonUtil.FromJson(www.downloadHandler.text);
                                 // bool.Parse accepts only "True" or "False" in any letter case;
                                 // any other success value throws.
                                 if (bool.Parse(wwwDic["success"].ToString()))

@@ -164,7 +164,7 @@ public class EkPersonStudyDate : MonoBehaviour
                             {
 
                                 Debug.Log(www.downloadHandler.text);
-                                IDictionary wwwDic = (IDictionary)JsonUtil.FromJson(www.downloadHandler.text);
+                                IDictionary wwwDic = JsonUtil.FromJson(www.downloadHandler.text);
                                 // bool.Parse accepts only "True" or "False" in any case; any other
                                 // value throws.
                                 if (bool.Parse(wwwDic["success"].ToString()))

@@ -191,7 +191,7 @@ public class EkPersonUserName : MonoBehaviour
                             {
 
                                 Debug.Log(www.downloadHandler.text);
-                                IDictionary wwwDic = (IDictionary)JsonUtil.FromJson(www.downloadHandler.text);
+                                IDictionary wwwDic = JsonUtil.FromJson(www.downloadHandler.text);
                                 // bool.Parse accepts only "True" or "False" in any case; anything
                                 // else throws.
                                 if (bool.Parse(wwwDic["success"].ToString()))

@@ -114,7 +114,7 @@ public class EkSetNewPasswordBox : MonoBehaviour
 												return;
 										}
 										Debug.Log (www.downloadHandler.text);
-										IDictionary dict1 = (IDictionary)JsonUtil.FromJson (www.downloadHandler.text);
+										IDictionary dict1 = JsonUtil.FromJson (www.downloadHandler.text);
 										if (bool.Parse (dict1 ["success"].ToString ())) {
 												if (int.Parse (dict1 ["userid"].ToString ()) != 0) {
 														Register.SetString ("randomid", dict1 ["datavalue"].ToString ());
@@ -221,7 +221,7 @@ public class EkSetNewPasswordBox : MonoBehaviour
 												return;
 										}
 										Debug.Log (www.downloadHandler.text);
-										IDictionary dict1 = (IDictionary)JsonUtil.FromJson (www.downloadHandler.text);
+										IDictionary dict1 = JsonUtil.FromJson (www.downloadHandler.text);
 										if (bool.Parse (dict1 ["success"].ToString ())) {
 												EkInitManager.Instance.User.Password = itemBox.newInputField1.text;
 												EkInitManager.Instance.updateData_ek_users (EkInitManager.Instance.User);
@@ -300,7 +300,7 @@ public class EkSetNewPasswordBox : MonoBehaviour
 										} else if (www.isError) {
 												return;
 										}
-										IDictionary dict1 = (IDictionary)JsonUtil.FromJson (www.downloadHandler.text);
+										IDictionary dict1 = JsonUtil.FromJson (www.downloadHandler.text);
 										if (bool.Parse (dict1 ["success"].ToString ())) {
 												if (!string.IsNullOrEmpty (dict1 ["code"].ToString ())) {
 														EkInitManager.Instance.inseartData_ek_user_code (itemBox.phoneInputField.text, dict1 ["code"].ToString ());

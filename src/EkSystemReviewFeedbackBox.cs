@@ -255,7 +255,7 @@ public class EkSystemReviewFeedbackBox : MonoBehaviour
                 {
                     Debug.Log(www.downloadHandler.text);
 
-                    IDictionary jsn = (IDictionary) JsonUtil.FromJson(www.downloadHandler.text);
+                    IDictionary jsn = JsonUtil.FromJson(www.downloadHandler.text);
                     if(bool.Parse(jsn["success"].ToString())){
 
                         LoadingJobData loadingJobData = new LoadingJobData(string.Empty);
