@@ -209,7 +209,7 @@ public class EkPersonFace : MonoBehaviour {
                         EkInitManager.Instance.User.Photo = filename;
                         EkInitManager.Instance.updateData_ek_users(EkInitManager.Instance.User);
                         //生成作业
-                        EkInitManager.Instance.processAssignment(2,ElroLin.EkLessonExtraConstant.formatDate2(),"1524");
+                        EkInitManager.Instance.processAssignment((int)Assignment.user,ElroLin.EkLessonExtraConstant.formatDate2(),"1524");
 					}
                     LoadingJobData TempLoadingJobData = new LoadingJobData(string.Empty);
                     TempLoadingJobData.dialogType = DialogType.FadeInOrOut;

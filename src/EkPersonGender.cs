@@ -154,7 +154,7 @@ public class EkPersonGender : MonoBehaviour {
                             EkInitManager.Instance.inseartData_ek_users(aEk_users1);
                             EkInitManager.Instance.User = null;
                             //生成作业
-                            EkInitManager.Instance.processAssignment(2, ElroLin.EkLessonExtraConstant.formatDate2(), "1529");
+                            EkInitManager.Instance.processAssignment((int)Assignment.user, ElroLin.EkLessonExtraConstant.formatDate2(), "1529");
                         }
                         // FinishDone runs only on success.
                         hiddenGenderBox(FinishDone);

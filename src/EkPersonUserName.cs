@@ -222,7 +222,7 @@ public class EkPersonUserName : MonoBehaviour
                                         EkInitManager.Instance.User = null;
                                         // Runs only on success with udata, after the new row is
                                         // stored.
-                                        EkInitManager.Instance.processAssignment(2, EkLessonExtraConstant.formatDate2(), "1523");
+                                        EkInitManager.Instance.processAssignment((int)Assignment.user, EkLessonExtraConstant.formatDate2(), "1523");
 
                                     }
 
