@@ -280,7 +280,7 @@ public class EkSetEmailBox : MonoBehaviour {
 						EkInitManager.Instance.updateData_ek_users(EkInitManager.Instance.User);
 
 						//完成邮箱作业，奖励1527 
-						EkInitManager.Instance.processAssignment(2,EkLessonExtraConstant.formatDate2(),"1527");
+						EkInitManager.Instance.processAssignment((int)Assignment.user,EkLessonExtraConstant.formatDate2(),"1527");
 
 
 						this.issuccess = true;

@@ -226,7 +226,7 @@ public class EkSetNewPasswordBox : MonoBehaviour
 												EkInitManager.Instance.User.Password = itemBox.newInputField1.text;
 												EkInitManager.Instance.updateData_ek_users (EkInitManager.Instance.User);
 												Register.SetString ("userpassword", itemBox.newInputField1.text);
-												EkInitManager.Instance.processAssignment (2, EkLessonExtraConstant.formatDate2 (), "1528");
+												EkInitManager.Instance.processAssignment ((int)Assignment.user, EkLessonExtraConstant.formatDate2 (), "1528");
 												issuccess = true;
 												LoadingJobData jobData = new LoadingJobData (string.Empty);
 												jobData.shieldAlpha = 0.3f;
