@@ -168,8 +168,7 @@ public class EkSetPasswordBox : MonoBehaviour
 
 									IDictionary udata = responseJson ["udata"] as IDictionary;
 
-									string str = uActOpt.Clientdate;
-									DateTime t = new DateTime (long.Parse (str));
+									DateTime t = new DateTime (long.Parse (uActOpt.Clientdate));
 									DateTime tt = new DateTime (long.Parse (udata ["clientdate"].ToString ()));
 
 									TimeSpan d = DateTime.Now - t;
