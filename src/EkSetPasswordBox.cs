@@ -95,8 +95,7 @@ public class EkSetPasswordBox : MonoBehaviour
 				string datavalue;
 
 				DateTime registerDate = DateTime.Now;
-				long m = registerDate.Ticks;
-				datavalue = m.ToString ();
+				datavalue = registerDate.Ticks.ToString ();
 
 				List<string> urlList = new List<string> ();
 				urlList.Add (EkInitManager.Instance.BaseServerUrl);
@@ -247,8 +246,7 @@ public class EkSetPasswordBox : MonoBehaviour
 				string datavalue;
 
 				DateTime registerDate = DateTime.Now;
-				long m = registerDate.Ticks;
-				datavalue = m.ToString ();
+				datavalue = registerDate.Ticks.ToString ();
 
 				List<string> urlList = new List<string> ();
 				urlList.Add (EkInitManager.Instance.BaseServerUrl);
