@@ -92,10 +92,10 @@ public class EkSetPasswordBox : MonoBehaviour
 
 			if (Application.internetReachability != NetworkReachability.NotReachable) {
 
-				string datavalue;
+				string regclientdate;
 
 				DateTime registerDate = DateTime.Now;
-				datavalue = registerDate.Ticks.ToString ();
+				regclientdate = registerDate.Ticks.ToString ();
 
 				List<string> urlList = new List<string> ();
 				urlList.Add (EkInitManager.Instance.BaseServerUrl);
@@ -103,7 +103,7 @@ public class EkSetPasswordBox : MonoBehaviour
 				urlList.Add ("checkuser");
 
 				Dictionary<string, string> datas = new Dictionary<string, string> ();
-				datas.Add ("regclientdate", datavalue);
+				datas.Add ("regclientdate", regclientdate);
 
 				Dictionary<string, string> headers = new Dictionary<string, string> ();
 				headers.Add ("Content-Type", "application/json");
@@ -243,10 +243,10 @@ public class EkSetPasswordBox : MonoBehaviour
 			loadingJobData.PutExtra ("message", "请稍等...");
 			loadingJobData.finishedDelegate = delegate(List<object> _params, LoadingJobController _controller) {
 
-				string datavalue;
+				string regclientdate;
 
 				DateTime registerDate = DateTime.Now;
-				datavalue = registerDate.Ticks.ToString ();
+				regclientdate = registerDate.Ticks.ToString ();
 
 				List<string> urlList = new List<string> ();
 				urlList.Add (EkInitManager.Instance.BaseServerUrl);
