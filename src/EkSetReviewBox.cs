@@ -32,40 +32,40 @@ public class EkSetReviewBox : MonoBehaviour
 
 	private void Awake()
 	{
-		EkSetItemBox component = reviewBox.GetComponent<EkSetItemBox>();
-		for (int i = 0; i < component.starList.Count; i++)
+		EkSetItemBox setItemBox = reviewBox.GetComponent<EkSetItemBox>();
+		for (int i = 0; i < setItemBox.starList.Count; i++)
 		{
 			int index = i;
 			// Copy the loop index so each star's click handler keeps its own position instead of
 			// sharing the loop variable.
-			ClickEventListener.Get(component.starList[i].gameObject).SetClickEventHandler(delegate
+			ClickEventListener.Get(setItemBox.starList[i].gameObject).SetClickEventHandler(delegate
 			{
 				starButtonClick(index);
 			});
 		}
-		component.submitButton.onClick.AddListener(submitButtonClick);
+		setItemBox.submitButton.onClick.AddListener(submitButtonClick);
 	}
 
 	private void OnEnable()
 	{
-		EkSetItemBox component = reviewBox.GetComponent<EkSetItemBox>();
+		EkSetItemBox setItemBox = reviewBox.GetComponent<EkSetItemBox>();
 		// Added on every enable and cleared on disable, so the handler is never attached twice.
-		component.contentInputField.onValueChanged.AddListener(contentOnValueChanged);
+		setItemBox.contentInputField.onValueChanged.AddListener(contentOnValueChanged);
 	}
 
 	private void OnDisable()
 	{
-		EkSetItemBox component = reviewBox.GetComponent<EkSetItemBox>();
+		EkSetItemBox setItemBox = reviewBox.GetComponent<EkSetItemBox>();
 		// This removes every listener on the field, not only contentOnValueChanged.
-		component.contentInputField.onValueChanged.RemoveAllListeners();
+		setItemBox.contentInputField.onValueChanged.RemoveAllListeners();
 	}
 
 	private void reset()
 	{
-		EkSetItemBox component = reviewBox.GetComponent<EkSetItemBox>();
+		EkSetItemBox setItemBox = reviewBox.GetComponent<EkSetItemBox>();
 		mStarCount = 1;
 		SetStarCount(mStarCount);
-		component.contentInputField.text = string.Empty;
+		setItemBox.contentInputField.text = string.Empty;
 	}
 
 	private void Start()
@@ -89,25 +89,25 @@ public class EkSetReviewBox : MonoBehaviour
 	private IEnumerator MoveIn(GameObject box, float time)
 	{
 		yield return new WaitForSeconds(time);
-		GEAnim component = box.GetComponent<GEAnim>();
-		component.Reset();
-		component.MoveIn(eGUIMove.SelfAndChildren);
+		GEAnim anim = box.GetComponent<GEAnim>();
+		anim.Reset();
+		anim.MoveIn(eGUIMove.SelfAndChildren);
 	}
 
 	private IEnumerator MoveOut(GameObject box)
 	{
 		// Wait one frame before animating out.
 		yield return null;
-		GEAnim component = box.GetComponent<GEAnim>();
+		GEAnim anim = box.GetComponent<GEAnim>();
 		// Set the callback before MoveOut so FinishDone fires when the animation ends.
-		component.AnimDone = delegate
+		anim.AnimDone = delegate
 		{
 			if (FinishDone != null)
 			{
 				FinishDone();
 			}
 		};
-		component.MoveOut(eGUIMove.SelfAndChildren);
+		anim.MoveOut(eGUIMove.SelfAndChildren);
 	}
 
 	/// <summary>
@@ -132,15 +132,15 @@ public class EkSetReviewBox : MonoBehaviour
 	/// </summary>
 	public void SetStarCount(int count)
 	{
-		EkSetItemBox component = reviewBox.GetComponent<EkSetItemBox>();
+		EkSetItemBox setItemBox = reviewBox.GetComponent<EkSetItemBox>();
 		int i;
 		for (i = 0; i < count; i++)
 		{
-			component.starList[i].color = EkLessonExtraConstant.REVIEW_RED_COLOR;
+			setItemBox.starList[i].color = EkLessonExtraConstant.REVIEW_RED_COLOR;
 		}
-		for (; i < component.starList.Count; i++)
+		for (; i < setItemBox.starList.Count; i++)
 		{
-			component.starList[i].color = EkLessonExtraConstant.REVIEW_GRAY_COLOR;
+			setItemBox.starList[i].color = EkLessonExtraConstant.REVIEW_GRAY_COLOR;
 		}
 	}
 
@@ -233,17 +233,17 @@ public class EkSetReviewBox : MonoBehaviour
 	/// </summary>
 	private void contentOnValueChanged(string str)
 	{
-		EkSetItemBox component = reviewBox.GetComponent<EkSetItemBox>();
-		if (!string.IsNullOrEmpty(component.contentInputField.text))
+		EkSetItemBox setItemBox = reviewBox.GetComponent<EkSetItemBox>();
+		if (!string.IsNullOrEmpty(setItemBox.contentInputField.text))
 		{
-			if (!component.submitButton.interactable)
+			if (!setItemBox.submitButton.interactable)
 			{
-				component.submitButton.interactable = true;
+				setItemBox.submitButton.interactable = true;
 			}
 		}
-		else if (component.submitButton.interactable)
+		else if (setItemBox.submitButton.interactable)
 		{
-			component.submitButton.interactable = false;
+			setItemBox.submitButton.interactable = false;
 		}
 	}
 }
