@@ -156,29 +156,29 @@ public class EkSetReviewBox : MonoBehaviour
 			SceneManager.Instance.LoadingJob(loadingJobData);
 			return;
 		}
-		LoadingJobData loadingJobData2 = new LoadingJobData(string.Empty);
-		loadingJobData2.PutExtra("message", "请稍等...");
+		LoadingJobData waitJobData = new LoadingJobData(string.Empty);
+		waitJobData.PutExtra("message", "请稍等...");
 		// The request is built and posted only after the progress dialog has started.
-		loadingJobData2.finishedDelegate = delegate
+		waitJobData.finishedDelegate = delegate
 		{
 			// Ticks count 100-nanosecond intervals, so each submission gets a distinct date value.
-			string value = DateTime.Now.Ticks.ToString();
-			List<string> list = new List<string>();
-			list.Add(EkInitManager.Instance.BaseServerUrl);
-			list.Add("app");
-			list.Add("appreview");
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
+			string date = DateTime.Now.Ticks.ToString();
+			List<string> urls = new List<string>();
+			urls.Add(EkInitManager.Instance.BaseServerUrl);
+			urls.Add("app");
+			urls.Add("appreview");
+			Dictionary<string, string> datas = new Dictionary<string, string>();
 			// Users without a stored id are sent as "0".
-			dictionary.Add("userid", Register.GetString("userid", "0"));
-			dictionary.Add("star", mStarCount.ToString());
-			dictionary.Add("review", setItemBox.contentInputField.text);
-			dictionary.Add("date", value);
-			Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
-			dictionary2.Add("Content-Type", "application/json");
-			string u = Http.CreateURL(list);
-			HttpData httpData = new HttpData(u);
-			httpData.headers = dictionary2;
-			httpData.datas = dictionary;
+			datas.Add("userid", Register.GetString("userid", "0"));
+			datas.Add("star", mStarCount.ToString());
+			datas.Add("review", setItemBox.contentInputField.text);
+			datas.Add("date", date);
+			Dictionary<string, string> headers = new Dictionary<string, string>();
+			headers.Add("Content-Type", "application/json");
+			string url = Http.CreateURL(urls);
+			HttpData httpData = new HttpData(url);
+			httpData.headers = headers;
+			httpData.datas = datas;
 			httpData.popUp = false;
 			httpData.finishedDelegate = delegate(UnityWebRequest www)
 			{
@@ -186,46 +186,46 @@ public class EkSetReviewBox : MonoBehaviour
 				SceneManager.Instance.Close();
 				if (www == null)
 				{
-					LoadingJobData loadingJobData4 = new LoadingJobData(string.Empty);
-					loadingJobData4.dialogType = DialogType.FadeInOrOut;
-					loadingJobData4.PutExtra("message", "连接服务器超时！");
-					SceneManager.Instance.LoadingJob(loadingJobData4);
+					LoadingJobData loadingJobData = new LoadingJobData(string.Empty);
+					loadingJobData.dialogType = DialogType.FadeInOrOut;
+					loadingJobData.PutExtra("message", "连接服务器超时！");
+					SceneManager.Instance.LoadingJob(loadingJobData);
 				}
 				else
 				{
 					if (www.isError)
 					{
-						LoadingJobData loadingJobData5 = new LoadingJobData(string.Empty);
-						loadingJobData5.dialogType = DialogType.FadeInOrOut;
-						loadingJobData5.PutExtra("message", "连接服务器失败！");
-						SceneManager.Instance.LoadingJob(loadingJobData5);
+						LoadingJobData loadingJobData = new LoadingJobData(string.Empty);
+						loadingJobData.dialogType = DialogType.FadeInOrOut;
+						loadingJobData.PutExtra("message", "连接服务器失败！");
+						SceneManager.Instance.LoadingJob(loadingJobData);
 						return;
 					}
 					Debug.Log(www.downloadHandler.text);
-					IDictionary dictionary3 = JsonUtil.FromJson(www.downloadHandler.text);
-					if (bool.Parse(dictionary3["success"].ToString()))
+					IDictionary dict = JsonUtil.FromJson(www.downloadHandler.text);
+					if (bool.Parse(dict["success"].ToString()))
 					{
-						LoadingJobData loadingJobData6 = new LoadingJobData(string.Empty);
-						loadingJobData6.dialogType = DialogType.Yes;
-						loadingJobData6.PutExtra("message", "提交成功！感谢您的反馈！");
+						LoadingJobData loadingJobData = new LoadingJobData(string.Empty);
+						loadingJobData.dialogType = DialogType.Yes;
+						loadingJobData.PutExtra("message", "提交成功！感谢您的反馈！");
 						// The box slides out only after the user confirms the success dialog.
-						SceneManager.Instance.LoadingJob(loadingJobData6, null, delegate
+						SceneManager.Instance.LoadingJob(loadingJobData, null, delegate
 						{
 							hiddenReviewBox();
 						});
 					}
 					else
 					{
-						LoadingJobData loadingJobData3 = new LoadingJobData(string.Empty);
-						loadingJobData3.dialogType = DialogType.FadeInOrOut;
-						loadingJobData3.PutExtra("message", "提交失败！");
-						SceneManager.Instance.LoadingJob(loadingJobData3);
+						LoadingJobData loadingJobData = new LoadingJobData(string.Empty);
+						loadingJobData.dialogType = DialogType.FadeInOrOut;
+						loadingJobData.PutExtra("message", "提交失败！");
+						SceneManager.Instance.LoadingJob(loadingJobData);
 					}
 				}
 			};
 			HttpManager.Instance.Post(httpData);
 		};
-		SceneManager.Instance.LoadingJob(loadingJobData2);
+		SceneManager.Instance.LoadingJob(waitJobData);
 	}
 
 	/// <summary>
