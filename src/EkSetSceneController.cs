@@ -27,8 +27,7 @@ public class EkSetSceneController : EkSceneController
 	public override void OnSet(object data)
 	{
 		base.OnSet(data);
-		List<object> data2 = data as List<object>;
-		Dictionary<string, object> listObject = Util.GetListObject<Dictionary<string, object>>(data2);
+		Dictionary<string, object> listObject = Util.GetListObject<Dictionary<string, object>>(data as List<object>);
 		EkSetBox component = base.gameObject.GetComponent<EkSetBox>();
 		// When the settings box finishes, this whole screen closes.
 		component.FinishDone = delegate
