@@ -28,12 +28,12 @@ public class EkSetSceneController : EkSceneController
 	{
 		base.OnSet(data);
 		Dictionary<string, object> listObject = Util.GetListObject<Dictionary<string, object>>(data as List<object>);
-		EkSetBox component = base.gameObject.GetComponent<EkSetBox>();
+		EkSetBox setBox = base.gameObject.GetComponent<EkSetBox>();
 		// When the settings box finishes, this whole screen closes.
-		component.FinishDone = delegate
+		setBox.FinishDone = delegate
 		{
 			SceneManager.Instance.Close();
 		};
-		component.showSetBox();
+		setBox.showSetBox();
 	}
 }
