@@ -41,8 +41,8 @@ public class EkSetCloudBox : MonoBehaviour {
 	//-----------------------------------------
 
 	void Awake() {
-		EkSetItemBox timeItemBox = cloudBox.GetComponent<EkSetItemBox>();
-		timeItemBox.submitButton.onClick.AddListener(() => submitButtonClick());
+		EkSetItemBox itemBox = cloudBox.GetComponent<EkSetItemBox>();
+		itemBox.submitButton.onClick.AddListener(() => submitButtonClick());
 
 	}
 
