@@ -191,7 +191,7 @@ public class EkPersonUserName : MonoBehaviour
                             {
 
                                 Debug.Log(www.downloadHandler.text);
-                                IDictionary wwwDic = (IDictionary)JsonUtil.FromJson(www.downloadHandler.text);
+                                IDictionary wwwDic = JsonUtil.FromJson(www.downloadHandler.text);
                                 // bool.Parse accepts only "True" or "False" in any case; anything
                                 // else throws.
                                 if (bool.Parse(wwwDic["success"].ToString()))
@@ -222,7 +222,7 @@ public class EkPersonUserName : MonoBehaviour
                                         EkInitManager.Instance.User = null;
                                         // Runs only on success with udata, after the new row is
                                         // stored.
-                                        EkInitManager.Instance.processAssignment(2, EkLessonExtraConstant.formatDate2(), "1523");
+                                        EkInitManager.Instance.processAssignment((int)Assignment.user, EkLessonExtraConstant.formatDate2(), "1523");
 
                                     }
 

@@ -91,16 +91,14 @@ public class EkRegister : MonoBehaviour {
 	
 	private string createRandomString(int length) {
 		string data = System.Guid.NewGuid().ToString().Substring(0,length);
-		string a = "10"+data;
-		return a;
+		return "10"+data;
     }
 	
 	public void checkUserId() {
 		Action action = ()=>{
 			if(Application.internetReachability != NetworkReachability.NotReachable){
 				string regclientdate;
-				long t = DateTime.Now.Ticks;
-				regclientdate = t.ToString();
+				regclientdate = DateTime.Now.Ticks.ToString();
 				//设置 post
 				List<string> list = new List<string>();
 				list.Add(EkInitManager.Instance.BaseServerUrl);
@@ -132,7 +130,7 @@ public class EkRegister : MonoBehaviour {
 					}							
 					
 					Debug.Log(www.downloadHandler.text);
-					IDictionary ht = (IDictionary)JsonUtil.FromJson(www.downloadHandler.text);
+					IDictionary ht = JsonUtil.FromJson(www.downloadHandler.text);
 					bool success = bool.Parse(ht["success"].ToString());
 					if (success){			
 						if(int.Parse(ht["userid"].ToString())!=0){
@@ -155,8 +153,7 @@ public class EkRegister : MonoBehaviour {
 								EvroRo.ek_user_activity u = results[0];
 								
 								IDictionary hx = ht["udata"] as IDictionary;																
-								string obj1 = u.Clientdate;
-								DateTime t1 = new DateTime(long.Parse(obj1));
+								DateTime t1 = new DateTime(long.Parse(u.Clientdate));
 								DateTime t2 = new DateTime(long.Parse(hx["clientdate"].ToString()));
 								
 								
@@ -207,8 +204,7 @@ public class EkRegister : MonoBehaviour {
 			data.PutExtra("message","请稍等...");
 			data.finishedDelegate = (a,b)=>{	
 				string regclientdate;
-				long t = DateTime.Now.Ticks;
-				regclientdate = t.ToString();				
+				regclientdate = DateTime.Now.Ticks.ToString();				
 				
 				//设置 post
 				List<string> list = new List<string>();
@@ -245,7 +241,7 @@ public class EkRegister : MonoBehaviour {
 					
 					
 					Debug.Log(www.downloadHandler.text);
-					IDictionary ht = (IDictionary)JsonUtil.FromJson(www.downloadHandler.text);
+					IDictionary ht = JsonUtil.FromJson(www.downloadHandler.text);
 					bool success = bool.Parse(ht["success"].ToString());
 					if (success){						
 						
@@ -272,8 +268,7 @@ public class EkRegister : MonoBehaviour {
 								EvroRo.ek_user_activity u = results[0];
 								
 								IDictionary hx = ht["data"] as IDictionary;																
-								string obj1 = u.Clientdate;
-								DateTime t1 = new DateTime(long.Parse(obj1));
+								DateTime t1 = new DateTime(long.Parse(u.Clientdate));
 								DateTime t2 = new DateTime(long.Parse(hx["clientdate"].ToString()));
 								
 								
@@ -427,7 +422,7 @@ public class EkRegister : MonoBehaviour {
 						EkInitManager.Instance.resetCloudDB();					
 						EkInitManager.Instance.isLoginOrRegister = true;
 						
-						EkInitManager.Instance.processAssignment(2,EkLessonExtraConstant.formatDate2(),"1501");
+						EkInitManager.Instance.processAssignment((int)Assignment.user,EkLessonExtraConstant.formatDate2(),"1501");
 						
 						resetSet();
 						hiddenRegisterBox(mRegisterDone);
@@ -488,7 +483,7 @@ public class EkRegister : MonoBehaviour {
                         return;
                     }
 	                Debug.Log(www.downloadHandler.text);
-					IDictionary ht = (IDictionary)JsonUtil.FromJson(www.downloadHandler.text);
+					IDictionary ht = JsonUtil.FromJson(www.downloadHandler.text);
 					bool success = bool.Parse(ht["success"].ToString());
 					if (success){
 						if(!string.IsNullOrEmpty(ht["code"].ToString())){														

@@ -27,14 +27,13 @@ public class EkSetSceneController : EkSceneController
 	public override void OnSet(object data)
 	{
 		base.OnSet(data);
-		List<object> data2 = data as List<object>;
-		Dictionary<string, object> listObject = Util.GetListObject<Dictionary<string, object>>(data2);
-		EkSetBox component = base.gameObject.GetComponent<EkSetBox>();
+		Dictionary<string, object> listObject = Util.GetListObject<Dictionary<string, object>>(data as List<object>);
+		EkSetBox setBox = base.gameObject.GetComponent<EkSetBox>();
 		// When the settings box finishes, this whole screen closes.
-		component.FinishDone = delegate
+		setBox.FinishDone = delegate
 		{
 			SceneManager.Instance.Close();
 		};
-		component.showSetBox();
+		setBox.showSetBox();
 	}
 }
