@@ -260,16 +260,16 @@ public class EkHomeSceneController : EkSceneController
         eki.menuIcon.color = Color.white;
         eki.menuText.color = Color.white;
 
-        GameObject theBundle = pageArray[index];
-        theBundle.SetActive(true);
+        GameObject page = pageArray[index];
+        page.SetActive(true);
 
-        GameObject theBundle2 = menuArray[index];
-        EkMenuItem eki2 = theBundle2.GetComponent<EkMenuItem>();
+        GameObject menu = menuArray[index];
+        EkMenuItem eki2 = menu.GetComponent<EkMenuItem>();
         // The selected tab is tinted (1, 0.4, 0.4). The previous one was reset to white above.
         eki2.menuIcon.color = new Color(1f, 0.4f, 0.4f, 1f);
         eki2.menuText.color = new Color(1f, 0.4f, 0.4f, 1f);
-        currentPage = theBundle;
-        currentMenu = theBundle2;
+        currentPage = page;
+        currentMenu = menu;
 		currentIndex = index;
     }
 
