@@ -541,10 +541,10 @@ public class EkHomeSceneController : EkSceneController
 	private void checkAppSqlite(){
 		assetBundles.Clear();
 		for(int i = 0 ; i<APP_SQLITE.Length;i++){
-			string value = APP_SQLITE[i];
-			string value2 = APP_ASSETBUNDLES[i];
-			string path = Application.persistentDataPath + "/"+value+".sqlite";
-			string zip = Application.persistentDataPath + "/"+value+".zip";
+			string dbname = APP_SQLITE[i];
+			string bundlename = APP_ASSETBUNDLES[i];
+			string path = Application.persistentDataPath + "/"+dbname+".sqlite";
+			string zip = Application.persistentDataPath + "/"+dbname+".zip";
             // A leftover zip is removed on every check, whether or not the database exists.
             if(File.Exists(zip)){
                 File.Delete(zip);
@@ -552,8 +552,8 @@ public class EkHomeSceneController : EkSceneController
 			if(File.Exists(path)){
 				continue;
 			}else{
-				AssetBundleData mAssetBundleData = new AssetBundleData(value2);
-				mAssetBundleData.objName = value;
+				AssetBundleData mAssetBundleData = new AssetBundleData(bundlename);
+				mAssetBundleData.objName = dbname;
 				mAssetBundleData.type = typeof(TextAsset);
 				assetBundles.Add(mAssetBundleData);
 			}
@@ -561,13 +561,13 @@ public class EkHomeSceneController : EkSceneController
 	}
 	
 	private bool checkSystemSqlite(){
-		String value2 = "systemdb";
-		string path = Application.persistentDataPath + "/"+value2+".sqlite";
+		String dbname = "systemdb";
+		string path = Application.persistentDataPath + "/"+dbname+".sqlite";
 		if(File.Exists(path)){
 			return true;
 		}else{
-			String zip = Application.persistentDataPath + "/"+value2+".zip";
-			String zipname = value2+".zip";
+			String zip = Application.persistentDataPath + "/"+dbname+".zip";
+			String zipname = dbname+".zip";
 			if(File.Exists(zip)){
 				path = Application.persistentDataPath + "/";
 				// Returns true as soon as the unzip call returns, without checking for the .sqlite
@@ -581,13 +581,13 @@ public class EkHomeSceneController : EkSceneController
 	}
 
 	private bool checkSqlite(){
-		String value2 = "bookcategory";
-		string path = Application.persistentDataPath + "/"+value2+".sqlite";
+		String dbname = "bookcategory";
+		string path = Application.persistentDataPath + "/"+dbname+".sqlite";
 		if(File.Exists(path)){
 			return true;
 		}else{
-			String zip = Application.persistentDataPath + "/"+value2+".zip";
-			String zipname = value2+".zip";
+			String zip = Application.persistentDataPath + "/"+dbname+".zip";
+			String zipname = dbname+".zip";
 			if(File.Exists(zip)){
 				path = Application.persistentDataPath + "/";
 				EkInitManager.Instance.unzipFile(zip,path,1,zipname);
