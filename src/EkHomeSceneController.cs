@@ -321,19 +321,19 @@ public class EkHomeSceneController : EkSceneController
                     return;
                 } else {
                     Debug.Log(www.downloadHandler.text);
-                    var userDictionary = JsonUtil.FromJson(www.downloadHandler.text);
+                    var reply = JsonUtil.FromJson(www.downloadHandler.text);
                     // The response must carry a "success" value that bool.Parse accepts.
-                    bool issuccess = bool.Parse(userDictionary["success"].ToString());
+                    bool issuccess = bool.Parse(reply["success"].ToString());
                     if (issuccess) {
                         List<EvroRo.ek_system_lesson_ask> systemaskdatas = new List<EvroRo.ek_system_lesson_ask>();
-                        if (userDictionary["data"] != null) {
-                            System.Collections.IList bookDatas = userDictionary["data"] as System.Collections.IList;
-                            for (int i = 0; i < bookDatas.Count; i++) {
-                                var data = bookDatas[i] as System.Collections.IDictionary;
-                                var asks = JsonUtil.FromJson<EvroRo.ek_system_lesson_ask>(data);
+                        if (reply["data"] != null) {
+                            System.Collections.IList askDatas = reply["data"] as System.Collections.IList;
+                            for (int i = 0; i < askDatas.Count; i++) {
+                                var data = askDatas[i] as System.Collections.IDictionary;
+                                var ask = JsonUtil.FromJson<EvroRo.ek_system_lesson_ask>(data);
                                 // Keeps the server's id in Systemid.
-                                asks.Systemid = asks.Id;
-                                systemaskdatas.Add(asks);
+                                ask.Systemid = ask.Id;
+                                systemaskdatas.Add(ask);
                             }
                         }
                         itemData.mLessonAsk = systemaskdatas;
@@ -416,23 +416,23 @@ public class EkHomeSceneController : EkSceneController
 						return;
 					} else {
 						Debug.Log(www.downloadHandler.text);
-						var userDictionary = JsonUtil.FromJson(www.downloadHandler.text);
-						bool issuccess = bool.Parse(userDictionary["success"].ToString());
+						var reply = JsonUtil.FromJson(www.downloadHandler.text);
+						bool issuccess = bool.Parse(reply["success"].ToString());
 						if (issuccess) {
-							if (userDictionary["data"]!= null) {
-								System.Collections.IList leaderboarddatas = userDictionary["data"] as System.Collections.IList;
+							if (reply["data"]!= null) {
+								System.Collections.IList leaderboarddatas = reply["data"] as System.Collections.IList;
 								for (int i = 0; i < leaderboarddatas.Count; i++) {
 									var data = leaderboarddatas[i] as System.Collections.IDictionary;
 									var users = JsonUtil.FromJson<EvroRo.ek_users>(data);
 									EkLessonManager.Instance.usersLeaderboarList.Add(users);
 								}
 							}
-							if (userDictionary["lessondata"]!= null) {
-								System.Collections.IList leaderboardlessondatas = userDictionary["lessondata"] as System.Collections.IList;
+							if (reply["lessondata"]!= null) {
+								System.Collections.IList leaderboardlessondatas = reply["lessondata"] as System.Collections.IList;
 								for (int i = 0; i < leaderboardlessondatas.Count; i++) {
 									var data = leaderboardlessondatas[i] as System.Collections.IDictionary;
-									var users = JsonUtil.FromJson<EvroRo.ek_user_activity>(data);
-									EkLessonManager.Instance.userActivityLeaderboardList.Add(users);
+									var activity = JsonUtil.FromJson<EvroRo.ek_user_activity>(data);
+									EkLessonManager.Instance.userActivityLeaderboardList.Add(activity);
 								}
 							}
 							job.PutExtra("lessondata", itemData);
