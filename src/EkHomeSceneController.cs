@@ -665,8 +665,7 @@ public class EkHomeSceneController : EkSceneController
 			processFileDone();
 			return;
 		}else{
-			object data = fileList[zipIndex];
-			TextAsset text = data as TextAsset;
+			TextAsset text = fileList[zipIndex] as TextAsset;
 			// The asset name plus ".zip", e.g. "systemdb" gives "systemdb.zip". This is the same
 			// name that checkAppSqlite removes from persistentDataPath.
 			string zipname=text.name+".zip";
