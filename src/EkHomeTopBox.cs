@@ -378,9 +378,9 @@ public class EkHomeTopBox : MonoBehaviour {
         EkMask mask = this.gameObject.GetComponent<EkMask>();
         Image maskImage = mask.mask.GetComponent<Image>();
         maskImage.enabled = true;
-        GAui gauiCoin = mask.promptMission.GetComponent<GAui>();
-        gauiCoin.Reset();
-        gauiCoin.MoveIn();
+        GAui gauiMission = mask.promptMission.GetComponent<GAui>();
+        gauiMission.Reset();
+        gauiMission.MoveIn();
 
         ElroLin.SceneManager.Instance.Close(null);
     }
@@ -397,8 +397,8 @@ public class EkHomeTopBox : MonoBehaviour {
         EkMask mask = this.gameObject.GetComponent<EkMask>();
         Image maskImage = mask.mask.GetComponent<Image>();
         maskImage.enabled = true;
-        GAui gauiCoin = mask.promptBag.GetComponent<GAui>();
-        gauiCoin.Reset();
-        gauiCoin.MoveIn();
+        GAui gauiBag = mask.promptBag.GetComponent<GAui>();
+        gauiBag.Reset();
+        gauiBag.MoveIn();
     }
 }
