@@ -104,17 +104,17 @@ public class EkHomeWheel : MonoBehaviour {
 			// Each spin shrinks the pool by 10. After 3 spins reset gets 40 picks. At 7 spins the
 			// 0 becomes 10 and number becomes -1, so the next spin stores 0 and the pool returns
 			// to 70.
-			int center = 70 - number * 10;
-			if(center == 0)
+			int count = 70 - number * 10;
+			if(count == 0)
 			{
-				center = 10;
+				count = 10;
 				number = -1;
 			}
 			if (isFirst)
 			{
 				startAngle = 0;
 			}
-			reset(startAngle, center);
+			reset(startAngle, count);
 		}
 
 		buy.SetActive(false);
