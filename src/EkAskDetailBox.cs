@@ -38,10 +38,10 @@ public class EkAskDetailBox : MonoBehaviour
   {
     // The bottom edge is raised by the ad height so the ad does not cover the content. This runs
     // once, in Awake.
-    RectTransform reac = contentbox.GetComponent<RectTransform>();
-    Vector2 vc = reac.offsetMin;
-    vc.y = EkInitManager.Instance.getAdHeight();
-    reac.offsetMin = vc;
+    RectTransform rect = contentbox.GetComponent<RectTransform>();
+    Vector2 offsetMin = rect.offsetMin;
+    offsetMin.y = EkInitManager.Instance.getAdHeight();
+    rect.offsetMin = offsetMin;
   }
   
   void OnEnable()

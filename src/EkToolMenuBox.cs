@@ -78,10 +78,10 @@ public class EkToolMenuBox : MonoBehaviour {
 	{
         // Lifts the bottom edge of the content area by the ad height, so the list ends above the
         // space kept for the banner.
-        RectTransform name_rect = contentbox.GetComponent<RectTransform>();
-		Vector2 v = name_rect.offsetMin;
-		v.y = EkInitManager.Instance.getAdHeight();
-		name_rect.offsetMin = v;
+        RectTransform rect = contentbox.GetComponent<RectTransform>();
+		Vector2 offsetMin = rect.offsetMin;
+		offsetMin.y = EkInitManager.Instance.getAdHeight();
+		rect.offsetMin = offsetMin;
 	}
     
     /// <summary>
