@@ -112,9 +112,9 @@ public class EkAskDetailBox : MonoBehaviour
     string pushask = JsonUtil.ToJson<ek_system_lesson_ask>(tempAskList);
     ekAsk.Status = status;
       
-    List<ek_system_lesson_answer> tempLessonList = new List<ek_system_lesson_answer>();
-    tempLessonList.Add(EkAskDetailDataSourceMgr.Get.selectAnswer);
-    string pushanswer = JsonUtil.ToJson<ek_system_lesson_answer>(tempLessonList);
+    List<ek_system_lesson_answer> tempAnswerList = new List<ek_system_lesson_answer>();
+    tempAnswerList.Add(EkAskDetailDataSourceMgr.Get.selectAnswer);
+    string pushanswer = JsonUtil.ToJson<ek_system_lesson_answer>(tempAnswerList);
       
     LoadingJobData resultJob = new LoadingJobData(string.Empty);
     resultJob.PutExtra("message", "请稍等...");
@@ -131,13 +131,13 @@ public class EkAskDetailBox : MonoBehaviour
       args.Add("lessonask", pushask);
       args.Add("lessonanswer", pushanswer);
 
-      Dictionary<string, string> serverHolder = new Dictionary<string, string>();
-      serverHolder.Add("Content-Type", "application/json");
+      Dictionary<string, string> headers = new Dictionary<string, string>();
+      headers.Add("Content-Type", "application/json");
 
       string url = Http.CreateURL(tempURL, null, null);
 
       HttpData httpData = new HttpData(url);
-      httpData.headers = serverHolder;
+      httpData.headers = headers;
       httpData.datas = args;
       httpData.popUp = false;
 
@@ -211,10 +211,10 @@ public class EkAskDetailBox : MonoBehaviour
       
     if(tempData.mLessonAnswer != null)
     {
-      List<ek_system_lesson_answer> lessonList = tempData.mLessonAnswer as List<ek_system_lesson_answer>;
-      for(int i=0;i<lessonList.Count;i++)
+      List<ek_system_lesson_answer> answerList = tempData.mLessonAnswer as List<ek_system_lesson_answer>;
+      for(int i=0;i<answerList.Count;i++)
       {
-        ek_system_lesson_answer tempAnswer = lessonList[i];
+        ek_system_lesson_answer tempAnswer = answerList[i];
         
         if(tempAnswer.Iscorrect == 1)
         {
