@@ -291,8 +291,8 @@ public class EkAskDetailBox : MonoBehaviour
       
     if(tempData != null)
     {
-      ek_system_lesson_ask note = tempData.mData as ek_system_lesson_ask;
-      if(note.Userid == EkInitManager.Instance.UserActivity.Userid)
+      ek_system_lesson_ask ask = tempData.mData as ek_system_lesson_ask;
+      if(ask.Userid == EkInitManager.Instance.UserActivity.Userid)
       {
         // With no answers, the asker still sees the reward button, but it is greyed out and cannot
         // be pressed.
@@ -303,7 +303,7 @@ public class EkAskDetailBox : MonoBehaviour
         }
         type = 2;
         editText.text = "编辑问答";
-        if(note.Status != 1)
+        if(ask.Status != 1)
         {
           gifButton.gameObject.SetActive(true);
         }
@@ -311,7 +311,7 @@ public class EkAskDetailBox : MonoBehaviour
       
 
       // Any viewer can answer or edit until the question has been rewarded.
-      if(note.Status != 1)
+      if(ask.Status != 1)
       {
         editButton.gameObject.SetActive(true);
       }
