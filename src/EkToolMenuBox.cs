@@ -161,18 +161,18 @@ public class EkToolMenuBox : MonoBehaviour {
         EkInitManager.Instance.SetUI2DSpriteValue(contentDetail, objs);
         // Rows of four, rounded up. For 9 lessons that gives 3 rows, so 40 + 3*211 + 2*50 + 40 =
         // 813.
-        int re = (lessons.Count / 4);
-        int rea = lessons.Count % 4 == 0 ? 0 : 1;
-        re = re + rea;
-        float height = 40 + (re * 211) + ((re-1) * 50);
+        int rows = (lessons.Count / 4);
+        int extraRow = lessons.Count % 4 == 0 ? 0 : 1;
+        rows = rows + extraRow;
+        float height = 40 + (rows * 211) + ((rows-1) * 50);
         height += 40;
-        Vector2 table = contentRect.sizeDelta;
+        Vector2 size = contentRect.sizeDelta;
         // The content only grows, never shrinks. With no lessons the sum is 30, so the existing
         // height is kept.
-        if (table.y < height)
+        if (size.y < height)
         {
-            table.y = height;
-            contentRect.sizeDelta = table;
+            size.y = height;
+            contentRect.sizeDelta = size;
         }
     }
 
