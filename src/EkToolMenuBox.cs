@@ -614,12 +614,11 @@ public class EkToolMenuBox : MonoBehaviour {
         }
         else
         {
-            object obj = fileList[index];
-            TextAsset textData = obj as TextAsset;
+            TextAsset textData = fileList[index] as TextAsset;
             // Written as "<asset name>.zip"; the save-and-unpack helper reports its stages through
             // CallbackFileZiper.
-            string objName = textData.name + ".zip";
-            fileSaveAndZiper = EkFileSaveAndZip.SaveFile(textData.bytes, objName, string.Empty, true);
+            string zipname = textData.name + ".zip";
+            fileSaveAndZiper = EkFileSaveAndZip.SaveFile(textData.bytes, zipname, string.Empty, true);
             fileSaveAndZiper.aEvent = CallbackFileZiper;
         }
     }
