@@ -738,8 +738,8 @@ public class EkToolMenuBox : MonoBehaviour {
                 if (! www.isError)
                 {
                     Debug.Log(www.downloadHandler.text);
-                    System.Collections.IDictionary re_aData = JsonUtil.FromJson(www.downloadHandler.text);
-                    bool success = bool.Parse(re_aData["success"].ToString());
+                    System.Collections.IDictionary reply = JsonUtil.FromJson(www.downloadHandler.text);
+                    bool success = bool.Parse(reply["success"].ToString());
                     if (success)
                     {
                         // Rows go back to push = 0 only on a reported success, so a failed upload
