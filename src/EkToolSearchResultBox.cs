@@ -111,7 +111,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 		Debug.Log ("processDictionaryWord:" + bookdata.mPhotoName);
 		
 				if (!string.IsNullOrEmpty (bookdata.mPhotoName)) {
-						GameObject cardPhotoBox = (GameObject)Instantiate (resultDetail.cardphotobox);
+						GameObject cardPhotoBox = Instantiate (resultDetail.cardphotobox);
 			cardPhotoBox.transform.SetParent(resultDetail.contentbox.transform,false);
 
 						EkLessonCardItemDetailWordItemBox photoBox = cardPhotoBox.GetComponent<EkLessonCardItemDetailWordItemBox> ();
@@ -142,7 +142,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 				float wordHeight = 0;
 				
 				//单词
-				GameObject cardWordBox = (GameObject)Instantiate (resultDetail.cardwordbox);
+				GameObject cardWordBox = Instantiate (resultDetail.cardwordbox);
 			cardWordBox.transform.SetParent(resultDetail.contentbox.transform,false);
 
 				RectTransform rtWord = cardWordBox.GetComponent<RectTransform> ();
@@ -239,7 +239,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 				if (wordData.mVariant != null) {
 						float variantHeight = 0;
 						ek_english_variant variant = wordData.mVariant as ek_english_variant;
-						GameObject itemVariant = (GameObject)Instantiate (resultDetail.carditembox);
+						GameObject itemVariant = Instantiate (resultDetail.carditembox);
 			itemVariant.transform.SetParent(resultDetail.contentbox.transform,false);
 
 						RectTransform rtVariant = itemVariant.GetComponent<RectTransform> ();
@@ -328,7 +328,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 				if (wordData.mRemember != null) {
 						float rememberHeight = 0;
 						ek_english_remember remember = wordData.mRemember as ek_english_remember;
-						GameObject itemRemember = (GameObject)Instantiate (resultDetail.carditembox);
+						GameObject itemRemember = Instantiate (resultDetail.carditembox);
 			itemRemember.transform.SetParent(resultDetail.contentbox.transform,false);
 
 						RectTransform rtRemember = itemRemember.GetComponent<RectTransform> ();
@@ -380,7 +380,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 						ek_english_root_base base_prev = null;
 				ek_english_root_base base_suffix = null;
 						
-				GameObject itemRoot = (GameObject)Instantiate (resultDetail.cardrootbox);
+				GameObject itemRoot = Instantiate (resultDetail.cardrootbox);
 			itemRoot.transform.SetParent(resultDetail.contentbox.transform,false);
 			
 						RectTransform rtRoot = itemRoot.GetComponent<RectTransform> ();
@@ -525,7 +525,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 				
 							sentencestr = EkLessonManager.Instance.filterEnglishWord(sentencestr);
 			
-						GameObject itemSentence = (GameObject)Instantiate (resultDetail.carditembox);
+						GameObject itemSentence = Instantiate (resultDetail.carditembox);
 			itemSentence.transform.SetParent(resultDetail.contentbox.transform,false);
 
 						RectTransform rtSentence = itemSentence.GetComponent<RectTransform> ();
@@ -562,7 +562,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 				
 				
 				//批改
-				GameObject itemReview = (GameObject)Instantiate (resultDetail.cardreviewbox);
+				GameObject itemReview = Instantiate (resultDetail.cardreviewbox);
 			itemReview.transform.SetParent(resultDetail.contentbox.transform,false);
 
 				RectTransform rtReview = itemReview.GetComponent<RectTransform> ();
