@@ -467,19 +467,19 @@ public class EkToolSearchResultBox : MonoBehaviour
 						if (wordData.mBaseSuffix != null) {
 				base_suffix = wordData.mBaseSuffix as ek_english_root_base;
 								
-								RectTransform rtPrevContent = rootBox.suffixcontent.GetComponent<RectTransform> ();
-								RectTransform rtPrevLeft = rootBox.suffixLeftText.gameObject.transform.parent.gameObject.GetComponent<RectTransform> ();
-								RectTransform rtPrevRight = rootBox.suffixRightText.gameObject.transform.parent.gameObject.GetComponent<RectTransform> ();
+								RectTransform rtSuffixContent = rootBox.suffixcontent.GetComponent<RectTransform> ();
+								RectTransform rtSuffixLeft = rootBox.suffixLeftText.gameObject.transform.parent.gameObject.GetComponent<RectTransform> ();
+								RectTransform rtSuffixRight = rootBox.suffixRightText.gameObject.transform.parent.gameObject.GetComponent<RectTransform> ();
 								
-								Vector2 contentSizeDelta = rtPrevContent.sizeDelta;
-								Vector2 leftSizeDelta = rtPrevLeft.sizeDelta;
-								Vector2 rightSizeDelta = rtPrevRight.sizeDelta;
+								Vector2 contentSizeDelta = rtSuffixContent.sizeDelta;
+								Vector2 leftSizeDelta = rtSuffixLeft.sizeDelta;
+								Vector2 rightSizeDelta = rtSuffixRight.sizeDelta;
 								
 								
 								rootBox.suffixLeftText.text = root.Basesuffix;
 				rootBox.suffixRightText.text = base_suffix.Mean + "(" + base_suffix.Name + ")";
 								leftSizeDelta.x = rootBox.suffixLeftText.preferredWidth;
-								rtPrevLeft.sizeDelta = leftSizeDelta;
+								rtSuffixLeft.sizeDelta = leftSizeDelta;
 								
 								float rootItemHeight = rootBox.suffixRightText.preferredHeight + 20;
 								
@@ -487,8 +487,8 @@ public class EkToolSearchResultBox : MonoBehaviour
 										rightSizeDelta.y = rootItemHeight;
 										contentSizeDelta.y = rootItemHeight;
 										
-										rtPrevContent.sizeDelta = contentSizeDelta;
-										rtPrevRight.sizeDelta = rightSizeDelta;
+										rtSuffixContent.sizeDelta = contentSizeDelta;
+										rtSuffixRight.sizeDelta = rightSizeDelta;
 										rootHeight += rootItemHeight;
 								} else {
 										rootHeight += 100;
