@@ -765,8 +765,8 @@ public class EkToolSearchResultBox : MonoBehaviour
 				ek_system_tool systemtool = itemdata.mData as ek_system_tool;
 
 
-				string dateString = "Tool_" + systemtool.Toolid;
-				EkAndroidManager.Instance.takeScreenshot (dateString);
+				string shotName = "Tool_" + systemtool.Toolid;
+				EkAndroidManager.Instance.takeScreenshot (shotName);
 
 		}
 
