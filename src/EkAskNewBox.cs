@@ -181,8 +181,7 @@ public class EkAskNewBox : MonoBehaviour
                 GameObject obj = photoList[i];
                 obj.name = "photo_" + i;
                 Image img = obj.GetComponent<Image>();
-                Sprite spStudent1 = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-                img.sprite = spStudent1;
+                img.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                 obj.SetActive(true);
             }
 
@@ -258,8 +257,7 @@ public class EkAskNewBox : MonoBehaviour
             GameObject obj = photoList[i];
             obj.name = "photo_" + i;
             Image img2 = obj.GetComponent<Image>();
-            Sprite spStudent1 = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-            img2.sprite = spStudent1;
+            img2.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             obj.SetActive(true);
         }
 
@@ -357,8 +355,7 @@ public class EkAskNewBox : MonoBehaviour
             // Second pass: reuse the name recorded at the same index and strip "_300". For
             // example, "123456789_300.png" becomes "123456789.png", so each full-size file is
             // paired with its small file by name.
-            string filename1 = EkAndroidManager.Instance.filePhotoList[uploadIndex];
-            filename = filename1.Replace("_300", string.Empty);
+            filename = EkAndroidManager.Instance.filePhotoList[uploadIndex].Replace("_300", string.Empty);
         }
 
         EkDownloaderManager.Instance.uploadFile1(EkInitManager.Instance.BaseServerAskUploadUrl, path, filename, bytes);
