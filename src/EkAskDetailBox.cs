@@ -38,10 +38,10 @@ public class EkAskDetailBox : MonoBehaviour
   {
     // The bottom edge is raised by the ad height so the ad does not cover the content. This runs
     // once, in Awake.
-    RectTransform reac = contentbox.GetComponent<RectTransform>();
-    Vector2 vc = reac.offsetMin;
-    vc.y = EkInitManager.Instance.getAdHeight();
-    reac.offsetMin = vc;
+    RectTransform rect = contentbox.GetComponent<RectTransform>();
+    Vector2 offsetMin = rect.offsetMin;
+    offsetMin.y = EkInitManager.Instance.getAdHeight();
+    rect.offsetMin = offsetMin;
   }
   
   void OnEnable()
@@ -112,9 +112,9 @@ public class EkAskDetailBox : MonoBehaviour
     string pushask = JsonUtil.ToJson<ek_system_lesson_ask>(tempAskList);
     ekAsk.Status = status;
       
-    List<ek_system_lesson_answer> tempLessonList = new List<ek_system_lesson_answer>();
-    tempLessonList.Add(EkAskDetailDataSourceMgr.Get.selectAnswer);
-    string pushanswer = JsonUtil.ToJson<ek_system_lesson_answer>(tempLessonList);
+    List<ek_system_lesson_answer> tempAnswerList = new List<ek_system_lesson_answer>();
+    tempAnswerList.Add(EkAskDetailDataSourceMgr.Get.selectAnswer);
+    string pushanswer = JsonUtil.ToJson<ek_system_lesson_answer>(tempAnswerList);
       
     LoadingJobData resultJob = new LoadingJobData(string.Empty);
     resultJob.PutExtra("message", "请稍等...");
@@ -131,13 +131,13 @@ public class EkAskDetailBox : MonoBehaviour
       args.Add("lessonask", pushask);
       args.Add("lessonanswer", pushanswer);
 
-      Dictionary<string, string> serverHolder = new Dictionary<string, string>();
-      serverHolder.Add("Content-Type", "application/json");
+      Dictionary<string, string> headers = new Dictionary<string, string>();
+      headers.Add("Content-Type", "application/json");
 
       string url = Http.CreateURL(tempURL, null, null);
 
       HttpData httpData = new HttpData(url);
-      httpData.headers = serverHolder;
+      httpData.headers = headers;
       httpData.datas = args;
       httpData.popUp = false;
 
@@ -211,10 +211,10 @@ public class EkAskDetailBox : MonoBehaviour
       
     if(tempData.mLessonAnswer != null)
     {
-      List<ek_system_lesson_answer> lessonList = tempData.mLessonAnswer as List<ek_system_lesson_answer>;
-      for(int i=0;i<lessonList.Count;i++)
+      List<ek_system_lesson_answer> answerList = tempData.mLessonAnswer as List<ek_system_lesson_answer>;
+      for(int i=0;i<answerList.Count;i++)
       {
-        ek_system_lesson_answer tempAnswer = lessonList[i];
+        ek_system_lesson_answer tempAnswer = answerList[i];
         
         if(tempAnswer.Iscorrect == 1)
         {
@@ -291,8 +291,8 @@ public class EkAskDetailBox : MonoBehaviour
       
     if(tempData != null)
     {
-      ek_system_lesson_ask note = tempData.mData as ek_system_lesson_ask;
-      if(note.Userid == EkInitManager.Instance.UserActivity.Userid)
+      ek_system_lesson_ask ask = tempData.mData as ek_system_lesson_ask;
+      if(ask.Userid == EkInitManager.Instance.UserActivity.Userid)
       {
         // With no answers, the asker still sees the reward button, but it is greyed out and cannot
         // be pressed.
@@ -303,7 +303,7 @@ public class EkAskDetailBox : MonoBehaviour
         }
         type = 2;
         editText.text = "编辑问答";
-        if(note.Status != 1)
+        if(ask.Status != 1)
         {
           gifButton.gameObject.SetActive(true);
         }
@@ -311,7 +311,7 @@ public class EkAskDetailBox : MonoBehaviour
       
 
       // Any viewer can answer or edit until the question has been rewarded.
-      if(note.Status != 1)
+      if(ask.Status != 1)
       {
         editButton.gameObject.SetActive(true);
       }

@@ -260,16 +260,16 @@ public class EkHomeSceneController : EkSceneController
         eki.menuIcon.color = Color.white;
         eki.menuText.color = Color.white;
 
-        GameObject theBundle = pageArray[index];
-        theBundle.SetActive(true);
+        GameObject page = pageArray[index];
+        page.SetActive(true);
 
-        GameObject theBundle2 = menuArray[index];
-        EkMenuItem eki2 = theBundle2.GetComponent<EkMenuItem>();
+        GameObject menu = menuArray[index];
+        EkMenuItem eki2 = menu.GetComponent<EkMenuItem>();
         // The selected tab is tinted (1, 0.4, 0.4). The previous one was reset to white above.
         eki2.menuIcon.color = new Color(1f, 0.4f, 0.4f, 1f);
         eki2.menuText.color = new Color(1f, 0.4f, 0.4f, 1f);
-        currentPage = theBundle;
-        currentMenu = theBundle2;
+        currentPage = page;
+        currentMenu = menu;
 		currentIndex = index;
     }
 
@@ -321,19 +321,19 @@ public class EkHomeSceneController : EkSceneController
                     return;
                 } else {
                     Debug.Log(www.downloadHandler.text);
-                    var userDictionary = JsonUtil.FromJson(www.downloadHandler.text);
+                    var reply = JsonUtil.FromJson(www.downloadHandler.text);
                     // The response must carry a "success" value that bool.Parse accepts.
-                    bool issuccess = bool.Parse(userDictionary["success"].ToString());
+                    bool issuccess = bool.Parse(reply["success"].ToString());
                     if (issuccess) {
                         List<EvroRo.ek_system_lesson_ask> systemaskdatas = new List<EvroRo.ek_system_lesson_ask>();
-                        if (userDictionary["data"] != null) {
-                            System.Collections.IList bookDatas = userDictionary["data"] as System.Collections.IList;
-                            for (int i = 0; i < bookDatas.Count; i++) {
-                                var data = bookDatas[i] as System.Collections.IDictionary;
-                                var asks = JsonUtil.FromJson<EvroRo.ek_system_lesson_ask>(data);
+                        if (reply["data"] != null) {
+                            System.Collections.IList askDatas = reply["data"] as System.Collections.IList;
+                            for (int i = 0; i < askDatas.Count; i++) {
+                                var data = askDatas[i] as System.Collections.IDictionary;
+                                var ask = JsonUtil.FromJson<EvroRo.ek_system_lesson_ask>(data);
                                 // Keeps the server's id in Systemid.
-                                asks.Systemid = asks.Id;
-                                systemaskdatas.Add(asks);
+                                ask.Systemid = ask.Id;
+                                systemaskdatas.Add(ask);
                             }
                         }
                         itemData.mLessonAsk = systemaskdatas;
@@ -416,23 +416,23 @@ public class EkHomeSceneController : EkSceneController
 						return;
 					} else {
 						Debug.Log(www.downloadHandler.text);
-						var userDictionary = JsonUtil.FromJson(www.downloadHandler.text);
-						bool issuccess = bool.Parse(userDictionary["success"].ToString());
+						var reply = JsonUtil.FromJson(www.downloadHandler.text);
+						bool issuccess = bool.Parse(reply["success"].ToString());
 						if (issuccess) {
-							if (userDictionary["data"]!= null) {
-								System.Collections.IList leaderboarddatas = userDictionary["data"] as System.Collections.IList;
+							if (reply["data"]!= null) {
+								System.Collections.IList leaderboarddatas = reply["data"] as System.Collections.IList;
 								for (int i = 0; i < leaderboarddatas.Count; i++) {
 									var data = leaderboarddatas[i] as System.Collections.IDictionary;
 									var users = JsonUtil.FromJson<EvroRo.ek_users>(data);
 									EkLessonManager.Instance.usersLeaderboarList.Add(users);
 								}
 							}
-							if (userDictionary["lessondata"]!= null) {
-								System.Collections.IList leaderboardlessondatas = userDictionary["lessondata"] as System.Collections.IList;
+							if (reply["lessondata"]!= null) {
+								System.Collections.IList leaderboardlessondatas = reply["lessondata"] as System.Collections.IList;
 								for (int i = 0; i < leaderboardlessondatas.Count; i++) {
 									var data = leaderboardlessondatas[i] as System.Collections.IDictionary;
-									var users = JsonUtil.FromJson<EvroRo.ek_user_activity>(data);
-									EkLessonManager.Instance.userActivityLeaderboardList.Add(users);
+									var activity = JsonUtil.FromJson<EvroRo.ek_user_activity>(data);
+									EkLessonManager.Instance.userActivityLeaderboardList.Add(activity);
 								}
 							}
 							job.PutExtra("lessondata", itemData);
@@ -541,10 +541,10 @@ public class EkHomeSceneController : EkSceneController
 	private void checkAppSqlite(){
 		assetBundles.Clear();
 		for(int i = 0 ; i<APP_SQLITE.Length;i++){
-			string value = APP_SQLITE[i];
-			string value2 = APP_ASSETBUNDLES[i];
-			string path = Application.persistentDataPath + "/"+value+".sqlite";
-			string zip = Application.persistentDataPath + "/"+value+".zip";
+			string dbname = APP_SQLITE[i];
+			string bundlename = APP_ASSETBUNDLES[i];
+			string path = Application.persistentDataPath + "/"+dbname+".sqlite";
+			string zip = Application.persistentDataPath + "/"+dbname+".zip";
             // A leftover zip is removed on every check, whether or not the database exists.
             if(File.Exists(zip)){
                 File.Delete(zip);
@@ -552,8 +552,8 @@ public class EkHomeSceneController : EkSceneController
 			if(File.Exists(path)){
 				continue;
 			}else{
-				AssetBundleData mAssetBundleData = new AssetBundleData(value2);
-				mAssetBundleData.objName = value;
+				AssetBundleData mAssetBundleData = new AssetBundleData(bundlename);
+				mAssetBundleData.objName = dbname;
 				mAssetBundleData.type = typeof(TextAsset);
 				assetBundles.Add(mAssetBundleData);
 			}
@@ -561,13 +561,13 @@ public class EkHomeSceneController : EkSceneController
 	}
 	
 	private bool checkSystemSqlite(){
-		String value2 = "systemdb";
-		string path = Application.persistentDataPath + "/"+value2+".sqlite";
+		String dbname = "systemdb";
+		string path = Application.persistentDataPath + "/"+dbname+".sqlite";
 		if(File.Exists(path)){
 			return true;
 		}else{
-			String zip = Application.persistentDataPath + "/"+value2+".zip";
-			String zipname = value2+".zip";
+			String zip = Application.persistentDataPath + "/"+dbname+".zip";
+			String zipname = dbname+".zip";
 			if(File.Exists(zip)){
 				path = Application.persistentDataPath + "/";
 				// Returns true as soon as the unzip call returns, without checking for the .sqlite
@@ -581,13 +581,13 @@ public class EkHomeSceneController : EkSceneController
 	}
 
 	private bool checkSqlite(){
-		String value2 = "bookcategory";
-		string path = Application.persistentDataPath + "/"+value2+".sqlite";
+		String dbname = "bookcategory";
+		string path = Application.persistentDataPath + "/"+dbname+".sqlite";
 		if(File.Exists(path)){
 			return true;
 		}else{
-			String zip = Application.persistentDataPath + "/"+value2+".zip";
-			String zipname = value2+".zip";
+			String zip = Application.persistentDataPath + "/"+dbname+".zip";
+			String zipname = dbname+".zip";
 			if(File.Exists(zip)){
 				path = Application.persistentDataPath + "/";
 				EkInitManager.Instance.unzipFile(zip,path,1,zipname);
@@ -665,8 +665,7 @@ public class EkHomeSceneController : EkSceneController
 			processFileDone();
 			return;
 		}else{
-			object data = fileList[zipIndex];
-			TextAsset text = data as TextAsset;
+			TextAsset text = fileList[zipIndex] as TextAsset;
 			// The asset name plus ".zip", e.g. "systemdb" gives "systemdb.zip". This is the same
 			// name that checkAppSqlite removes from persistentDataPath.
 			string zipname=text.name+".zip";

@@ -78,10 +78,10 @@ public class EkToolMenuBox : MonoBehaviour {
 	{
         // Lifts the bottom edge of the content area by the ad height, so the list ends above the
         // space kept for the banner.
-        RectTransform name_rect = contentbox.GetComponent<RectTransform>();
-		Vector2 v = name_rect.offsetMin;
-		v.y = EkInitManager.Instance.getAdHeight();
-		name_rect.offsetMin = v;
+        RectTransform rect = contentbox.GetComponent<RectTransform>();
+		Vector2 offsetMin = rect.offsetMin;
+		offsetMin.y = EkInitManager.Instance.getAdHeight();
+		rect.offsetMin = offsetMin;
 	}
     
     /// <summary>
@@ -161,18 +161,18 @@ public class EkToolMenuBox : MonoBehaviour {
         EkInitManager.Instance.SetUI2DSpriteValue(contentDetail, objs);
         // Rows of four, rounded up. For 9 lessons that gives 3 rows, so 40 + 3*211 + 2*50 + 40 =
         // 813.
-        int re = (lessons.Count / 4);
-        int rea = lessons.Count % 4 == 0 ? 0 : 1;
-        re = re + rea;
-        float height = 40 + (re * 211) + ((re-1) * 50);
+        int rows = (lessons.Count / 4);
+        int extraRow = lessons.Count % 4 == 0 ? 0 : 1;
+        rows = rows + extraRow;
+        float height = 40 + (rows * 211) + ((rows-1) * 50);
         height += 40;
-        Vector2 table = contentRect.sizeDelta;
+        Vector2 size = contentRect.sizeDelta;
         // The content only grows, never shrinks. With no lessons the sum is 30, so the existing
         // height is kept.
-        if (table.y < height)
+        if (size.y < height)
         {
-            table.y = height;
-            contentRect.sizeDelta = table;
+            size.y = height;
+            contentRect.sizeDelta = size;
         }
     }
 
@@ -614,12 +614,11 @@ public class EkToolMenuBox : MonoBehaviour {
         }
         else
         {
-            object obj = fileList[index];
-            TextAsset textData = obj as TextAsset;
+            TextAsset textData = fileList[index] as TextAsset;
             // Written as "<asset name>.zip"; the save-and-unpack helper reports its stages through
             // CallbackFileZiper.
-            string objName = textData.name + ".zip";
-            fileSaveAndZiper = EkFileSaveAndZip.SaveFile(textData.bytes, objName, string.Empty, true);
+            string zipname = textData.name + ".zip";
+            fileSaveAndZiper = EkFileSaveAndZip.SaveFile(textData.bytes, zipname, string.Empty, true);
             fileSaveAndZiper.aEvent = CallbackFileZiper;
         }
     }
@@ -739,8 +738,8 @@ public class EkToolMenuBox : MonoBehaviour {
                 if (! www.isError)
                 {
                     Debug.Log(www.downloadHandler.text);
-                    System.Collections.IDictionary re_aData = JsonUtil.FromJson(www.downloadHandler.text);
-                    bool success = bool.Parse(re_aData["success"].ToString());
+                    System.Collections.IDictionary reply = JsonUtil.FromJson(www.downloadHandler.text);
+                    bool success = bool.Parse(reply["success"].ToString());
                     if (success)
                     {
                         // Rows go back to push = 0 only on a reported success, so a failed upload

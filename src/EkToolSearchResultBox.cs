@@ -111,7 +111,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 		Debug.Log ("processDictionaryWord:" + bookdata.mPhotoName);
 		
 				if (!string.IsNullOrEmpty (bookdata.mPhotoName)) {
-						GameObject cardPhotoBox = (GameObject)Instantiate (resultDetail.cardphotobox);
+						GameObject cardPhotoBox = Instantiate (resultDetail.cardphotobox);
 			cardPhotoBox.transform.SetParent(resultDetail.contentbox.transform,false);
 
 						EkLessonCardItemDetailWordItemBox photoBox = cardPhotoBox.GetComponent<EkLessonCardItemDetailWordItemBox> ();
@@ -142,7 +142,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 				float wordHeight = 0;
 				
 				//单词
-				GameObject cardWordBox = (GameObject)Instantiate (resultDetail.cardwordbox);
+				GameObject cardWordBox = Instantiate (resultDetail.cardwordbox);
 			cardWordBox.transform.SetParent(resultDetail.contentbox.transform,false);
 
 				RectTransform rtWord = cardWordBox.GetComponent<RectTransform> ();
@@ -239,7 +239,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 				if (wordData.mVariant != null) {
 						float variantHeight = 0;
 						ek_english_variant variant = wordData.mVariant as ek_english_variant;
-						GameObject itemVariant = (GameObject)Instantiate (resultDetail.carditembox);
+						GameObject itemVariant = Instantiate (resultDetail.carditembox);
 			itemVariant.transform.SetParent(resultDetail.contentbox.transform,false);
 
 						RectTransform rtVariant = itemVariant.GetComponent<RectTransform> ();
@@ -328,7 +328,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 				if (wordData.mRemember != null) {
 						float rememberHeight = 0;
 						ek_english_remember remember = wordData.mRemember as ek_english_remember;
-						GameObject itemRemember = (GameObject)Instantiate (resultDetail.carditembox);
+						GameObject itemRemember = Instantiate (resultDetail.carditembox);
 			itemRemember.transform.SetParent(resultDetail.contentbox.transform,false);
 
 						RectTransform rtRemember = itemRemember.GetComponent<RectTransform> ();
@@ -380,7 +380,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 						ek_english_root_base base_prev = null;
 				ek_english_root_base base_suffix = null;
 						
-				GameObject itemRoot = (GameObject)Instantiate (resultDetail.cardrootbox);
+				GameObject itemRoot = Instantiate (resultDetail.cardrootbox);
 			itemRoot.transform.SetParent(resultDetail.contentbox.transform,false);
 			
 						RectTransform rtRoot = itemRoot.GetComponent<RectTransform> ();
@@ -467,19 +467,19 @@ public class EkToolSearchResultBox : MonoBehaviour
 						if (wordData.mBaseSuffix != null) {
 				base_suffix = wordData.mBaseSuffix as ek_english_root_base;
 								
-								RectTransform rtPrevContent = rootBox.suffixcontent.GetComponent<RectTransform> ();
-								RectTransform rtPrevLeft = rootBox.suffixLeftText.gameObject.transform.parent.gameObject.GetComponent<RectTransform> ();
-								RectTransform rtPrevRight = rootBox.suffixRightText.gameObject.transform.parent.gameObject.GetComponent<RectTransform> ();
+								RectTransform rtSuffixContent = rootBox.suffixcontent.GetComponent<RectTransform> ();
+								RectTransform rtSuffixLeft = rootBox.suffixLeftText.gameObject.transform.parent.gameObject.GetComponent<RectTransform> ();
+								RectTransform rtSuffixRight = rootBox.suffixRightText.gameObject.transform.parent.gameObject.GetComponent<RectTransform> ();
 								
-								Vector2 contentSizeDelta = rtPrevContent.sizeDelta;
-								Vector2 leftSizeDelta = rtPrevLeft.sizeDelta;
-								Vector2 rightSizeDelta = rtPrevRight.sizeDelta;
+								Vector2 contentSizeDelta = rtSuffixContent.sizeDelta;
+								Vector2 leftSizeDelta = rtSuffixLeft.sizeDelta;
+								Vector2 rightSizeDelta = rtSuffixRight.sizeDelta;
 								
 								
 								rootBox.suffixLeftText.text = root.Basesuffix;
 				rootBox.suffixRightText.text = base_suffix.Mean + "(" + base_suffix.Name + ")";
 								leftSizeDelta.x = rootBox.suffixLeftText.preferredWidth;
-								rtPrevLeft.sizeDelta = leftSizeDelta;
+								rtSuffixLeft.sizeDelta = leftSizeDelta;
 								
 								float rootItemHeight = rootBox.suffixRightText.preferredHeight + 20;
 								
@@ -487,8 +487,8 @@ public class EkToolSearchResultBox : MonoBehaviour
 										rightSizeDelta.y = rootItemHeight;
 										contentSizeDelta.y = rootItemHeight;
 										
-										rtPrevContent.sizeDelta = contentSizeDelta;
-										rtPrevRight.sizeDelta = rightSizeDelta;
+										rtSuffixContent.sizeDelta = contentSizeDelta;
+										rtSuffixRight.sizeDelta = rightSizeDelta;
 										rootHeight += rootItemHeight;
 								} else {
 										rootHeight += 100;
@@ -525,7 +525,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 				
 							sentencestr = EkLessonManager.Instance.filterEnglishWord(sentencestr);
 			
-						GameObject itemSentence = (GameObject)Instantiate (resultDetail.carditembox);
+						GameObject itemSentence = Instantiate (resultDetail.carditembox);
 			itemSentence.transform.SetParent(resultDetail.contentbox.transform,false);
 
 						RectTransform rtSentence = itemSentence.GetComponent<RectTransform> ();
@@ -562,7 +562,7 @@ public class EkToolSearchResultBox : MonoBehaviour
 				
 				
 				//批改
-				GameObject itemReview = (GameObject)Instantiate (resultDetail.cardreviewbox);
+				GameObject itemReview = Instantiate (resultDetail.cardreviewbox);
 			itemReview.transform.SetParent(resultDetail.contentbox.transform,false);
 
 				RectTransform rtReview = itemReview.GetComponent<RectTransform> ();
@@ -765,8 +765,8 @@ public class EkToolSearchResultBox : MonoBehaviour
 				ek_system_tool systemtool = itemdata.mData as ek_system_tool;
 
 
-				string dateString = "Tool_" + systemtool.Toolid;
-				EkAndroidManager.Instance.takeScreenshot (dateString);
+				string shotName = "Tool_" + systemtool.Toolid;
+				EkAndroidManager.Instance.takeScreenshot (shotName);
 
 		}
 
