@@ -434,7 +434,7 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 		// Two coins spawn 0.2s apart, and each is destroyed after 0.6s. The coin prefab's first
 		// child must carry a SmoothMove.
 		for (int i = 0; i < 2; i++) {
-			GameObject coin = (GameObject)Instantiate (targetcoin, currentSelectBox.transform.position, Quaternion.identity);
+			GameObject coin = Instantiate (targetcoin, currentSelectBox.transform.position, Quaternion.identity);
 			coin.transform.SetParent (currentSelectBox.transform, false);
 			coin.transform.SetAsLastSibling ();
 			SmoothMove smoothMove = coin.transform.GetChild (0).GetComponent<SmoothMove> ();
@@ -468,7 +468,7 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 		Destroy(EkEnglishWordDataSourceMgr.Get.gameover);
 		// A fresh game over panel from the prefab replaces the old one, so it starts in its
 		// initial state.
-		GameObject gameover = (GameObject)Instantiate (EkEnglishWordDataSourceMgr.Get.playgameover);
+		GameObject gameover = Instantiate (EkEnglishWordDataSourceMgr.Get.playgameover);
 		gameover.transform.SetParent (EkEnglishWordDataSourceMgr.Get.wordPanel.transform, false);
 		gameover.SetActive (false);
 		EkEnglishWordDataSourceMgr.Get.gameover = gameover;
@@ -488,8 +488,7 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 			EkLessonManager.Instance.bookDataNewList.RemoveAt (0);
 			EkLessonManager.Instance.bookDataOldList.Add (EkLessonManager.Instance.currentBookData);
 			if (EkLessonManager.Instance.bookDataNewList.Count > 0) {
-				BookData tempbook = EkLessonManager.Instance.bookDataNewList [0];
-				EkLessonManager.Instance.currentBookData = tempbook;
+				EkLessonManager.Instance.currentBookData = EkLessonManager.Instance.bookDataNewList [0];
 			}
 			// When only the now-current word remains, it is archived at once and the list is left
 			// empty. changeContent then ends the round after this word. Skip is hidden for the
@@ -637,7 +636,7 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 	public void showGameOver(bool successorfailed)
 	{
 		GameObject background = EkEnglishWordDataSourceMgr.Get.background;
-		EkBackground backgroundComponent = (EkBackground)background.GetComponent<EkBackground> ();
+		EkBackground backgroundComponent = background.GetComponent<EkBackground> ();
 		backgroundComponent.circle.SetActive(true);
 		background.SetActive(true);
 		this.gameObject.SetActive (false);
@@ -795,8 +794,8 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 				if (tempList.Count > 0) {
 					int idx = UnityEngine.Random.Range (0, tempList.Count);
 					GameObject item = tempList [idx];
-					EkPlayModelItem test = item.GetComponent<EkPlayModelItem> ();
-					test.isremove = true;
+					EkPlayModelItem modelitem = item.GetComponent<EkPlayModelItem> ();
+					modelitem.isremove = true;
 					RectTransform feierRect = item.GetComponent<RectTransform> ();
 					EkPlayModelRemoveItem removeItem = item.GetComponent<EkPlayModelRemoveItem> ();
 					removeItem.height = feierRect.sizeDelta.y;
@@ -834,11 +833,11 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 				if (tempList.Count > 0) {
 					int idx = UnityEngine.Random.Range (0, tempList.Count);
 					GameObject item = tempList [idx];
-					EkPlayModelItem test = item.GetComponent<EkPlayModelItem> ();
-					test.isremove = true;
+					EkPlayModelItem modelitem = item.GetComponent<EkPlayModelItem> ();
+					modelitem.isremove = true;
 					// A hint opens the help panel on a wrong choice. helpButtonClick then shows
 					// that choice's word and meaning.
-					GAui itemAnim = test.help.GetComponent<GAui> ();
+					GAui itemAnim = modelitem.help.GetComponent<GAui> ();
 					itemAnim.Reset ();
 					itemAnim.MoveIn ();
 					removecount ++;
@@ -900,23 +899,23 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 		RectTransform middleRect = middle.GetComponent<RectTransform>();
 		float offset = 1350 - middleRect.sizeDelta.y;
 
-		RectTransform modelItem1 = modelItem.backButton.gameObject.GetComponent<RectTransform> ();
-		RectTransform modelItem2 = modelItem.removeButton.gameObject.GetComponent<RectTransform> ();
-		RectTransform modelItem3 = modelItem.promptButton.gameObject.GetComponent<RectTransform> ();
-		RectTransform modelItem4 = modelItem.nextButton.gameObject.GetComponent<RectTransform> ();
-		Vector3 positionBoxOffset = modelItem1.anchoredPosition;
+		RectTransform backRect = modelItem.backButton.gameObject.GetComponent<RectTransform> ();
+		RectTransform removeRect = modelItem.removeButton.gameObject.GetComponent<RectTransform> ();
+		RectTransform promptRect = modelItem.promptButton.gameObject.GetComponent<RectTransform> ();
+		RectTransform nextRect = modelItem.nextButton.gameObject.GetComponent<RectTransform> ();
+		Vector3 positionBoxOffset = backRect.anchoredPosition;
 		positionBoxOffset.y += offset;
 		// Shifts the menu buttons by the same offset as the choices so they stay aligned.
-		modelItem1.anchoredPosition = positionBoxOffset;
-		Vector3 positionBoxOffset2 = modelItem2.anchoredPosition;
+		backRect.anchoredPosition = positionBoxOffset;
+		Vector3 positionBoxOffset2 = removeRect.anchoredPosition;
 		positionBoxOffset2.y += offset;
-		modelItem2.anchoredPosition = positionBoxOffset2;
-		Vector3 positionBoxOffset3 = modelItem3.anchoredPosition;
+		removeRect.anchoredPosition = positionBoxOffset2;
+		Vector3 positionBoxOffset3 = promptRect.anchoredPosition;
 		positionBoxOffset3.y += offset;
-		modelItem3.anchoredPosition = positionBoxOffset3;
-		Vector3 positionBoxOffset4 = modelItem4.anchoredPosition;
+		promptRect.anchoredPosition = positionBoxOffset3;
+		Vector3 positionBoxOffset4 = nextRect.anchoredPosition;
 		positionBoxOffset4.y += offset;
-		modelItem4.anchoredPosition = positionBoxOffset4;
+		nextRect.anchoredPosition = positionBoxOffset4;
 		HorizontalLayoutGroup layoutGroup = menu.GetComponent<HorizontalLayoutGroup> ();
 		// Kept off so the shifted button positions are not laid out again.
 		layoutGroup.enabled = false;
@@ -1068,8 +1067,7 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 						EkLessonManager.Instance.bookDataOldList.AddRange(EkLessonManager.Instance.bookDataNewList);
 						EkLessonManager.Instance.bookDataNewList = JsonUtil.RandomSortList<BookData> (EkLessonManager.Instance.bookDataOldList);
 						Debug.Log("restart:" + EkLessonManager.Instance.bookDataNewList.Count);
-						BookData tempbook = EkLessonManager.Instance.bookDataNewList [0];
-						EkLessonManager.Instance.currentBookData = tempbook;
+						EkLessonManager.Instance.currentBookData = EkLessonManager.Instance.bookDataNewList [0];
 						EkLessonManager.Instance.bookDataOldList.Clear ();
 						removecount = 0;
 						promptcount = 0;
