@@ -294,13 +294,13 @@ public class EkPlayModel2MainBox : MonoBehaviour
                 numtmp = Random.Range(0, bookdataList.Count);
                 var bookdata= bookdataList[numtmp];
                 ekplaymodelitemTmp.bookdata = bookdata;
-                var bl = false;
+                var isword = false;
                 if (bookdata.mRemoveOrder.CompareTo("0")==0)
                 {
-                    bl = true;
+                    isword = true;
                 }
                 
-                if (bl)
+                if (isword)
                 {
                     ekplaymodelitemTmp.text.text = bookdata.mWord;
                 }
@@ -515,10 +515,10 @@ public class EkPlayModel2MainBox : MonoBehaviour
 
     public void playWordMp3(BookData abookdata)
     {
-        ItemData itemData1 = (ItemData)EkLessonManager.Instance.bookItemData;
+        ItemData itemData1 = EkLessonManager.Instance.bookItemData;
         ek_system_lesson lessonData = itemData1.mLesson as ek_system_lesson;
         ek_user_lesson userLesson1 = itemData1.mUserLesson as ek_user_lesson;
-        var bookdata = (BookData)abookdata;
+        var bookdata = abookdata;
         // A loaded clip is cached on this BookData, so later plays skip the bundle load. If
         // mMP3Name is empty and nothing is cached, no sound plays.
         if (bookdata.mENSound == null)
@@ -528,7 +528,7 @@ public class EkPlayModel2MainBox : MonoBehaviour
                 AssetBundleData _abData = new AssetBundleData(lessonData.Assetbundle);
                 _abData.objName = bookdata.mMP3Name;
                 _abData.type = typeof(AudioClip);
-                AssetBundleManager.Instance.LoadAssetBundle(_abData, (AssetBundleClient.FinishedDelegate)(obj =>
+                AssetBundleManager.Instance.LoadAssetBundle(_abData, obj =>
                 {
                     if (obj != null)
                     {
@@ -543,7 +543,7 @@ public class EkPlayModel2MainBox : MonoBehaviour
                         EkLessonManager.Instance.playMP3FromWeb(bookdata.mMP3Name,"allenwordmp3");
                        
                     }
-                }));
+                });
             }
         }
         else
@@ -579,14 +579,14 @@ public class EkPlayModel2MainBox : MonoBehaviour
         else
         {
             // The first answer for a word starts its counts at one right or one wrong.
-            var valuestrabc = "0|1";
+            var value = "0|1";
 
             if (isright)
             {
-                valuestrabc = "1|0";
+                value = "1|0";
             }
             
-            EkLessonManager.Instance.playRightOrWrongDictionary.Add(keystr, valuestrabc);
+            EkLessonManager.Instance.playRightOrWrongDictionary.Add(keystr, value);
         }
     }
 
@@ -597,8 +597,8 @@ public class EkPlayModel2MainBox : MonoBehaviour
         
         var size = recttransform.sizeDelta;
 
-        var prefab = Instantiate(poof);
-        var recttransform2 = prefab.GetComponent<RectTransform>();
+        var poofobj = Instantiate(poof);
+        var recttransform2 = poofobj.GetComponent<RectTransform>();
 
         recttransform2.anchorMin = new Vector2(0, 1);
         recttransform2.anchorMax = new Vector2(0, 1);
@@ -606,7 +606,7 @@ public class EkPlayModel2MainBox : MonoBehaviour
         
         Debug.Log("IceCrash："+size.x+"="+recttransform2.sizeDelta.x);
         
-        prefab.transform.SetParent(selectbox.transform,false);
+        poofobj.transform.SetParent(selectbox.transform,false);
 
         recttransform2.position = pos;
         
@@ -621,7 +621,7 @@ public class EkPlayModel2MainBox : MonoBehaviour
         
         
 
-        Destroy(prefab,1);
+        Destroy(poofobj,1);
     }
 
     private IEnumerator spawnCoin(GameObject sender,FinishDelegate finish = null)
@@ -635,14 +635,14 @@ public class EkPlayModel2MainBox : MonoBehaviour
         for (int index = 0; index < 2; index++)
         {
          
-            GameObject prefab = Instantiate(targetcoin, selectbox.transform.position, Quaternion.identity);
-            prefab.transform.SetParent(selectbox.transform, false);
-            prefab.transform.SetAsLastSibling();
-            SmoothMove smoothMove = prefab.transform.GetChild(0).GetComponent<SmoothMove>();
+            GameObject coin = Instantiate(targetcoin, selectbox.transform.position, Quaternion.identity);
+            coin.transform.SetParent(selectbox.transform, false);
+            coin.transform.SetAsLastSibling();
+            SmoothMove smoothMove = coin.transform.GetChild(0).GetComponent<SmoothMove>();
             smoothMove.targetPos = titlebox.coinButton.gameObject.transform.position;
-            prefab.SetActive(true);
+            coin.SetActive(true);
             
-            Destroy(prefab,0.6f );
+            Destroy(coin,0.6f );
             
             yield return new WaitForSeconds(0.1f);
         }
@@ -675,11 +675,11 @@ public class EkPlayModel2MainBox : MonoBehaviour
         EkEnglishWordDataSourceMgr.Get.gameover.SetActive(false);
         Destroy(EkEnglishWordDataSourceMgr.Get.gameover);
         
-        var prefab = Instantiate(EkEnglishWordDataSourceMgr.Get.playgameover);
-        prefab.transform.SetParent(EkEnglishWordDataSourceMgr.Get.wordPanel.transform, false);
-        prefab.SetActive(false);
+        var gameover = Instantiate(EkEnglishWordDataSourceMgr.Get.playgameover);
+        gameover.transform.SetParent(EkEnglishWordDataSourceMgr.Get.wordPanel.transform, false);
+        gameover.SetActive(false);
         
-        EkEnglishWordDataSourceMgr.Get.gameover = prefab;
+        EkEnglishWordDataSourceMgr.Get.gameover = gameover;
         
         EkEnglishWordDataSourceMgr.Get.titlebox.transform.SetAsLastSibling();
 
@@ -772,13 +772,13 @@ public class EkPlayModel2MainBox : MonoBehaviour
                 ekplaymodelitemTmp.bookdata = bookdata;
                 ekplaymodelitemTmp.bg1.SetActive(true);
                 ekplaymodelitemTmp.bg2.SetActive(false);
-                var bl = false;
+                var isword = false;
                 if (bookdata.mRemoveOrder.CompareTo("0")==0)
                 {
-                    bl = true;
+                    isword = true;
                 }
                 
-                if (bl)
+                if (isword)
                 {
                     ekplaymodelitemTmp.text.text = bookdata.mWord;
                 }
@@ -912,9 +912,9 @@ public class EkPlayModel2MainBox : MonoBehaviour
         }
 
 
-        GAui prompt2 = prompt1.GetComponent<GAui>();
-        prompt2.Reset();
-        prompt2.MoveIn();
+        GAui gaui = prompt1.GetComponent<GAui>();
+        gaui.Reset();
+        gaui.MoveIn();
     }
 
     public void coinBuyButtonClick()
@@ -958,32 +958,32 @@ public class EkPlayModel2MainBox : MonoBehaviour
 
     public void coinValueChanged(GameObject sender)
     {
-        var b = sender.GetComponent<EkPlayModelItem>();
-        b.coinInputField.text = b.coinSlider.value.ToString();
+        var item = sender.GetComponent<EkPlayModelItem>();
+        item.coinInputField.text = item.coinSlider.value.ToString();
 
     }
     
     
     public void promptBuyButtonClick(GameObject sender)
     {
-        var bl = false;
+        var isnotenough = false;
         // The prices are 50 coins to remove a pair or add time, and 80 coins to skip the round.
         if (buytype == 1 || buytype == 2)
         {
             if (EkInitManager.Instance.UserActivity.Coin < 50)
-                bl = true;
+                isnotenough = true;
         }
 
         if (buytype == 3)
         {
             if (EkInitManager.Instance.UserActivity.Coin < 80)
-                bl = true;
+                isnotenough = true;
         }
         
         
         // If the player cannot afford it, this prompt closes and the diamond exchange opens. The
         // mask stays on because coinButtonClick enables it again.
-        if (bl)
+        if (isnotenough)
         {
             var prompt = sender.GetComponent<GAui>();
             prompt.AnimDone = () =>
@@ -1209,13 +1209,13 @@ public class EkPlayModel2MainBox : MonoBehaviour
         var ek2 = prompt.GetComponent<EkPlayModelItem>();
         ek2.promptContentText.text = "删除当前选中的单词或意思？";
         ek2.promptBuyText.text = "50";
-        var bl = true;
+        var isenable = true;
         // Removal is refused once at most two pairs remain that were not bought away. Matched
         // pairs are not subtracted in this count.
         if (rowCount - removecount <= 2)
         {
             ek2.promptContentText.text = "无法再继续删除了？";
-            bl = false;
+            isenable = false;
         }
         
         // This check comes second, so "nothing selected" overrides the "cannot remove" text when
@@ -1223,10 +1223,10 @@ public class EkPlayModel2MainBox : MonoBehaviour
         if (selectList.Count == 0)
         {
             ek2.promptContentText.text = "请选中要删除的单词或意思？";
-            bl = false;
+            isenable = false;
         }
 
-        if (!bl)
+        if (!isenable)
         {
             ek2.promptBuyButton.interactable = false;
         }
@@ -1315,11 +1315,11 @@ public class EkPlayModel2MainBox : MonoBehaviour
                     // as failure). Otherwise the next round is drawn.
                     if (EkLessonManager.Instance.bookDataNewList.Count == 0 || (!istime && m_RemainingTimeSeconds == 0))
                     {
-                        var bl = false;
+                        var iswin = false;
 
                         if (EkLessonManager.Instance.bookDataNewList.Count == 0 && m_RemainingTimeSeconds > 0)
                         {
-                            bl = true;
+                            iswin = true;
                         }
 
                         // Every word goes back into play: the leftovers and the seen words are
@@ -1338,7 +1338,7 @@ public class EkPlayModel2MainBox : MonoBehaviour
 
                         removecount = 0;
                         promptcount = 0;
-                        showGameOver(bl);
+                        showGameOver(iswin);
                     }
                     else
                     {
@@ -1390,7 +1390,7 @@ public class EkPlayModel2MainBox : MonoBehaviour
             // seconds: 75.6 becomes 75, which shows as "01:15".
             ewtb.clockText.text = $"{((int) m_RemainingTimeSeconds / 60):00}" + ":" + $"{((int) m_RemainingTimeSeconds % 60):00}";
 
-            var value = (float)m_RemainingTimeSeconds / alltime;
+            var value = m_RemainingTimeSeconds / alltime;
 
             ewtb.clockSlider.value = value;
 
