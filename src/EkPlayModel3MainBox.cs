@@ -293,9 +293,9 @@ public class EkPlayModel3MainBox : MonoBehaviour {
 	public void countRightOrWrong(string wordstr,string meanstr,bool isright) {
 		 // Stored as "right|wrong". For example, "2|1" plus a wrong answer becomes "2|2"; a new
 		 // key starts at "1|0" or "0|1".
-		 string totalWidthKey = wordstr + "|" + meanstr;
-		 if(EkLessonManager.Instance.playRightOrWrongDictionary.ContainsKey (totalWidthKey)) {
-			string wrongOrRight = EkLessonManager.Instance.playRightOrWrongDictionary [totalWidthKey];
+		 string wordAndMeanKey = wordstr + "|" + meanstr;
+		 if(EkLessonManager.Instance.playRightOrWrongDictionary.ContainsKey (wordAndMeanKey)) {
+			string wrongOrRight = EkLessonManager.Instance.playRightOrWrongDictionary [wordAndMeanKey];
 			string[] wrongorright = wrongOrRight.Split ('|');
 			int right = int.Parse (wrongorright [0]);
 			int wrong = int.Parse (wrongorright [1]);
@@ -305,13 +305,13 @@ public class EkPlayModel3MainBox : MonoBehaviour {
 				wrong +=1;
 			}
 			string redisString = right +"|" + wrong;
-			EkLessonManager.Instance.playRightOrWrongDictionary [totalWidthKey] = redisString;
+			EkLessonManager.Instance.playRightOrWrongDictionary [wordAndMeanKey] = redisString;
 		} else {
 			string temp = "0|1";
 			if (isright) {
 				temp = "1|0";
 			} 
-			EkLessonManager.Instance.playRightOrWrongDictionary.Add (totalWidthKey, temp);
+			EkLessonManager.Instance.playRightOrWrongDictionary.Add (wordAndMeanKey, temp);
 		}
 	}
 
@@ -353,9 +353,9 @@ public class EkPlayModel3MainBox : MonoBehaviour {
 		if (removeIndex >= modelDictionary.Count) {
 			return;
 		}
-		var wordList = modelDictionary [removeIndex];
-		for (int i = 0; i < wordList.Count; i++) {
-			GameObject tempModelBox = wordList [i];
+		var rowList = modelDictionary [removeIndex];
+		for (int i = 0; i < rowList.Count; i++) {
+			GameObject tempModelBox = rowList [i];
 			tempModelBox.transform.SetParent (contentbox.transform, false);
 		}
 	}
