@@ -85,7 +85,7 @@ public class EkPlayModel4MainBox : MonoBehaviour
         // Each entry is one tile, either a word or a meaning, so a match subtracts 2. Reaching 0
         // ends the round as a win.
         itemCount = EkLessonManager.Instance.bookDataNewList.Count;
-        m_RemainingTimeSeconds = (float)time;
+        m_RemainingTimeSeconds = time;
         // This shows whole minutes and seconds. For example, 210 s shows as 03:30.
         wordTitleBox.clockText.text = string.Format("{00:00}", (int)m_RemainingTimeSeconds / 60) + ":" + string.Format("{00:00}", (int)m_RemainingTimeSeconds % 60);
 
@@ -378,7 +378,7 @@ public class EkPlayModel4MainBox : MonoBehaviour
         ItemData subjectItemData = EkLessonManager.Instance.bookItemData;
         var lesson = subjectItemData.mLesson as ek_system_lesson;
         ek_user_lesson userlesson = subjectItemData.mUserLesson as ek_user_lesson;
-        var bookdata = abookdata as BookData;
+        var bookdata = abookdata;
         // The loaded clip is cached on the entry. A failed bundle load falls back to the web every
         // time, because nothing is cached in that case.
         if (bookdata.mENSound == null)
@@ -514,7 +514,7 @@ public class EkPlayModel4MainBox : MonoBehaviour
 
 
             // This is the remaining fraction. For example, 105 s of 210 s gives 0.5.
-            float barValue = (float)m_RemainingTimeSeconds / (float)time;
+            float barValue = m_RemainingTimeSeconds / time;
             wordTitleBox.clockSlider.value = barValue;
 
             if (m_RemainingTimeSeconds == 0)
