@@ -156,8 +156,7 @@ public class EkPlayModel5MainBox : MonoBehaviour
                 msize.y = msize.y - 100;
                 middle_rect.sizeDelta = msize;
                 float scale = (screenheight - EkInitManager.Instance.getAdHeight()) / 1920f;
-                Vector3 tt = new Vector3(scale, scale, scale);
-                box_rect.transform.localScale = tt;
+                box_rect.transform.localScale = new Vector3(scale, scale, scale);
             }
 
         }
@@ -266,13 +265,13 @@ public class EkPlayModel5MainBox : MonoBehaviour
         int oldRowCount = rowCount;
         bottomList.Clear();
         middleList.Clear();
-        List<int> strList = new List<int>();
+        List<int> positionList = new List<int>();
         List<int> tmpList = new List<int>();
         for (int i = 0; i < chars.Length; i++)
         {
             string str = chars[i].ToString();
             // Positions are stored 1-based because List<int>.Find returns 0 when nothing matches.
-            // The "flag != 0" test below relies on 0 never being a real position.
+            // The "picked != 0" test below relies on 0 never being a real position.
             tmpList.Add(i + 1);
             if (!ElroLin.EkLessonExtraConstant.ENGLISH_LETTERS.Contains(str))
             {
@@ -288,8 +287,8 @@ public class EkPlayModel5MainBox : MonoBehaviour
         for (int i = 0; i < rowCount; i++)
         {
             int ran = Random.Range(0, tmpList.Count);
-            int length = tmpList[ran];
-            strList.Add(length);
+            int position = tmpList[ran];
+            positionList.Add(position);
             tmpList.RemoveAt(ran);
         }
         for (int i = 0; i < selectBox.itemList.Count; i++)
@@ -317,14 +316,14 @@ public class EkPlayModel5MainBox : MonoBehaviour
                 else
                 {
                     int a = Random.Range(0, 2);
-                    int flag = strList.Find(x => x == i + 1);
+                    int picked = positionList.Find(x => x == i + 1);
 
                     // With isWrite, the picked positions are the blanks and every other letter is
                     // shown. Without it, the picked positions are the shown hints and every other
                     // letter is a blank. Example: a five-letter word with picks {2, 4}. With
                     // isWrite, letters 2 and 4 are blanks; without it, letters 2 and 4 are shown
                     // and 1, 3, 5 are blanks.
-                    if (flag != 0)
+                    if (picked != 0)
                     {
                         if (isWrite)
                         {
@@ -670,7 +669,7 @@ public class EkPlayModel5MainBox : MonoBehaviour
         // Two coins spawn 0.2 s apart, and each is destroyed after 0.6 s.
         for (int i = 0; i < 2; i++)
         {
-            GameObject coin = Instantiate(targetcoin, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+            GameObject coin = Instantiate(targetcoin, this.gameObject.transform.position, Quaternion.identity);
             coin.transform.SetParent(this.gameObject.transform, false);
             coin.transform.SetAsLastSibling();
             SmoothMove smoothMove = coin.transform.GetChild(0).GetComponent<SmoothMove>();
@@ -705,8 +704,7 @@ public class EkPlayModel5MainBox : MonoBehaviour
             EkLessonManager.Instance.bookDataOldList.Add(EkLessonManager.Instance.currentBookData);
             if (EkLessonManager.Instance.bookDataNewList.Count > 0)
             {
-                ElroLin.BookData tmpbookdata = EkLessonManager.Instance.bookDataNewList[0];
-                EkLessonManager.Instance.currentBookData = tmpbookdata;
+                EkLessonManager.Instance.currentBookData = EkLessonManager.Instance.bookDataNewList[0];
             }
             // When one word remains, it becomes current but is taken off the new list at once, and
             // the skip button is hidden. The list is then empty while the last word is played, so
@@ -806,7 +804,7 @@ public class EkPlayModel5MainBox : MonoBehaviour
 
         bottomList.Clear();
         middleList.Clear();
-        List<int> strList = new List<int>();
+        List<int> positionList = new List<int>();
         List<int> tmpList = new List<int>();
         for (int i = 0; i < chars.Length; i++)
         {
@@ -821,9 +819,9 @@ public class EkPlayModel5MainBox : MonoBehaviour
         {
             
             int ran = Random.Range(0, tmpList.Count);
-            int length = tmpList[ran];
+            int position = tmpList[ran];
 
-            strList.Add(length);
+            positionList.Add(position);
             tmpList.RemoveAt(ran);
         }
         for (int i = 0; i < selectBox.itemList.Count; i++)
@@ -860,9 +858,9 @@ public class EkPlayModel5MainBox : MonoBehaviour
                 else
                 {
                     int a = Random.Range(0, 2);
-                    int flag = strList.Find(x => x == i + 1);
+                    int picked = positionList.Find(x => x == i + 1);
 
-                    if (flag != 0)
+                    if (picked != 0)
                     {
                         if (isWrite )
                         {
@@ -950,7 +948,7 @@ public class EkPlayModel5MainBox : MonoBehaviour
     {
         EkEnglishWordDataSourceMgr.Get.gameover.SetActive(false);
         Destroy(EkEnglishWordDataSourceMgr.Get.gameover);
-        GameObject go = Instantiate(EkEnglishWordDataSourceMgr.Get.playgameover) as GameObject;
+        GameObject go = Instantiate(EkEnglishWordDataSourceMgr.Get.playgameover);
         go.transform.SetParent(EkEnglishWordDataSourceMgr.Get.wordPanel.transform, false);
         go.SetActive(false);
         EkEnglishWordDataSourceMgr.Get.gameover = go;
@@ -1046,7 +1044,7 @@ public class EkPlayModel5MainBox : MonoBehaviour
             titleBox.clockText.text = string.Format("{00:00}", (int)m_RemainingTimeSeconds / 60)  + ":" +
                  string.Format("{00:00}", (int)m_RemainingTimeSeconds % 60);
             // alltime is not raised when time is bought, so this ratio can exceed 1.
-            float value = (float)m_RemainingTimeSeconds / alltime;
+            float value = m_RemainingTimeSeconds / alltime;
             titleBox.clockSlider.value = value;
             // The exact comparison works because the value was clamped to 0 just above.
             if (m_RemainingTimeSeconds == 0)
@@ -1065,12 +1063,12 @@ public class EkPlayModel5MainBox : MonoBehaviour
     public void showGameOver(bool successorfailed)
     {
         GameObject background = EkEnglishWordDataSourceMgr.Get.background;
-        EkBackground xbackground = background.GetComponent<EkBackground>();
-        xbackground.circle.SetActive(true);
+        EkBackground ekbackground = background.GetComponent<EkBackground>();
+        ekbackground.circle.SetActive(true);
         background.SetActive(true);
         gameObject.SetActive(false);
 
-        EkPlayModelGameOver kxgameover = EkEnglishWordDataSourceMgr.Get.gameover.GetComponent<EkPlayModelGameOver>();
+        EkPlayModelGameOver gameOver = EkEnglishWordDataSourceMgr.Get.gameover.GetComponent<EkPlayModelGameOver>();
         // The result is stored before the panel is activated, so anything it runs on activation
         // already sees it.
         EkEnglishWordDataSourceMgr.Get.issucess = successorfailed;
@@ -1150,9 +1148,9 @@ public class EkPlayModel5MainBox : MonoBehaviour
         {
             promptCoin_Item.coinBuyButton.interactable = true;
         }
-        GAui item_data = promptCoin.GetComponent<GAui>();
-        item_data.Reset();
-        item_data.MoveIn();
+        GAui promptWindowAnim = promptCoin.GetComponent<GAui>();
+        promptWindowAnim.Reset();
+        promptWindowAnim.MoveIn();
     }
 
     public void coinBuyButtonClick()
@@ -1198,22 +1196,22 @@ public class EkPlayModel5MainBox : MonoBehaviour
 
     public void promptBuyButtonClick(GameObject sender)
     {
-        bool flag = false;
+        bool isnotenough = false;
         // Prices are remove 20, extra time 50, skip 80, matching the prompt texts. Without enough
         // coins, the notice closes and the coin exchange panel opens when the close finishes.
         if (buytype == 1 && EkInitManager.Instance.UserActivity.Coin < 20)
         {
-            flag = true;
+            isnotenough = true;
         }
         if (buytype == 2 && EkInitManager.Instance.UserActivity.Coin < 50)
         {
-            flag = true;
+            isnotenough = true;
         }
         if (buytype == 3 && EkInitManager.Instance.UserActivity.Coin < 80)
         {
-            flag = true;
+            isnotenough = true;
         }
-        if (flag)
+        if (isnotenough)
         {
             GAui msender = sender.GetComponent<GAui>();
 
@@ -1320,7 +1318,7 @@ public class EkPlayModel5MainBox : MonoBehaviour
 
     public void IceCrash(Vector3 pos, GameObject parent)
     {
-        GameObject go = Instantiate(poof) as GameObject;
+        GameObject go = Instantiate(poof);
         RectTransform tooltip = go.GetComponent<RectTransform>();
         Vector2 sizedelta = tooltip.sizeDelta;
         sizedelta.x = 90f;
@@ -1441,10 +1439,10 @@ public class EkPlayModel5MainBox : MonoBehaviour
             {
                 if (tmplist.Count > 0)
                 {
-                    string flag = tmplist.Find(x => x == modelItem.text.text);
-                    if (flag != null)
+                    string letter = tmplist.Find(x => x == modelItem.text.text);
+                    if (letter != null)
                     {
-                        tmplist.Remove(flag);
+                        tmplist.Remove(letter);
                     }
                     else
                     {
@@ -1474,9 +1472,9 @@ public class EkPlayModel5MainBox : MonoBehaviour
         Image mask_img = EkEnglishWordDataSourceMgr.Get.mask.GetComponent<Image>();
         mask_img.enabled = true;
       
-        GAui item_data = prompt_obj.GetComponent<GAui>();
-        item_data.Reset();
-        item_data.MoveIn();
+        GAui promptWindowAnim = prompt_obj.GetComponent<GAui>();
+        promptWindowAnim.Reset();
+        promptWindowAnim.MoveIn();
     }
     public void promptButtonClick()
     {
@@ -1491,9 +1489,9 @@ public class EkPlayModel5MainBox : MonoBehaviour
         Image mask_img = EkEnglishWordDataSourceMgr.Get.mask.GetComponent<Image>();
             mask_img.enabled = true;
         
-        GAui item_data = prompt_obj.GetComponent<GAui>();
-        item_data.Reset();
-            item_data.MoveIn();
+        GAui promptWindowAnim = prompt_obj.GetComponent<GAui>();
+        promptWindowAnim.Reset();
+            promptWindowAnim.MoveIn();
 
     }
     public void nextButtonClick()
@@ -1509,9 +1507,9 @@ public class EkPlayModel5MainBox : MonoBehaviour
         Image mask_img = EkEnglishWordDataSourceMgr.Get.mask.GetComponent<Image>();
         mask_img.enabled = true;
         
-        GAui item_data = prompt_obj.GetComponent<GAui>();
-        item_data.Reset();
-        item_data.MoveIn();
+        GAui promptWindowAnim = prompt_obj.GetComponent<GAui>();
+        promptWindowAnim.Reset();
+        promptWindowAnim.MoveIn();
 
     }
 
@@ -1556,8 +1554,7 @@ public class EkPlayModel5MainBox : MonoBehaviour
                 EkLessonManager.Instance.bookDataNewList = JsonUtil.RandomSortList<BookData>(EkLessonManager.Instance.bookDataOldList);
 
                 Debug.Log("restart:" + EkLessonManager.Instance.bookDataNewList.Count);
-                BookData currbookdata = EkLessonManager.Instance.bookDataNewList[0];
-                EkLessonManager.Instance.currentBookData = currbookdata;
+                EkLessonManager.Instance.currentBookData = EkLessonManager.Instance.bookDataNewList[0];
                 EkLessonManager.Instance.bookDataOldList.Clear();
                 GameObject titlebox = EkEnglishWordDataSourceMgr.Get.titlebox;
                 EkWordTitleBox titleBox = titlebox.GetComponent<EkWordTitleBox>();
