@@ -226,8 +226,8 @@ public class EkWordMainBox : MonoBehaviour
 	void moveBack()
 	{
 		float distance = Vector2.Distance(startPos, transform.position);
-		Vector3 rotate = transform.localScale;
-		if (rotate.x >= 1f)
+		Vector3 scale = transform.localScale;
+		if (scale.x >= 1f)
 		{
             Debug.Log(distance);
 			transform.localScale = new Vector3(1f, 1f, 1f);
