@@ -63,8 +63,7 @@ public class EkWordShakeAnimation : MonoBehaviour
             {
                 if (count % 2 == 0)
                 {
-                    Vector3 temp = transform.localPosition;
-                    if (temp.x >= startPos.x + shakeOffset)
+                    if (transform.localPosition.x >= startPos.x + shakeOffset)
                     {
                         count = 1;
                     }
@@ -103,8 +102,7 @@ public class EkWordShakeAnimation : MonoBehaviour
             {
                 if (count % 2 == 0)
                 {
-                    Quaternion temp = transform.rotation;
-                    if (temp.z >= 0.09f)
+                    if (transform.rotation.z >= 0.09f)
                     {
                         count = 1;
                     }
@@ -112,8 +110,7 @@ public class EkWordShakeAnimation : MonoBehaviour
                 }
                 else
                 {
-                    Quaternion temp = transform.rotation;
-                    if (temp.z <= -0.09f)
+                    if (transform.rotation.z <= -0.09f)
                     {
                         count = 0;
                     }
