@@ -81,10 +81,10 @@ public class EkWordSceneController : EkSceneController {
         ek_user_lesson_skill userlessonskill = itemdata.mUserLessonSkill as ek_user_lesson_skill;
         EkEnglishWordDataSourceMgr.Get.timeclock.StartDone = (new EkTimeClock.FinishDelegate(delegate () {
             EkEnglishWordDataSourceMgr.Get.timeclock.GiveInifiniteSeconds2(userlessonskill.Studydaytime);
-            GAui temp = titleBox.timeIcon.GetComponent<GAui>();
-            temp.AnimDone = (new GAui.AnimDoneDelegate(delegate () {
+            GAui timeIconAnim = titleBox.timeIcon.GetComponent<GAui>();
+            timeIconAnim.AnimDone = (new GAui.AnimDoneDelegate(delegate () {
             }));
-            temp.MoveIn();
+            timeIconAnim.MoveIn();
             // Old handlers are cleared before new ones are attached, so a clock reused across
             // scenes does not keep earlier callbacks.
             EkEnglishWordDataSourceMgr.Get.timeclock.FinishDone = null;
