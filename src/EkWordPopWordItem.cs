@@ -117,8 +117,7 @@ public class EkWordPopWordItem : MonoBehaviour {
         wordRect.anchoredPosition = new Vector3(0, 280, 0);
         Vector3 temp = word.transform.position;
         word.transform.localScale = Vector3.zero;
-        GameObject tempword = word.transform.GetChild(0).gameObject; 
-        wordText = tempword.GetComponent<Text>();
+        wordText = word.transform.GetChild(0).gameObject.GetComponent<Text>();
         wordText.text = currentData.mWord;
 
         ItemData bookItemData = EkLessonManager.Instance.bookItemData;
