@@ -957,24 +957,24 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 		EkPlayModelItem item1 = prompt1.GetComponent<EkPlayModelItem> ();
 		item1.promptContentText.text = "删除一个错误的选项？";
 		item1.promptBuyText.text = "50";
-		bool noenable = true;
-		// The buy button stays enabled only while noenable is still true. Difficulty 1 never
+		bool isenable = true;
+		// The buy button stays enabled only while isenable is still true. Difficulty 1 never
 		// allows it. Difficulty 2 allows it only while removecount and promptcount are both not 1.
 		// Difficulty 3 allows it until the two counts add up to 2.
 		if (EkLessonManager.Instance.subskilldifficultytype == 1) {
-			noenable = false;
+			isenable = false;
 		} else if (EkLessonManager.Instance.subskilldifficultytype == 2) {
 			if (removecount == 1 || promptcount == 1) {
-				noenable = false;
+				isenable = false;
 			}
 		}else if(EkLessonManager.Instance.subskilldifficultytype == 3)
 		{
 			if(removecount + promptcount == 2)
 			{
-				noenable = false;
+				isenable = false;
 			}
 		}
-		if (!noenable) {
+		if (!isenable) {
 			item1.promptBuyButton.interactable = false;
 		} else {
 			item1.promptBuyButton.interactable = true;
@@ -994,21 +994,21 @@ public class EkPlayModel0MainBox : MonoBehaviour {
 		EkPlayModelItem item1 = prompt1.GetComponent<EkPlayModelItem> ();
 		item1.promptContentText.text = "对其中一个选项进行提示？";
 		item1.promptBuyText.text = "50";
-		bool noenable = true;
+		bool isenable = true;
 		if (EkLessonManager.Instance.subskilldifficultytype == 1) {
-			noenable = false;
+			isenable = false;
 		} else if (EkLessonManager.Instance.subskilldifficultytype == 2) {
 			if (removecount == 1 || promptcount == 1) {
-				noenable = false;
+				isenable = false;
 			}
 		}else if(EkLessonManager.Instance.subskilldifficultytype == 3)
 		{
 			if(removecount + promptcount == 2)
 			{
-				noenable = false;
+				isenable = false;
 			}
 		}
-		if (!noenable) {
+		if (!isenable) {
 			item1.promptBuyButton.interactable = false;
 		} else {
 			item1.promptBuyButton.interactable = true;
