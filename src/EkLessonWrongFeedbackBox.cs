@@ -163,7 +163,7 @@ public class EkLessonWrongFeedbackBox : MonoBehaviour
             {
                 Debug.Log(www.downloadHandler.text);
 
-                IDictionary jsn = (IDictionary) JsonUtil.FromJson(www.downloadHandler.text);
+                IDictionary jsn = JsonUtil.FromJson(www.downloadHandler.text);
                 // The reply must be a JSON object whose "success" value is "True" or "False".
                 // bool.Parse throws on any other text.
                 if(bool.Parse(jsn["success"].ToString())){
@@ -281,8 +281,8 @@ public class EkLessonWrongFeedbackBox : MonoBehaviour
 		    if(!string.IsNullOrEmpty(EkAndroidManager.Instance.filepath)){
                 // Only the text after the last '/' is sent. For example, "/sdcard/shot/a.png"
                 // gives "a.png", and a path with no '/' is kept whole.
-                var array = EkAndroidManager.Instance.filepath.Split('/');
-                feedback.Screenshot = array[array.Length-1];
+                var parts = EkAndroidManager.Instance.filepath.Split('/');
+                feedback.Screenshot = parts[parts.Length-1];
             }
 
             feedback.Type = getFeedbackType(selectIndex);
