@@ -213,7 +213,7 @@ public class EkLessonTestResultBox : MonoBehaviour {
 
         // A new graph is created from the template on every call. The graph field must be assigned
         // before processStatisticData, which adds series to it.
-        GameObject graphObj = GameObject.Instantiate(detailItem.linegraph) as GameObject;
+        GameObject graphObj = GameObject.Instantiate(detailItem.linegraph);
         graph = graphObj.GetComponent<WMG_Axis_Graph>();            
         graphObj.transform.SetParent(detailItem.statisticbox.transform, false);
 
