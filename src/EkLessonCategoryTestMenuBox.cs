@@ -118,7 +118,7 @@ public class EkLessonCategoryTestMenuBox : MonoBehaviour
 			
 			List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();
 			for(int i=0;i<EkLessonManager.Instance.scopeList.Count;i++){
-				ElroLin.ItemData item = (ElroLin.ItemData)EkLessonManager.Instance.scopeList[i];
+				ElroLin.ItemData item = EkLessonManager.Instance.scopeList[i];
 				Dropdown.OptionData op = new Dropdown.OptionData();
 				op.text = item.mName;
 				options.Add(op);
@@ -557,7 +557,7 @@ public class EkLessonCategoryTestMenuBox : MonoBehaviour
 		
 		if (EkLessonManager.Instance.scopeList.Count > 0) {
 			for(int i=0;i<EkLessonManager.Instance.scopeList.Count;i++){
-				ElroLin.ItemData item = (ElroLin.ItemData)EkLessonManager.Instance.scopeList[i];
+				ElroLin.ItemData item = EkLessonManager.Instance.scopeList[i];
 				if(item.mTestScopeType ==2){
 					testItemDetailBox.currentScope = item;
 					break;
