@@ -107,8 +107,7 @@ public class EkBookDetailItemDetail : MonoBehaviour {
                
                 Transform child = detailAskbox.transform.GetChild(0);
                 child.parent = null;//从Hierarchy面板中删除
-                Button temp = child.gameObject.GetComponent<Button>();
-                temp.onClick.RemoveAllListeners();
+                child.gameObject.GetComponent<Button>().onClick.RemoveAllListeners();
                 Destroy(child.gameObject);
 
             }
@@ -121,8 +120,7 @@ public class EkBookDetailItemDetail : MonoBehaviour {
 
 				Transform child = detailReviewbox.transform.GetChild(0);
 				child.parent = null;//从Hierarchy面板中删除
-				Button temp = child.gameObject.GetComponent<Button>();
-				temp.onClick.RemoveAllListeners();
+				child.gameObject.GetComponent<Button>().onClick.RemoveAllListeners();
 				Destroy(child.gameObject);
 
 			}
@@ -1020,8 +1018,7 @@ public class EkBookDetailItemDetail : MonoBehaviour {
 
         if (index < fileList.Count)
         {
-            object fileObj = fileList[index];
-            TextAsset textAsset = fileObj as TextAsset;
+            TextAsset textAsset = fileList[index] as TextAsset;
             string tempFileName = textAsset.name + ".zip";
             fileSaveAndZiper = EkFileSaveAndZip.SaveFile(textAsset.bytes, tempFileName, string.Empty, true);
             fileSaveAndZiper.aEvent = CallbackFileZiper;
@@ -1175,9 +1172,8 @@ public class EkBookDetailItemDetail : MonoBehaviour {
             return true;
         }
         string[] result = bundle.Split(new char[] { '|' });
-        string abundle = result[1];
+        string sqlite = result[1];
         string assetbundle = result[0];
-        string sqlite = abundle;
         string path = Application.persistentDataPath + "/" + sqlite + ".sqlite";
         if (File.Exists(path))
         {
