@@ -75,13 +75,13 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
     {
 
-        EkFriendItem ek = contentDetailBox.GetComponent<EkFriendItem>();
+        EkFriendItem item = contentDetailBox.GetComponent<EkFriendItem>();
 
-        EkFriendGroupBarBox barbox = ek.blackSlider.gameObject.GetComponent<EkFriendGroupBarBox>();
+        EkFriendGroupBarBox barbox = item.blackSlider.gameObject.GetComponent<EkFriendGroupBarBox>();
 
 
 
-        ek.markButton.onClick.AddListener(() =>
+        item.markButton.onClick.AddListener(() =>
         {
 
             markButtonClick();
@@ -90,7 +90,7 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
 
 
-        ek.sendButton.onClick.AddListener(() =>
+        item.sendButton.onClick.AddListener(() =>
         {
 
             sendButtonClick();
@@ -99,7 +99,7 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
 
 
-        ek.addButton.onClick.AddListener(() =>
+        item.addButton.onClick.AddListener(() =>
         {
 
             addButtonClick();
@@ -108,7 +108,7 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
 
 
-        ek.removeButton.onClick.AddListener(() =>
+        item.removeButton.onClick.AddListener(() =>
         {
 
             removeButtonClick();
@@ -127,9 +127,9 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
     {
 
-        EkFriendItem ek = contentDetailBox.GetComponent<EkFriendItem>();
+        EkFriendItem item = contentDetailBox.GetComponent<EkFriendItem>();
 
-        ek.blackSlider.onValueChanged.AddListener((float arg0) =>
+        item.blackSlider.onValueChanged.AddListener((float arg0) =>
         {
 
             blackOnValueChanged();
@@ -144,9 +144,9 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
     {
 
-        EkFriendItem ek = contentDetailBox.GetComponent<EkFriendItem>();
+        EkFriendItem item = contentDetailBox.GetComponent<EkFriendItem>();
 
-        ek.blackSlider.onValueChanged.RemoveAllListeners();
+        item.blackSlider.onValueChanged.RemoveAllListeners();
 
     }
 
@@ -178,15 +178,15 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
         EvroRo.ek_role_level rolelevel = friendData.mRole as EvroRo.ek_role_level;
 
 
-        EkFriendItem ek = contentDetailBox.GetComponent<EkFriendItem>();
+        EkFriendItem item = contentDetailBox.GetComponent<EkFriendItem>();
 
 
 
-        EkInitManager.Instance.processUserFace(user.Photo, ek.faceImage.gameObject);
+        EkInitManager.Instance.processUserFace(user.Photo, item.faceImage.gameObject);
 
 
 
-        ek.usernameText.text = user.Username;
+        item.usernameText.text = user.Username;
 
         if (friend != null)
 
@@ -197,7 +197,7 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
             {
 
-                ek.usernameText.text = user.Username + "(" + friend.Fmark + ")";
+                item.usernameText.text = user.Username + "(" + friend.Fmark + ")";
 
             }
 
@@ -205,23 +205,23 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
 
 
-        ek.xuehaoText.text = user.Randomid + "";
+        item.xuehaoText.text = user.Randomid + "";
 
-        ek.jueseText.text = rolelevel.Title;
+        item.jueseText.text = rolelevel.Title;
 
-        ek.shenfenText.text = user.Job;
+        item.shenfenText.text = user.Job;
 
         // Parts are joined by single spaces, so an empty City gives a double space between
         // Province and Region.
-        ek.regionText.text = user.Province + " " + user.City + " " + user.Region;
+        item.regionText.text = user.Province + " " + user.City + " " + user.Region;
 
-        ek.schoolText.text = user.School;
+        item.schoolText.text = user.School;
 
-        ek.infoText.text = user.Info;
+        item.infoText.text = user.Info;
 
 
 
-        EkFriendGroupBarBox barbox = ek.blackSlider.gameObject.GetComponent<EkFriendGroupBarBox>();
+        EkFriendGroupBarBox barbox = item.blackSlider.gameObject.GetComponent<EkFriendGroupBarBox>();
 
 
 
@@ -230,27 +230,27 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
         if (userchannel.Enable == 1)
         {
 
-            ek.blackSlider.value = 1;
+            item.blackSlider.value = 1;
         }
         else
         {
 
-            ek.blackSlider.value = 0;
+            item.blackSlider.value = 0;
         }
 
 
 
 
 
-        ek.banner.SetActive(false);
+        item.banner.SetActive(false);
 
-        ek.black.SetActive(false);
+        item.black.SetActive(false);
 
-        ek.addFriend.SetActive(false);
+        item.addFriend.SetActive(false);
 
-        ek.sendMessage.SetActive(false);
+        item.sendMessage.SetActive(false);
 
-        ek.removegroup.SetActive(false);
+        item.removegroup.SetActive(false);
 
 
         if (type == 1)
@@ -263,27 +263,27 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
         if (type == 2)
         {
 
-            ek.addFriend.SetActive(true);
+            item.addFriend.SetActive(true);
 
         }
 
         if (type == 3)
         {
 
-            ek.banner.SetActive(true);
+            item.banner.SetActive(true);
 
-            ek.removegroup.SetActive(true);
+            item.removegroup.SetActive(true);
 
         }
 
         if (type == 4)
         {
 
-            ek.banner.SetActive(true);
+            item.banner.SetActive(true);
 
-            ek.addFriend.SetActive(true);
+            item.addFriend.SetActive(true);
 
-            ek.removegroup.SetActive(true);
+            item.removegroup.SetActive(true);
 
         }
     }
@@ -360,11 +360,11 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
     {
 
-        EkFriendMarkBox ek = gameObject.GetComponent<EkFriendMarkBox>();
+        EkFriendMarkBox markBox = gameObject.GetComponent<EkFriendMarkBox>();
 
-        ek.friendData = friendData;
+        markBox.friendData = friendData;
 
-        ek.showFriendMarkBox();
+        markBox.showFriendMarkBox();
 
     }
 
@@ -408,9 +408,9 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
     {
 
-        EkFriendItem ek = contentDetailBox.GetComponent<EkFriendItem>();
+        EkFriendItem item = contentDetailBox.GetComponent<EkFriendItem>();
 
-        EkFriendGroupBarBox barbox = ek.blackSlider.gameObject.GetComponent<EkFriendGroupBarBox>();
+        EkFriendGroupBarBox barbox = item.blackSlider.gameObject.GetComponent<EkFriendGroupBarBox>();
 
         barbox.bg1.SetActive(false);
 
@@ -418,7 +418,7 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
 
 
-        if (ek.blackSlider.value == 0)
+        if (item.blackSlider.value == 0)
 
         {
 
@@ -1061,31 +1061,31 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
                     {
 
-                        IList arr = dic["data"] as IList;
+                        IList messages = dic["data"] as IList;
 
-                        for (int i = 0; i < arr.Count; i++)
+                        for (int i = 0; i < messages.Count; i++)
 
                         {
 
-                            IDictionary json = arr[i] as IDictionary;
+                            IDictionary json = messages[i] as IDictionary;
 
 
 
-                            EvroRo.ek_user_channel_message rs = ElroLin.JsonUtil.FromJson<EvroRo.ek_user_channel_message>(json);
+                            EvroRo.ek_user_channel_message message = ElroLin.JsonUtil.FromJson<EvroRo.ek_user_channel_message>(json);
 
                             // The server id is kept as Systemid and used as the lookup key, so a
                             // message is inserted only when the lookup by that id returns null.
-                            rs.Systemid = rs.Id;
+                            message.Systemid = message.Id;
 
                             string strCmd =
-                                "Where systemid = " + rs.Id;
+                                "Where systemid = " + message.Id;
 
-                            EvroRo.ek_user_channel_message[] sqll = EkInitManager.Instance.selectData_ek_user_channel_message(strCmd);
+                            EvroRo.ek_user_channel_message[] stored = EkInitManager.Instance.selectData_ek_user_channel_message(strCmd);
 
-                            if (sqll == null)
+                            if (stored == null)
                             {
 
-                                EkInitManager.Instance.inseartData_ek_user_channel_message(rs);
+                                EkInitManager.Instance.inseartData_ek_user_channel_message(message);
 
                             }
 
@@ -1146,35 +1146,35 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
         // The scroll view and the message box are both taken from the
         // EkFriendListDataSourceMgr.Get object, so that object must carry both components.
-        EkFriendMessageScrollView bg = EkFriendListDataSourceMgr.Get.gameObject.GetComponent<EkFriendMessageScrollView>();
+        EkFriendMessageScrollView messageScrollView = EkFriendListDataSourceMgr.Get.gameObject.GetComponent<EkFriendMessageScrollView>();
 
-        bg.refreshListView();
+        messageScrollView.refreshListView();
 
-        bg.OnJumpBtnClicked();
+        messageScrollView.OnJumpBtnClicked();
 
 
 
-        EkFriendMessageBox bb = EkFriendListDataSourceMgr.Get.gameObject.GetComponent<EkFriendMessageBox>();
+        EkFriendMessageBox messageBox = EkFriendListDataSourceMgr.Get.gameObject.GetComponent<EkFriendMessageBox>();
 
-        bb.UserChannel = userchannel;
+        messageBox.UserChannel = userchannel;
 
-        bb.itemData = friendData;
+        messageBox.itemData = friendData;
 
 
 
         // OnJumpBtnClicked runs once before showing and again after the box finishes its show.
-        bb.ShowFinishDone = () =>
+        messageBox.ShowFinishDone = () =>
             {
 
                 Debug.Log("FriendMessageBox ShowFinishDone");
 
-                bg.OnJumpBtnClicked();
+                messageScrollView.OnJumpBtnClicked();
 
             };
 
 
 
-        bb.CloseFinishDone = () =>
+        messageBox.CloseFinishDone = () =>
             {
 
                 Debug.Log("FriendMessageBox CloseFinishDone");
@@ -1188,7 +1188,7 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
 
 
-        bb.showMessageBox();
+        messageBox.showMessageBox();
 
     }
 
