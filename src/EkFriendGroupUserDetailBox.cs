@@ -450,7 +450,7 @@ public class EkFriendGroupUserDetailBox : MonoBehaviour
 
         {
 
-            blackFriend(Mathf.FloorToInt(isblack));
+            blackFriend(isblack);
 
         }
 
