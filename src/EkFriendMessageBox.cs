@@ -964,11 +964,11 @@ public class EkFriendMessageBox : MonoBehaviour
     IEnumerator MoveIn(GameObject box, float time)
     {
         yield return new WaitForSeconds(time);
-        GEAnim gEAnim = box.GetComponent<GEAnim>();
+        GEAnim anim = box.GetComponent<GEAnim>();
 
-        gEAnim.Reset();
+        anim.Reset();
 
-        gEAnim.MoveIn(eGUIMove.SelfAndChildren);
+        anim.MoveIn(eGUIMove.SelfAndChildren);
 
         if (ShowFinishDone != null)
         {
@@ -985,8 +985,8 @@ public class EkFriendMessageBox : MonoBehaviour
     IEnumerator MoveOut(GameObject box)
     {
         yield return null;
-        GEAnim gEAnim = box.GetComponent<GEAnim>();
-        gEAnim.AnimDone = new GEAnim.AnimDoneDelegate(() =>
+        GEAnim anim = box.GetComponent<GEAnim>();
+        anim.AnimDone = new GEAnim.AnimDoneDelegate(() =>
         {
             OnMessageBoxClicked();
             if (CloseFinishDone != null)
@@ -994,7 +994,7 @@ public class EkFriendMessageBox : MonoBehaviour
                 CloseFinishDone();
             }
         });
-        gEAnim.MoveOut(eGUIMove.SelfAndChildren);
+        anim.MoveOut(eGUIMove.SelfAndChildren);
     }
 
 
