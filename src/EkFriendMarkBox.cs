@@ -31,12 +31,12 @@ public class EkFriendMarkBox : MonoBehaviour {
   }
 
   void Awake () {
-    // Done stays disabled until the input holds text; groupNameOnValueChanged keeps it in step.
+    // Done stays disabled until the input holds text; markOnValueChanged keeps it in step.
     doneButton.interactable = false;
   }
 
   void OnEnable () {
-    markInputField.onValueChanged.AddListener (groupNameOnValueChanged);
+    markInputField.onValueChanged.AddListener (markOnValueChanged);
   }
   void OnDisable () {
     markInputField.onValueChanged.RemoveAllListeners ();
@@ -191,7 +191,7 @@ public class EkFriendMarkBox : MonoBehaviour {
     anim.MoveOut (eGUIMove.SelfAndChildren);
   }
 
-  private void groupNameOnValueChanged (string str) {
+  private void markOnValueChanged (string str) {
 
     // Flags are checked first so SetActive and the colour change run only on an actual state
     // change. Half alpha marks a disabled Done.
