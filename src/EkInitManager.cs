@@ -230,20 +230,20 @@ public class EkInitManager : MonoBehaviour
         if (string.IsNullOrEmpty(photo)) return;
         string url = BaseServerDataUrl + "/" + folder + "/" + photo;
         string path = Application.persistentDataPath + "/" + url.GetHashCode();
-        if (File.Exists(path)) setFace(File.ReadAllBytes(path), target);
-        else StartCoroutine(downloadFace(url, path, target));
+        if (File.Exists(path)) setImage(File.ReadAllBytes(path), target);
+        else StartCoroutine(downloadImage(url, path, target));
     }
 
-    private IEnumerator downloadFace(string url, string path, GameObject target)
+    private IEnumerator downloadImage(string url, string path, GameObject target)
     {
         UnityWebRequest www = UnityWebRequest.Get(url);
         yield return www.SendWebRequest();
         if (www.isError) yield break;
         File.WriteAllBytes(path, www.downloadHandler.data);
-        setFace(www.downloadHandler.data, target);
+        setImage(www.downloadHandler.data, target);
     }
 
-    private void setFace(byte[] bytes, GameObject target)
+    private void setImage(byte[] bytes, GameObject target)
     {
         Texture2D texture = new Texture2D(2, 2);
         if (!texture.LoadImage(bytes) || target == null) return;
