@@ -81,8 +81,6 @@ public class EkPersonInfo : MonoBehaviour
         // does nothing, with no message.
         if (!string.IsNullOrEmpty(textField.text))
         {
-            // The loaded User is read here without a null check, so it must be set before Done can
-            // be pressed.
             if (EkInitManager.Instance.User == null || textField.text.CompareTo(EkInitManager.Instance.User.Info) != 0) 
             {
                 var job = new LoadingJobData(string.Empty);

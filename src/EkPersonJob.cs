@@ -82,7 +82,6 @@ public class EkPersonJob : MonoBehaviour
         // nothing.
         if (!string.IsNullOrEmpty(textField.text))
         {
-            // The loaded User must be set here, because Job is read without a null check.
             if (EkInitManager.Instance.User == null || textField.text.CompareTo(EkInitManager.Instance.User.Job) != 0)
             {
                 var job = new LoadingJobData(string.Empty);
