@@ -930,7 +930,7 @@ public class EkBookDetailItemDetail : MonoBehaviour {
 		processDB();
 
 		//检查是否生成系统下载课程任务 确认ID完成日期下载记录表
-		EkInitManager.Instance.processAssignment(2,EkLessonExtraConstant.formatDate2(),"1509");
+		EkInitManager.Instance.processAssignment((int)Assignment.user,EkLessonExtraConstant.formatDate2(),"1509");
     }
 
 	public void downloadBook(string message=null){
